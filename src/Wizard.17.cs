@@ -1,0 +1,355 @@
+/*
+ * Builds export file names from a message's subject, sender and date, opens web pages chosen by
+ * edition flags, rearranges the wizard's inputs for the selected source and starts the account
+ * connection in the background. BuildFileName reads the instance field filenameFormat to pick one
+ * of ten name layouts. ResetLayoutForMode first restores default control states and then stores a
+ * translated modeIndex, which OnStartClick later reads. OnStartClick checks the inputs, locks the
+ * controls and copies the trimmed text into fields before it starts exportThread on
+ * ConnectAccount, so the worker sees final values.
+ */
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Ui.Resources;
+
+namespace QuadeRio {
+    public partial class Wizard : Form {
+        /// <summary>
+        /// Any part that cannot be read stays an empty string, so the name still forms with a gap;
+        /// a filenameFormat outside 0 to 9 matches no branch and returns an empty string. No
+        /// extension is added here.
+        /// </summary>
+        private string BuildFileName(Aspose.Email.Mapi.MapiMessage msg, Aspose.Email.MailMessage oMail, int messageIndex, string PathSlashed) {
+            string fileName = string.Empty;
+            string subject = string.Empty;
+            string sendlast = string.Empty;
+            string date = string.Empty;
+            string month = string.Empty;
+            string Year = string.Empty;
+            string Hour = string.Empty;
+            string minute = string.Empty;
+            string second = string.Empty;
+            try {
+                // If Subject is null, ToString throws and the empty catch leaves subject empty.
+                if (oMail.Subject.ToString().Length > 0) {
+                    subject = oMail.Subject.ToString();
+                    // Characters that Windows forbids in file names, plus tab and newline, become
+                    // underscores. For example "Re: Q?" becomes "Re_ Q_".
+                    subject = subject.Replace(':', '_');
+                    subject = subject.Replace('*', '_');
+                    subject = subject.Replace('?', '_');
+                    subject = subject.Replace('>', '_');
+                    subject = subject.Replace('<', '_');
+                    subject = subject.Replace('|', '_');
+                    subject = subject.Replace('\"', '_');
+                    subject = subject.Replace('\\', '_');
+                    subject = subject.Replace('/', '_');
+                    subject = subject.Replace('\t', '_');
+                    subject = subject.Replace('\n', '_');
+                }
+            }
+            catch { }
+            try {
+                // The whole text of From is used, cleaned the same way as the subject.
+                if (oMail.From.ToString().Length > 0) {
+                    sendlast = oMail.From.ToString();
+                    sendlast = sendlast.Replace(':', '_');
+                    sendlast = sendlast.Replace('*', '_');
+                    sendlast = sendlast.Replace('?', '_');
+                    sendlast = sendlast.Replace('>', '_');
+                    sendlast = sendlast.Replace('<', '_');
+                    sendlast = sendlast.Replace('|', '_');
+                    sendlast = sendlast.Replace('"', '_');
+                    sendlast = sendlast.Replace('\\', '_');
+                    sendlast = sendlast.Replace('/', '_');
+                    sendlast = sendlast.Replace('\t', '_');
+                    sendlast = sendlast.Replace('\n', '_');
+                }
+            }
+            catch { }
+            try {
+                // When the mail date's text equals this resource value, the date parts come from
+                // the MAPI message's DeliveryTime instead.
+                if (oMail.Date.ToString() != ResourceKeys.GetString(29869)) {
+                    // Parts are not zero-padded: 5 March 2021 at 09:07:03 gives "5", "3", "2021",
+                    // "9", "7", "3".
+                    date = oMail.Date.Day.ToString();
+                    month = oMail.Date.Month.ToString();
+                    Year = oMail.Date.Year.ToString();
+                    Hour = oMail.Date.Hour.ToString();
+                    minute = oMail.Date.Minute.ToString();
+                    second = oMail.Date.Second.ToString();
+                }
+                else {
+                    // DeliveryTime.Date is truncated to midnight, so Hour, minute and second are
+                    // always "0" on this path.
+                    date = msg.DeliveryTime.Date.Day.ToString();
+                    month = msg.DeliveryTime.Date.Month.ToString();
+                    Year = msg.DeliveryTime.Date.Year.ToString();
+                    Hour = msg.DeliveryTime.Date.Hour.ToString();
+                    minute = msg.DeliveryTime.Date.Minute.ToString();
+                    second = msg.DeliveryTime.Date.Second.ToString();
+                }
+            }
+            catch {
+            }
+            // Format 0 is subject, separator 25734, then day, month and year joined by separator
+            // 13857. For subject "Hi" on 5 March 2021 that is "Hi", sep 25734, "5", sep 13857,
+            // "3", sep 13857, "2021".
+            if (filenameFormat == 0) {
+                fileName = subject + ResourceKeys.GetString(25734) + date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year;
+            }
+            if (filenameFormat == 1) {
+                fileName = sendlast + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date;
+            }
+            if (filenameFormat == 2) {
+                fileName = sendlast + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year;
+            }
+            if (filenameFormat == 3) {
+                fileName = date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+            }
+            if (filenameFormat == 4) {
+                // Format 4 is the only layout with seconds; separator 16748 sits between the date
+                // and the hour.
+                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(16748) + Hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+            }
+            if (filenameFormat == 5) {
+                // Formats 5 and 6 join Hour and minute with nothing between, so 9:05 gives "95"
+                // and 19:05 gives "195".
+                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour + minute;
+            }
+            if (filenameFormat == 6) {
+                fileName = sendlast + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour + minute;
+            }
+            if (filenameFormat == 7) {
+                fileName = month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + sendlast;
+            }
+            if (filenameFormat == 8) {
+                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+            }
+            // Format 9 ignores the message content and uses only its position number.
+            if (filenameFormat == 9) fileName = messageIndex.ToString();
+            return fileName;
+        }
+        private void OnWizardLoad(object sender, System.EventArgs e) {
+        }
+        /// <summary>
+        /// Flags are tested in a fixed priority, readme first, then standard, trial and help, so
+        /// the first true flag decides the page. If none is set, the fallback resource opens.
+        /// </summary>
+        private void OpenProductLink(object sender, LinkLabelLinkClickedEventArgs e) {
+            if (IsReadmeRequested) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(2868));
+                return;
+            }
+            if (isStandardEdition) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(2953));
+                return;
+            }
+            if (isTrialEdition) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(3036));
+                return;
+            }
+            if (IsHelpEnabled) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(3147));
+                return;
+            }
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3256)));
+        }
+        /// <summary>
+        /// Uses the same targets and the same flag priority as OpenProductLink.
+        /// </summary>
+        private void OpenPurchaseLink(object sender, LinkLabelLinkClickedEventArgs e) {
+            if (IsReadmeRequested) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(2868));
+                return;
+            }
+            if (isStandardEdition) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(2953));
+                return;
+            }
+            if (isTrialEdition) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(3036));
+                return;
+            }
+            if (IsHelpEnabled) {
+                System.Diagnostics.Process.Start(ResourceKeys.GetString(3147));
+                return;
+            }
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3256)));
+        }
+        /// <summary>
+        /// Keeps the same flag priority as the other link handlers but opens a separate set of
+        /// resources.
+        /// </summary>
+        private void OpenDocumentationLink(object sender, LinkLabelLinkClickedEventArgs e) {
+            if (IsReadmeRequested) {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3315)));
+                return;
+            }
+            if (isStandardEdition) {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3372)));
+                return;
+            }
+            if (isTrialEdition) {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3435)));
+                return;
+            }
+            if (IsHelpEnabled) {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3500)));
+                return;
+            }
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(3565)));
+        }
+        private void OnWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
+        }
+        private void ResetLayoutForMode(object sender, System.EventArgs e) {
+            // An exception in these first resets is ignored, so the rest of the reset still runs.
+            try {
+                deleteCheckBox.Visible = false;
+                dateStampLabel.Visible = false;
+                dateStampCheckBox.Visible = false;
+                dateStampCheckBox.Text = ResourceKeys.GetString(13172);
+                mainTabs.TabPages.Remove(optionsTab);
+                itemList.SelectedIndex = 0;
+            }
+            catch { }
+            confirmCheck.Visible = true;
+            confirmCheck.Text = ResourceKeys.GetString(17921);
+            confirmCheck.Checked = false;
+            detailsLabel.Visible = false;
+            detailsGroup.Enabled = true;
+            filterGroup.Visible = false;
+            actionGroup.Visible = false;
+            domainBox.Text = ResourceKeys.GetString(11507);
+            optionalTextBox.Text = string.Empty;
+            detailLabel2.Text = ResourceKeys.GetString(12114);
+            firstInputLabel.Text = ResourceKeys.GetString(12201);
+            advancedLabel.Visible = false;
+            outputFolder2 = string.Empty;
+            // TryParse sets imapPort to 0 when the text is not a number.
+            Int32.TryParse(commentTextBox.Text, out imapPort);
+            // Selections 0 and 1 are mapped to the codes 41 and 75. Any other selection keeps the
+            // raw index with only the defaults above applied. OnStartClick treats the values 16
+            // and 34 specially.
+            modeIndex = categoryList.SelectedIndex;
+            if (modeIndex == 0)
+            {
+                modeIndex = 41;
+                detailsLabel.Text = ResourceKeys.GetString(17647);
+                filterGroup.Visible = true;
+                filterGroup.Text = string.Empty;
+                captionLabel.Visible = false;
+                domainBox.Visible = false;
+                detailLabel2.Text = ResourceKeys.GetString(17791);
+                firstInputLabel.Text = ResourceKeys.GetString(17828);
+                detailLabel.Text = ResourceKeys.GetString(17865);
+                lastMessage = ResourceKeys.GetString(17892);
+                // The confirm box appears only when includeOptionalFields is set. The details and
+                // advanced labels follow the box's current checked state.
+                if (includeOptionalFields) {
+                    confirmCheck.Text = ResourceKeys.GetString(12060);
+                    confirmCheck.Visible = true;
+                    if (confirmCheck.Checked) {
+                        detailsLabel.Visible = true;
+                        advancedLabel.Visible = true;
+                    }
+                }
+                else {
+                    confirmCheck.Visible = false;
+                }
+                return;
+            }
+            // Matches the branch for selection 0 except for the code 75 and the label text 40110.
+            if (modeIndex == 1)
+            {
+                modeIndex = 75;
+                detailsLabel.Text = ResourceKeys.GetString(17647);
+                filterGroup.Visible = true;
+                filterGroup.Text = string.Empty;
+                captionLabel.Visible = false;
+                domainBox.Visible = false;
+                detailLabel2.Text = ResourceKeys.GetString(40110);
+                firstInputLabel.Text = ResourceKeys.GetString(17828);
+                detailLabel.Text = ResourceKeys.GetString(17865);
+                lastMessage = ResourceKeys.GetString(17892);
+                if (includeOptionalFields) {
+                    confirmCheck.Text = ResourceKeys.GetString(12060);
+                    confirmCheck.Visible = true;
+                    if (confirmCheck.Checked) {
+                        detailsLabel.Visible = true;
+                        advancedLabel.Visible = true;
+                    }
+                }
+                else {
+                    confirmCheck.Visible = false;
+                }
+                return;
+            }
+        }
+        private void OnColumnClick(object sender, ColumnClickEventArgs e) {
+        }
+        /// <summary>
+        /// Any typed character that is neither a digit nor a control key is discarded, so Backspace
+        /// still works.
+        /// </summary>
+        private void OnDigitsOnlyKeyPress(object sender, KeyPressEventArgs e) {
+            if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar)) e.Handled = true;
+        }
+        private void OnStartClick(object sender, System.EventArgs e) {
+            // Both inputs are required. Nothing is disabled yet, so the user can correct them and
+            // try again.
+            if (firstInputBox.Text == string.Empty || filterTextBox.Text == string.Empty) {
+                MessageBox.Show(ResourceKeys.GetString(40157), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            try {
+                // In mode 34 this optional value is refused. A warning is shown and a page opens
+                // before any control is locked.
+                if (modeIndex == 34 && optionalTextBox.Text == ResourceKeys.GetString(40268)) {
+                    MessageBox.Show(ResourceKeys.GetString(40315), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ResourceKeys.GetString(40617)));
+                    return;
+                }
+                // The controls are locked before the worker starts so that a second click cannot
+                // start another connection.
+                folderTree.Nodes.Clear();
+                startButton.Enabled = false;
+                firstInputBox.Enabled = false;
+                filterTextBox.Enabled = false;
+                cancelButton2.Enabled = false;
+                confirmCheck.Enabled = false;
+                // Mode 16 reads domainBox as a port. Text that is not a number, or a value above
+                // 32767, makes Convert.ToInt16 throw. The outer catch then enables the start
+                // button again.
+                if (modeIndex == 16) {
+                    if (domainBox.Text == string.Empty) {
+                        MessageBox.Show(ResourceKeys.GetString(40714), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        startButton.Enabled = true;
+                        return;
+                    }
+                    imapPort = Convert.ToInt16(domainBox.Text);
+                }
+                // The thread is only created here. Start comes after firstInputValue, exchangeUrl
+                // and the trimmed folder name are set, so ConnectAccount reads the final values.
+                exportThread = new Thread(new ThreadStart(ConnectAccount));
+                firstInputValue = firstInputBox.Text.Trim();
+                exchangeUrl = filterTextBox.Text.Trim();
+                try {
+                    // A non-empty folder name is trimmed and written back to the box.
+                    string strFolderName = optionalTextBox.Text;
+                    if (strFolderName.Length > 0) {
+                        strFolderName = optionalTextBox.Text.Trim();
+                        optionalTextBox.Text = strFolderName;
+                    }
+                }
+                catch { }
+                exportThread.Start();
+            }
+            catch {
+                // On any failure only the start button is enabled again.
+                startButton.Enabled = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+/*
+ * Disposes the form's components, warns while the worker thread runs or else offers to end
+ * matching processes, shows the second tab, and lets the tree draw its own nodes. Only
+ * ConfirmAndKillProcesses reads shared state: workerThread.
+ */
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+using BrightIdeasSoftware;
+using Chilkat;
+using NReco.PdfGenerator;
+using Ui.Resources;
+
+namespace QuadeRio
+{
+	public partial class Wizard : Form
+	{
+		protected override void Dispose(bool disposing)
+		{
+			// Components are released only on an explicit Dispose, and only if created.
+			if (disposing && this.components != null)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		private void ConfirmAndKillProcesses(object sender, EventArgs e)
+		{
+			try
+			{
+				bool flag = false;
+				if (this.workerThread != null)
+				{
+					try
+					{
+						if (this.workerThread.IsAlive)
+						{
+							// The thread stays paused until the warning is closed; flag then skips
+							// the kill prompt.
+							this.workerThread.Suspend();
+							flag = true;
+							string text = ResourceKeys.GetString(8202);
+							MessageBoxButtons buttons = MessageBoxButtons.OK;
+							DialogResult dialogResult = MessageBox.Show(text, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
+							this.workerThread.Resume();
+						}
+					}
+					catch
+					{
+						// If Suspend or Resume throws, the kill prompt is shown instead.
+						flag = false;
+					}
+				}
+				if (!flag)
+				{
+					string text = ResourceKeys.GetString(8378);
+					MessageBoxButtons buttons = MessageBoxButtons.YesNo;
+					DialogResult dialogResult = MessageBox.Show(text, this.dialogTitle, buttons, MessageBoxIcon.Question);
+					if (dialogResult == DialogResult.Yes)
+					{
+						Process[] processes = Process.GetProcesses();
+						foreach (Process process in processes)
+						{
+							// Matching uses the lowercased process name; a failed Kill lands in
+							// the outer catch and ends the loop.
+							bool flag2 = process.ProcessName.ToLower().Contains(ResourceKeys.GetString(8419));
+							if (flag2)
+							{
+								process.Kill();
+							}
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		private void ShowSecondPage(object sender, EventArgs e)
+		{
+			this.mainTabs.SelectedIndex = 1;
+			((Control)this.categoryList).Visible = false;
+			this.browseButton.Enabled = false;
+			this.backButton.Enabled = true;
+		}
+
+		private void OnDrawTreeNode(object sender, DrawTreeNodeEventArgs e)
+		{
+			e.DrawDefault = true;
+		}
+	}
+}
