@@ -132,6 +132,8 @@ namespace QuadeRio {
             return fileName;
         }
         private void OnWizardLoad(object sender, System.EventArgs e) {
+            LoadEdition();
+            InitializeForm();
         }
         /// <summary>
         /// Flags are tested in a fixed priority, readme first, then standard, trial and help, so

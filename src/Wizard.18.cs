@@ -56,6 +56,7 @@ namespace QuadeRio
                         try
                         {
                             contactsToExport = client.GetMailboxes();
+                            HandOnMailboxes();
                         }
                         catch { }
                     }
@@ -68,6 +69,7 @@ namespace QuadeRio
                     firstInputValue = login;
                     password2 = domain;
                     userName = ewsUrl;
+                    selectedPath = optionalTextBox.Text;
                     ResetRefreshState();
                     UpdateAuthStatus(1);
                 }
@@ -127,6 +129,7 @@ namespace QuadeRio
                             try
                             {
                                 contactsToExport = client.GetMailboxes();
+                                HandOnMailboxes();
                             }
                             catch { }
                         }

@@ -26,6 +26,7 @@ namespace QuadeRio
     {
         public Wizard()
         {
+            InitializeComponent();
             // The subkey name is computed at run time: the literal's UTF-8 bytes go through
             // GetBytes with 10, and the result is decoded back to a string in registryPath.
             string st1 = ("gXUfTi");

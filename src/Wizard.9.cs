@@ -26,7 +26,7 @@ namespace QuadeRio
     using Aspose.Email.Printing;
     using Aspose.Email.Storage.Mbox;
     using Aspose.Email.Storage.Pst;
-    using SautinSoft.UseOffice;
+    using static SautinSoft.UseOffice;
     using ResourceKeys = Ui.Resources.StringResources.ResourceKeys;
 
     public partial class Wizard : Form
@@ -40,7 +40,7 @@ namespace QuadeRio
         /// and connectionState. Every failure is caught inside, so callers learn the outcome only
         /// through dialogs, log lines and the progress helpers.
         /// </summary>
-        public void ReadFolderStructure_Mdaemon(int iSavingType, MboxrdStorageReader objMStorageReader, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ImapClient clientImapTarget, Chilkat.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
+        public void ReadFolderStructure(int iSavingType, MboxrdStorageReader objMStorageReader, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ImapClient clientImapTarget, Chilkat.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
         {
             try
             {
@@ -2755,7 +2755,7 @@ namespace QuadeRio
                                                                     iTextSharp.text.pdf.PdfGState gs = new iTextSharp.text.pdf.PdfGState();
                                                                     gs.FillOpacity = 0.4f;
                                                                     cb.SetGState(gs);
-                                                                    cb.SetColorFill(iTextSharp.text.BaseColor.BLUE);
+                                                                    cb.SetColorFill(iTextSharp.text.BaseColor.Blue);
                                                                     cb.BeginText();
                                                                     // The centre is half the width and height of the
                                                                     // page size as returned with rotation applied.

@@ -1,0 +1,92 @@
+// Stands in for Aspose.Email.Clients.Exchange: the folder, mailbox and message descriptors the EWS stand-in
+// (WebService.cs) hands out. Folder URIs are IMAP folder full names on the mail server behind that stand-in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using MailKit;
+
+namespace Aspose.Email.Clients.Exchange
+{
+    public class ExchangeFolderInfo
+    {
+        public ExchangeFolderInfo()
+        {
+        }
+
+        internal ExchangeFolderInfo(string displayName, int totalCount, string uri)
+        {
+            DisplayName = displayName;
+            TotalCount = totalCount;
+            Uri = uri;
+        }
+
+        public string DisplayName { get; }
+
+        public int TotalCount { get; }
+
+        public string Uri { get; }
+    }
+
+    public class ExchangeFolderInfoCollection : IEnumerable<ExchangeFolderInfo>
+    {
+        private readonly List<ExchangeFolderInfo> folders;
+
+        internal ExchangeFolderInfoCollection(List<ExchangeFolderInfo> folders)
+        {
+            this.folders = folders;
+        }
+
+        public IEnumerator<ExchangeFolderInfo> GetEnumerator()
+        {
+            return folders.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    // The URIs of a mailbox's root and well-known folders; null where the mailbox has no such folder.
+    public class ExchangeMailboxInfo
+    {
+        internal ExchangeMailboxInfo(string rootUri, string inboxUri, string calendarUri, string contactsUri, string tasksUri)
+        {
+            RootUri = rootUri;
+            InboxUri = inboxUri;
+            CalendarUri = calendarUri;
+            ContactsUri = contactsUri;
+            TasksUri = tasksUri;
+        }
+
+        public string RootUri { get; }
+
+        public string InboxUri { get; }
+
+        public string CalendarUri { get; }
+
+        public string ContactsUri { get; }
+
+        public string TasksUri { get; }
+    }
+
+    // A message's summary as the server's envelope gives it.
+    public class ExchangeMessageInfo
+    {
+        internal ExchangeMessageInfo(IMessageSummary summary)
+        {
+            Subject = summary.Envelope.Subject;
+            From = new MailAddressCollection(summary.Envelope.From);
+            To = new MailAddressCollection(summary.Envelope.To);
+            InternalDate = summary.InternalDate.HasValue ? MailMessage.ToLocal(summary.InternalDate.Value) : DateTime.MinValue;
+        }
+
+        public string Subject { get; }
+
+        public MailAddressCollection From { get; }
+
+        public MailAddressCollection To { get; }
+
+        public DateTime InternalDate { get; }
+    }
+}

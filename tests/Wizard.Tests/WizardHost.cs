@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using QuadeRio;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Wizard.Tests
+{
+    /// <summary>
+    /// Runs the real Wizard form on a UI thread with a message loop, as Program.Main does, and
+    /// lets a test act on it as a user would. Every message box that appears is recorded and
+    /// answered with <see cref="Answer"/>.
+    /// </summary>
+    public sealed class WizardHost : IDisposable
+    {
+        static readonly object gate = new object();
+        static Control ui;
+        static readonly List<string> shown = new List<string>();
+        static DialogResult answer = DialogResult.OK;
+
+        public QuadeRio.Wizard Form { get; private set; }
+
+        public DialogResult Answer { set { lock (shown) answer = value; } }
+
+        public WizardHost()
+        {
+            StartUiThread();
+            lock (shown) { shown.Clear(); answer = DialogResult.OK; }
+            Form = Ui(() => { var f = new QuadeRio.Wizard(); f.Show(); return f; });
+            Pause(300);
+        }
+
+        static void StartUiThread()
+        {
+            lock (gate)
+            {
+                if (ui != null)
+                    return;
+                var ready = new ManualResetEvent(false);
+                var thread = new Thread(() =>
+                {
+                    ui = new Control();
+                    ui.CreateControl();
+                    var closer = new System.Windows.Forms.Timer { Interval = 150 };
+                    closer.Tick += (s, e) => AnswerDialogs();
+                    closer.Start();
+                    ready.Set();
+                    Application.Run();
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                ready.WaitOne();
+            }
+        }
+
+        static readonly FieldInfo messageText = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic)?.GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>Records and answers every open message box, on whichever thread owns it.</summary>
+        static void AnswerDialogs()
+        {
+            foreach (Form f in new List<Form>(EnumerateForms()))
+            {
+                if (f.GetType().Name != "MessageBoxForm" || f.Tag as string == "answered")
+                    continue;
+                f.Tag = "answered";
+                DialogResult result;
+                lock (shown)
+                {
+                    shown.Add((string)messageText.GetValue(f));
+                    result = answer;
+                }
+                f.BeginInvoke(new Action(() => f.DialogResult = result));
+            }
+        }
+
+        static IEnumerable<Form> EnumerateForms()
+        {
+            var list = new List<Form>();
+            foreach (Form f in Application.OpenForms)
+                list.Add(f);
+            return list;
+        }
+
+        public T Ui<T>(Func<T> f)
+        {
+            return (T)ui.Invoke(f);
+        }
+
+        public void Ui(Action a)
+        {
+            ui.Invoke(a);
+        }
+
+        /// <summary>A private member of the form, read on the UI thread.</summary>
+        public T Get<T>(string name)
+        {
+            return Ui(() => (T)Member(name));
+        }
+
+        object Member(string name)
+        {
+            var t = typeof(QuadeRio.Wizard);
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null)
+                return f.GetValue(Form);
+            return t.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+        }
+
+        public void Set(string name, object value)
+        {
+            Ui(() => typeof(QuadeRio.Wizard).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value));
+        }
+
+        /// <summary>A control of the form, to be used inside <see cref="Ui"/>.</summary>
+        public T C<T>(string name) where T : class
+        {
+            return (T)Member(name);
+        }
+
+        /// <summary>Clicks a button, link or menu item the way a user does.</summary>
+        public void Click(string name)
+        {
+            Ui(() =>
+            {
+                var target = Member(name);
+                if (target is Button b) b.PerformClick();
+                else if (target is ToolStripItem item) item.PerformClick();
+                else typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+            });
+        }
+
+        public string[] Dialogs
+        {
+            get { lock (shown) return shown.ToArray(); }
+        }
+
+        /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
+        public bool WaitFor(Func<bool> condition, int seconds = 60)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.Elapsed.TotalSeconds < seconds)
+            {
+                if (Ui(condition))
+                    return true;
+                Thread.Sleep(200);
+            }
+            return false;
+        }
+
+        public bool WaitForDialog(string text, int seconds = 60)
+        {
+            return WaitFor(() => Array.Exists(Dialogs, d => d != null && d.Contains(text)), seconds);
+        }
+
+        public static void Pause(int ms)
+        {
+            Thread.Sleep(ms);
+        }
+
+        public void Dispose()
+        {
+            Ui(() =>
+            {
+                Form.Hide();
+                Form.Dispose();
+            });
+        }
+    }
+}
