@@ -209,12 +209,12 @@ namespace QuadeRio
             exportMenuItem.Click += SwitchToExportTab;
             importMenuItem.Text = "Back";
             importMenuItem.Click += ReturnToList;
-            fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { recentMenuItem, menuSeparator1, exportMenuItem, importMenuItem, menuSeparator2 });
+            fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { recentMenuItem, menuSeparator1, exportMenuItem, importMenuItem });
             toolsMenuItem.Text = "Mailboxes";
             toolsMenuItem.Click += SelectThirdTab;
             helpMenuItem.Text = "Help";
             helpMenuItem.Click += OpenHelpFile;
-            mainMenu.Items.AddRange(new ToolStripItem[] { fileMenuItem, toolsMenuItem, helpMenuItem });
+            mainMenu.Items.AddRange(new ToolStripItem[] { fileMenuItem, toolsMenuItem, menuSeparator2, helpMenuItem });
             mainMenu.AutoSize = false;
             mainMenu.Height = 24;
             browseButton.Text = "Next";

@@ -167,7 +167,7 @@ namespace BrightIdeasSoftware
             return (OLVListItem)Items[index];
         }
 
-        /// <summary>The first selected row, or -1; setting it selects and focuses that one row at once.</summary>
+        /// <summary>The first selected row, or -1; setting it selects, focuses and shows that one row at once.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public int SelectedIndex
         {
@@ -193,6 +193,8 @@ namespace BrightIdeasSoftware
                 {
                     target.Selected = true;
                     target.Focused = true;
+                    if (IsHandleCreated)
+                        target.EnsureVisible();
                 }
             }
         }

@@ -131,8 +131,41 @@ namespace Wizard.Tests
                 var target = Member(name);
                 if (target is Button b) b.PerformClick();
                 else if (target is ToolStripItem item) item.PerformClick();
-                else typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+                else Raise((Control)target, "OnClick", EventArgs.Empty);
             });
+        }
+
+        /// <summary>Opens the target drop-down and clicks a row of it, as a user picks a target.</summary>
+        public void PickTarget(int row)
+        {
+            Ui(() =>
+            {
+                Raise(C<Control>("fileTypeComboBox"), "OnClick", EventArgs.Empty);
+                var list = C<BrightIdeasSoftware.ObjectListView>("itemList");
+                list.SelectedIndex = row;
+                Raise(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            });
+        }
+
+        static void Raise(Control control, string method, EventArgs args)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
+        }
+
+        /// <summary>Ticks the folder-tree nodes whose label starts with one of the names.</summary>
+        public void Tick(params string[] names)
+        {
+            Ui(() => Tick(C<TreeView>("folderTree").Nodes, names));
+        }
+
+        static void Tick(TreeNodeCollection nodes, string[] names)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                if (Array.Exists(names, name => n.Text.StartsWith(name + " (")))
+                    n.Checked = true;
+                Tick(n.Nodes, names);
+            }
         }
 
         public string[] Dialogs

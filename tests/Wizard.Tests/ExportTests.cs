@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Ui.Resources;
+using Xunit;
+
+namespace Wizard.Tests
+{
+    public class ExportTests
+    {
+        internal static string NewTarget(string name)
+        {
+            return Path.Combine(Path.GetTempPath(), "wiz-" + name + "-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>Signs in as alice, ticks the folders, picks the target row, sets the path and presses Convert.</summary>
+        internal static void Convert(WizardHost w, int targetRow, string path, params string[] folders)
+        {
+            SignInTests.SignInAndLoadTree(w);
+            w.Tick(folders);
+            w.PickTarget(targetRow);
+            if (path != null)
+                w.Ui(() => w.C<TextBox>("pathTextBox").Text = path);
+            w.Click("cancelButton");
+        }
+
+        internal static bool WaitForReset(WizardHost w, int seconds = 120)
+        {
+            return w.WaitFor(() => w.C<Button>("cancelButton").Text == "Convert" && !w.C<ProgressBar>("progressBar").Visible, seconds);
+        }
+
+        [Fact]
+        public void ConvertWithNoFolderTickedWarnsAndStartsNothing()
+        {
+            using (var w = new WizardHost())
+            {
+                Convert(w, 2, NewTarget("none"));
+                Assert.True(w.WaitForDialog(ResourceKeys.GetString(44255)));
+                Assert.Null(w.Get<Thread>("workerThread"));
+                Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+            }
+        }
+
+        [Fact]
+        public void ConvertToEmlReachesTheSourceAndBuildsTheFolderLayoutOnAWorkerThread()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = NewTarget("eml");
+                Convert(w, 2, target, "Inbox", "2024");
+                // The run started on its own thread and showed the progress area.
+                Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
+                Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, w.Get<Thread>("workerThread").ManagedThreadId);
+                Assert.True(w.WaitForDialog(target), string.Join("|", w.Dialogs));
+                Assert.True(WaitForReset(w));
+                Assert.DoesNotContain(ResourceKeys.GetString(33991), w.Dialogs);
+                Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")));
+                Assert.True(Directory.Exists(Path.Combine(target, "Projects (1)", "2024 (3)")));
+                Assert.False(Directory.Exists(Path.Combine(target, "Sent (2)")));
+                string log = File.ReadAllText(w.Get<string>("outputFolder") + "exchange_export_log.csv");
+                Assert.Contains(ResourceKeys.GetString(26799) + "alice", log);
+            }
+        }
+
+        [Theory]
+        [InlineData(16, 46391)]
+        [InlineData(14, 27761)]
+        public void ZipAndTarRunTheEmlStepThenStopAtTheRefusedUnlockLeavingTheFolders(int targetRow, int folderSuffixKey)
+        {
+            using (var w = new WizardHost())
+            {
+                string target = NewTarget("archive");
+                string logFile = w.Get<string>("outputFolder") + "exchange_export_log.csv";
+                int logged = File.Exists(logFile) ? File.ReadAllLines(logFile).Length : 0;
+                Convert(w, targetRow, target, "Inbox");
+                Assert.True(w.WaitFor(() => w.Dialogs.Length > 0 && w.C<Button>("cancelButton").Text == "Convert", 120));
+                string packed = target + ResourceKeys.GetString(folderSuffixKey);
+                Assert.True(Directory.Exists(Path.Combine(packed, "Inbox (4)")), string.Join("|", w.Dialogs));
+                Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(target), Path.GetFileName(target) + "*"));
+                // The archive line is logged, though no archive was written.
+                Assert.Contains(File.ReadAllLines(logFile).Skip(logged), line => line.StartsWith(ResourceKeys.GetString(18020)));
+            }
+        }
+    }
+}
