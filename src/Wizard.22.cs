@@ -225,7 +225,8 @@ namespace QuadeRio
 
         /// <summary>
         /// The target's mailbox list: 0 while it loads, 1 to show contactsImported in the
-        /// mailbox grid, one row a mailbox, and give the form back.
+        /// mailbox grid, one row a mailbox, offer each mailbox in the grid's cell menu after its
+        /// "Add Folder" item, and give the form back.
         /// </summary>
         void PopulateMailList(int stage)
         {
@@ -241,8 +242,13 @@ namespace QuadeRio
                 return;
             }
             logGridView.Rows.Clear();
+            while (cellMenu.Items.Count > 1)
+                cellMenu.Items.RemoveAt(1);
             foreach (Contact contact in contactsImported)
+            {
                 logGridView.Rows.Add(contact.EmailAddress, string.Empty, "...");
+                cellMenu.Items.Add(contact.EmailAddress, null, OnCellMenuItemClick);
+            }
             mainTabs.SelectedIndex = 2;
             ResetForm();
         }
