@@ -49,12 +49,15 @@ namespace Wizard.Tests
             using (var w = new WizardHost())
             {
                 string target = NewTarget("eml");
+                bool progressShown = false;
+                w.Ui(() => w.C<ProgressBar>("progressBar").VisibleChanged += (s, e) => progressShown |= ((Control)s).Visible);
                 Convert(w, 2, target, "Inbox", "2024");
                 // The run started on its own thread and showed the progress area.
                 Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
                 Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, w.Get<Thread>("workerThread").ManagedThreadId);
                 Assert.True(w.WaitForDialog(target), string.Join("|", w.Dialogs));
                 Assert.True(WaitForReset(w));
+                Assert.True(progressShown);
                 Assert.DoesNotContain(ResourceKeys.GetString(33991), w.Dialogs);
                 Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")));
                 Assert.True(Directory.Exists(Path.Combine(target, "Projects (1)", "2024 (3)")));
