@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DataModelingTemp.Controllers;
+using ExchangeMigratorWizard;
+using Ui.Resources;
+using Xunit;
+
+namespace Wizard.Tests
+{
+    /// <summary>
+    /// Each file target run from Convert against the local mail server, as a user does it, checked on what it
+    /// leaves on disk and the message it ends with. The per-message step is not reached in this build (the
+    /// folder tag is cut at GetString(4880), src/Wizard.9.cs:1916), so the runs leave the folder layout and
+    /// the files the layout step opens.
+    /// </summary>
+    public class FileTargetTests
+    {
+        static string K(int key)
+        {
+            return ResourceKeys.GetString(key);
+        }
+
+        /// <summary>Waits until the run's thread has ended, its last dialog answered.</summary>
+        static void WaitForRun(WizardHost w)
+        {
+            Thread run = null;
+            Assert.True(w.WaitFor(() => (run = w.Get<Thread>("workerThread")) != null, 10), string.Join("|", w.Dialogs));
+            Assert.True(run.Join(120000));
+        }
+
+        /// <summary>Ticks Inbox and Projects/2024, picks the row, sets a new folder, converts and waits.</summary>
+        static string Run(WizardHost w, int row)
+        {
+            string target = ExportTests.NewTarget("t" + row);
+            ExportTests.Convert(w, row, target, "Inbox", "2024");
+            WaitForRun(w);
+            return target;
+        }
+
+        static void AssertFolders(string root)
+        {
+            Assert.True(Directory.Exists(Path.Combine(root, "Inbox (4)")));
+            Assert.True(Directory.Exists(Path.Combine(root, "Projects (1)", "2024 (3)")));
+            Assert.False(Directory.Exists(Path.Combine(root, "Sent (2)")));
+        }
+
+        [Fact]
+        public void PstLeftPickedByTheTreeLoadWritesOneStoreHoldingTheTickedFolders()
+        {
+            using (var w = new WizardHost())
+            {
+                SignInTests.SignInAndLoadTree(w);
+                Assert.Equal(0, w.Get<int>("exportMode"));
+                string target = ExportTests.NewTarget("pst") + ".pst";
+                w.Tick("Inbox", "2024");
+                w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
+                w.Click("cancelButton");
+                WaitForRun(w);
+                Assert.Contains(K(18238) + K(18307) + target, w.Dialogs);
+                Assert.Contains(K(19072), w.Dialogs);
+                using (var zip = new ZipArchive(File.OpenRead(target)))
+                {
+                    var store = XDocument.Load(zip.GetEntry("index.xml").Open()).Root;
+                    var folders = store.Descendants("folder").Select(f => string.Join("/", f.AncestorsAndSelf("folder").Reverse().Skip(1).Select(a => (string)a.Attribute("name")))).ToList();
+                    Assert.Equal(new[] { "", "Inbox (4)", "Projects (1)", "Projects (1)/2024 (3)" }, folders.OrderBy(f => f));
+                    Assert.Equal(w.Get<SaveFileDialog>("saveDialog").FileName, (string)store.Attribute("displayName"));
+                }
+            }
+        }
+
+        [Fact]
+        public void MsgBuildsTheFolderTreeAndReportsIt()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = Run(w, 1);
+                Assert.Contains(@"\Output\Convert_To_DOCX_All\\Regular\" + target, w.Dialogs);
+                AssertFolders(target);
+            }
+        }
+
+        [Fact]
+        public void MboxOpensOneMboxFilePerTickedFolderBesideItsFolder()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = Run(w, 4);
+                Assert.Contains(@"\Output\Convert_HTML_FullCSS\\Regular\" + target, w.Dialogs);
+                AssertFolders(target);
+                Assert.True(File.Exists(Path.Combine(target, "Inbox (4)" + K(4630) + "Inbox (4)" + K(27699))));
+                Assert.True(File.Exists(Path.Combine(target, "Projects (1)", "2024 (3)" + K(4630) + "2024 (3)" + K(27699))));
+                Assert.False(File.Exists(Path.Combine(target, "Projects (1)" + K(4630) + "Projects (1)" + K(27699))));
+            }
+        }
+
+        [Fact]
+        public void HtmlBuildsTheFolderTreeAndEndsWithTheCompletionAndTrialNotices()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = Run(w, 6);
+                Assert.Contains(Lang._Lotus_Notes_Completed.Statement() + "\n" + target, w.Dialogs);
+                Assert.Contains(Lang._THis_Report_is_not_save.Statement(), w.Dialogs);
+                AssertFolders(target);
+            }
+        }
+
+        [Fact]
+        public void XpsBuildsTheFolderTreeAndReportsIt()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = Run(w, 8);
+                Assert.Contains(@"\Output\Convert_To_TXT_All\\Regular\" + target, w.Dialogs);
+                AssertFolders(target);
+            }
+        }
+
+        [Fact]
+        public void CsvBuildsTheFolderTreeAndReportsIt()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = Run(w, 12);
+                Assert.Contains(@"\Output\Convert_To_RTF_All\\Regular\" + target, w.Dialogs);
+                AssertFolders(target);
+            }
+        }
+
+        /// <summary>
+        /// The profile is looked for under %APPDATA% + TrData(47440), which under Mono is XDG_CONFIG_HOME
+        /// followed by the digits; a profile is a folder there whose name ends with TrData(47483).
+        /// </summary>
+        [Fact]
+        public void MailClientProfileWarnsWhenNoneIsFoundAndWritesAnMboxTreeNextToTheOneFound()
+        {
+            string config = ExportTests.NewTarget("config");
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try
+            {
+                using (var w = new WizardHost())
+                {
+                    SignInTests.SignInAndLoadTree(w);
+                    w.Tick("Inbox", "2024");
+                    w.PickTarget(15);
+                    Assert.Equal(new[] { K(46151) }, w.Dialogs);
+                    Assert.Equal("", w.Ui(() => w.C<TextBox>("pathTextBox").Text));
+                    string profile = Path.Combine(config + K(47440), "user" + K(47483));
+                    Directory.CreateDirectory(profile);
+                    w.PickTarget(15);
+                    Assert.Equal(profile + K(47500), w.Ui(() => w.C<TextBox>("pathTextBox").Text));
+                    w.Click("cancelButton");
+                    WaitForRun(w);
+                    string store = profile + K(47500) + K(4630) + K(46372) + DateTime.Now.ToString(K(46339));
+                    string tree = store + K(27690);
+                    Assert.Contains(@"\Output\Convert_To_RTF_All\" + tree, w.Dialogs);
+                    Assert.True(File.Exists(store));
+                    Assert.True(File.Exists(tree + K(4630) + "Inbox (4)"));
+                    Assert.True(Directory.Exists(Path.Combine(tree, "Inbox (4)" + K(27690))));
+                    Assert.True(File.Exists(Path.Combine(tree, "Projects (1)" + K(27690) + K(4630) + "2024 (3)")));
+                    Assert.True(Directory.Exists(Path.Combine(tree, "Projects (1)" + K(27690), "2024 (3)" + K(27690))));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+            }
+        }
+    }
+}
