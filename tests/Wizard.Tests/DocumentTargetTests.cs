@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using QuadeRio;
+using Ui.Resources;
+using Xunit;
+
+namespace Wizard.Tests
+{
+    /// <summary>
+    /// The PDF (row 5), DOC (9), RTF (10) and Notes database (13) targets, run through the form.
+    /// In this build each run's per-message step is skipped where the folder tag is cut at
+    /// GetString(4880) (src/Wizard.9.cs:1916), so the converters the messages go through are
+    /// not reached; the tests check what the runs do reach.
+    /// </summary>
+    public class DocumentTargetTests
+    {
+        /// <summary>Converts Inbox to the row's target and waits for the run's thread to end; returns the log lines it added.</summary>
+        static string[] Run(WizardHost w, int row, string target)
+        {
+            string logFile = w.Get<string>("outputFolder") + "exchange_export_log.csv";
+            int logged = File.Exists(logFile) ? File.ReadAllLines(logFile).Length : 0;
+            SignInTests.SignInAndLoadTree(w);
+            w.Tick("Inbox");
+            try
+            {
+                w.PickTarget(row);
+            }
+            catch (Exception e) when (row == 13 && e.GetBaseException() is ArgumentException)
+            {
+                // Row 13's pick stops at its save-dialog filter, a hidden string that is no valid
+                // filter (src/Wizard.21.cs:294), after setting the mode and the database family;
+                // a user sees the error dialog, goes on, and types the path.
+            }
+            w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
+            w.Click("cancelButton");
+            Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
+            Assert.True(w.Get<Thread>("workerThread").Join(TimeSpan.FromSeconds(120)));
+            return File.ReadAllLines(logFile).Skip(logged).ToArray();
+        }
+
+        /// <summary>Runs the action with a new empty temporary folder as the current folder, then restores it.</summary>
+        static void InNewCurrentFolder(Action<string> action)
+        {
+            string saved = Environment.CurrentDirectory;
+            string folder = ExportTests.NewTarget("cwd");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                action(folder);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Theory]
+        [InlineData(5, "Convert_To_DOC_All", 45043)]
+        [InlineData(9, "Convert_To_WPD_All", 45185)]
+        [InlineData(10, "Convert_To_ODT_All", 45220)]
+        public void PdfDocAndRtfRunToTheirCompletionMessageBuildingTheFolderLayout(int row, string named, int modeLine)
+        {
+            using (var w = new WizardHost())
+            {
+                string target = ExportTests.NewTarget("doc" + row);
+                string[] log = Run(w, row, target);
+                Assert.Contains("\\Output\\" + named + "\\\\Regular\\" + target, w.Dialogs);
+                Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")), string.Join("|", w.Dialogs));
+                Assert.False(Directory.Exists(Path.Combine(target, "Sent (2)")));
+                Assert.Equal(new[] { ResourceKeys.GetString(modeLine), ResourceKeys.GetString(26799) + "alice", "\\local\\" + target, "\\local" }, log.Skip(3));
+                Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+            }
+        }
+
+        [Fact]
+        public void WithoutTheConverterProgramTheDocTargetSaysSoAndScansNothing()
+        {
+            string path = Environment.GetEnvironmentVariable("PATH");
+            using (var w = new WizardHost())
+            {
+                string target = ExportTests.NewTarget("noconv");
+                try
+                {
+                    Environment.SetEnvironmentVariable("PATH", "");
+                    string[] log = Run(w, 9, target);
+                    Assert.DoesNotContain(ResourceKeys.GetString(26799) + "alice", log);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                }
+                Assert.Equal(new[] { TheForm.rApp.GetString("MissWord", 152) }, w.Dialogs);
+                Assert.Empty(Directory.GetFileSystemEntries(target));
+            }
+        }
+
+        [Fact]
+        public void NsfCreatesTheDatabaseFromTheTemplateGrantsReaderAccessAndRunsToItsCompletionMessage()
+        {
+            InNewCurrentFolder(folder =>
+            {
+                // The template database a Notes installation ships, as the stand-in keeps one: an
+                // empty folder, named as the code builds it (951 + "Rel", the first three
+                // characters of the stand-in's NotesVersion, + 18923; src/Wizard.5.cs:766).
+                Directory.CreateDirectory(Path.Combine(folder, ResourceKeys.GetString(951) + "Rel" + ResourceKeys.GetString(18923)));
+                using (var w = new WizardHost())
+                {
+                    string target = ExportTests.NewTarget("nsf");
+                    string[] log = Run(w, 13, target);
+                    Assert.Equal(new[] { ResourceKeys.GetString(18238) + ResourceKeys.GetString(18307) + target, ResourceKeys.GetString(19072) }, w.Dialogs);
+                    Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")));
+                    Assert.Contains(ResourceKeys.GetString(18932), File.ReadAllText(Path.Combine(target, "acl.txt")));
+                    Assert.Equal(new[] { ResourceKeys.GetString(45353), ResourceKeys.GetString(26799) + "alice", ResourceKeys.GetString(18020) + target, ResourceKeys.GetString(18114) }, log.Skip(3));
+                    Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+                }
+            });
+        }
+
+        [Fact]
+        public void NsfWithoutATemplateReportsTheCreateFailureAndLeavesNoDatabase()
+        {
+            InNewCurrentFolder(folder =>
+            {
+                using (var w = new WizardHost())
+                {
+                    string target = ExportTests.NewTarget("nsf");
+                    string[] log = Run(w, 13, target);
+                    Assert.Equal(new[] { ResourceKeys.GetString(18947) }, w.Dialogs);
+                    Assert.False(Directory.Exists(target));
+                    Assert.Equal(new[] { ResourceKeys.GetString(45353) }, log.Skip(3));
+                    Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+                }
+            });
+        }
+    }
+}
