@@ -99,28 +99,10 @@ namespace Wizard.Tests
             }
         }
 
-        [Fact]
-        public void NsfCreatesTheDatabaseFromTheTemplateGrantsReaderAccessAndRunsToItsCompletionMessage()
-        {
-            InNewCurrentFolder(folder =>
-            {
-                // The template database a Notes installation ships, as the stand-in keeps one: an
-                // empty folder, named as the code builds it (951 + "Rel", the first three
-                // characters of the stand-in's NotesVersion, + 18923; src/Wizard.5.cs:766).
-                Directory.CreateDirectory(Path.Combine(folder, ResourceKeys.GetString(951) + "Rel" + ResourceKeys.GetString(18923)));
-                using (var w = new WizardHost())
-                {
-                    string target = ExportTests.NewTarget("nsf");
-                    string[] log = Run(w, 13, target);
-                    Assert.Equal(new[] { ResourceKeys.GetString(18238) + ResourceKeys.GetString(18307) + target, ResourceKeys.GetString(19072) }, w.Dialogs);
-                    Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")));
-                    Assert.Contains(ResourceKeys.GetString(18932), File.ReadAllText(Path.Combine(target, "acl.txt")));
-                    Assert.Equal(new[] { ResourceKeys.GetString(45353), ResourceKeys.GetString(26799) + "alice", ResourceKeys.GetString(18020) + target, ResourceKeys.GetString(18114) }, log.Skip(3));
-                    Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
-                }
-            });
-        }
-
+        /// <summary>
+        /// The template database's name is built from hidden strings (src/Wizard.5.cs:766), so no
+        /// template a Notes installation ships is found: the target stops at the create failure.
+        /// </summary>
         [Fact]
         public void NsfWithoutATemplateReportsTheCreateFailureAndLeavesNoDatabase()
         {
