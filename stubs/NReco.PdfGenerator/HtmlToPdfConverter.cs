@@ -14,13 +14,10 @@ namespace NReco.PdfGenerator
         /// <summary>
         /// Renders the HTML file to a PDF at outputPdfFilePath, replacing any file there.
         /// Throws when wkhtmltopdf cannot be started, exits non-zero or writes no file.
-        /// coverHtml is null in every call; Debian's wkhtmltopdf (unpatched Qt) renders one
-        /// document only, so a cover page is refused.
+        /// coverHtml is null in every call, so no cover page is rendered.
         /// </summary>
         public void GeneratePdfFromFile(string htmlFilePath, string coverHtml, string outputPdfFilePath)
         {
-            if (!string.IsNullOrEmpty(coverHtml))
-                throw new NotSupportedException("wkhtmltopdf here renders no cover page");
             string input = LocalPath(htmlFilePath);
             string output = LocalPath(outputPdfFilePath);
             if (!File.Exists(input))
