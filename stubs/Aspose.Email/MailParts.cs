@@ -1,5 +1,6 @@
 // Stands in for the parts of Aspose.Email's message model (namespace Aspose.Email) around MailMessage:
 // addresses, save options, attachments and linked (inline) resources, each over MimeKit objects.
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -135,18 +136,31 @@ namespace Aspose.Email
         }
     }
 
-    public class AttachmentCollection
+    // The list behind each of the library's collections, walked with foreach.
+    public abstract class ItemCollection<T> : IEnumerable<T>
     {
-        private readonly List<Attachment> items;
+        internal readonly List<T> Items;
 
-        internal AttachmentCollection(IEnumerable<Attachment> items)
+        internal ItemCollection(IEnumerable<T> items)
         {
-            this.items = items.ToList();
+            Items = items.ToList();
         }
 
-        public IEnumerator<Attachment> GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
-            return items.GetEnumerator();
+            return Items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public class AttachmentCollection : ItemCollection<Attachment>
+    {
+        internal AttachmentCollection(IEnumerable<Attachment> items) : base(items)
+        {
         }
     }
 
@@ -176,18 +190,10 @@ namespace Aspose.Email
         }
     }
 
-    public class LinkedResourceCollection
+    public class LinkedResourceCollection : ItemCollection<LinkedResource>
     {
-        private readonly List<LinkedResource> items;
-
-        internal LinkedResourceCollection(IEnumerable<LinkedResource> items)
+        internal LinkedResourceCollection(IEnumerable<LinkedResource> items) : base(items)
         {
-            this.items = items.ToList();
-        }
-
-        public IEnumerator<LinkedResource> GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 

@@ -127,23 +127,15 @@ namespace Aspose.Email.Mapi
         }
     }
 
-    public class MapiAttachmentCollection
+    public class MapiAttachmentCollection : ItemCollection<MapiAttachment>
     {
-        private readonly List<MapiAttachment> items;
-
-        internal MapiAttachmentCollection(IEnumerable<MapiAttachment> items)
+        internal MapiAttachmentCollection(IEnumerable<MapiAttachment> items) : base(items)
         {
-            this.items = items.ToList();
         }
 
         public int Count
         {
-            get { return items.Count; }
-        }
-
-        public IEnumerator<MapiAttachment> GetEnumerator()
-        {
-            return items.GetEnumerator();
+            get { return Items.Count; }
         }
     }
 

@@ -1,7 +1,6 @@
 // Stands in for Aspose.Email.Clients.Exchange: the folder, mailbox and message descriptors the EWS stand-in
 // (WebService.cs) hands out. Folder URIs are IMAP folder full names on the mail server behind that stand-in.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using MailKit;
 
@@ -27,23 +26,10 @@ namespace Aspose.Email.Clients.Exchange
         public string Uri { get; }
     }
 
-    public class ExchangeFolderInfoCollection : IEnumerable<ExchangeFolderInfo>
+    public class ExchangeFolderInfoCollection : ItemCollection<ExchangeFolderInfo>
     {
-        private readonly List<ExchangeFolderInfo> folders;
-
-        internal ExchangeFolderInfoCollection(List<ExchangeFolderInfo> folders)
+        internal ExchangeFolderInfoCollection(List<ExchangeFolderInfo> folders) : base(folders)
         {
-            this.folders = folders;
-        }
-
-        public IEnumerator<ExchangeFolderInfo> GetEnumerator()
-        {
-            return folders.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 

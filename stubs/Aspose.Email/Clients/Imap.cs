@@ -2,7 +2,6 @@
 // The client connects and signs in on its first call, so a wrong host, port or password throws there.
 // Folder names are full paths with the server's separator ('\' in a name is taken as that separator).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using MailKit;
 using MailKit.Security;
@@ -163,23 +162,10 @@ namespace Aspose.Email.Clients.Imap
         public int TotalMessageCount { get; }
     }
 
-    public class ImapFolderInfoCollection : IEnumerable<ImapFolderInfo>
+    public class ImapFolderInfoCollection : ItemCollection<ImapFolderInfo>
     {
-        private readonly List<ImapFolderInfo> folders;
-
-        internal ImapFolderInfoCollection(List<ImapFolderInfo> folders)
+        internal ImapFolderInfoCollection(List<ImapFolderInfo> folders) : base(folders)
         {
-            this.folders = folders;
-        }
-
-        public IEnumerator<ImapFolderInfo> GetEnumerator()
-        {
-            return folders.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 
