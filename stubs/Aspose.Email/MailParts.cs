@@ -30,29 +30,26 @@ namespace Aspose.Email
         }
     }
 
-    public class MailAddressCollection
+    public class MailAddressCollection : ItemCollection<MailAddress>
     {
-        private readonly List<MailAddress> addresses;
-
-        internal MailAddressCollection(IEnumerable<InternetAddress> list)
+        internal MailAddressCollection(IEnumerable<InternetAddress> list) : base(list.Select(a => new MailAddress(a)))
         {
-            addresses = list.Select(a => new MailAddress(a)).ToList();
         }
 
         public int Count
         {
-            get { return addresses.Count; }
+            get { return Items.Count; }
         }
 
         public MailAddress this[int index]
         {
-            get { return addresses[index]; }
+            get { return Items[index]; }
         }
 
         // The addresses joined with ", ".
         public override string ToString()
         {
-            return string.Join(", ", addresses);
+            return string.Join(", ", Items);
         }
     }
 
