@@ -14,25 +14,22 @@ namespace Wizard.Tests
     /// <summary>
     /// Runs the real Wizard form on a UI thread with a message loop, as Program.Main does, and
     /// lets a test act on it as a user would. Every message box that appears is recorded and
-    /// answered with <see cref="Answer"/>.
+    /// closed with the result OK.
     /// </summary>
     public sealed class WizardHost : IDisposable
     {
         static readonly object gate = new object();
         static Control ui;
         static readonly List<string> shown = new List<string>();
-        static DialogResult answer = DialogResult.OK;
 
         public QuadeRio.Wizard Form { get; private set; }
-
-        public DialogResult Answer { set { lock (shown) answer = value; } }
 
         public WizardHost()
         {
             StartUiThread();
-            lock (shown) { shown.Clear(); answer = DialogResult.OK; }
+            lock (shown) shown.Clear();
             Form = Ui(() => { var f = new QuadeRio.Wizard(); f.Show(); return f; });
-            Pause(300);
+            Thread.Sleep(300);
         }
 
         static void StartUiThread()
@@ -69,13 +66,9 @@ namespace Wizard.Tests
                 if (f.GetType().Name != "MessageBoxForm" || f.Tag as string == "answered")
                     continue;
                 f.Tag = "answered";
-                DialogResult result;
                 lock (shown)
-                {
                     shown.Add((string)messageText.GetValue(f));
-                    result = answer;
-                }
-                f.BeginInvoke(new Action(() => f.DialogResult = result));
+                f.BeginInvoke(new Action(() => f.DialogResult = DialogResult.OK));
             }
         }
 
@@ -110,11 +103,6 @@ namespace Wizard.Tests
             if (f != null)
                 return f.GetValue(Form);
             return t.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
-        }
-
-        public void Set(string name, object value)
-        {
-            Ui(() => typeof(QuadeRio.Wizard).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value));
         }
 
         /// <summary>A control of the form, to be used inside <see cref="Ui"/>.</summary>
@@ -189,11 +177,6 @@ namespace Wizard.Tests
         public bool WaitForDialog(string text, int seconds = 60)
         {
             return WaitFor(() => Array.Exists(Dialogs, d => d != null && d.Contains(text)), seconds);
-        }
-
-        public static void Pause(int ms)
-        {
-            Thread.Sleep(ms);
         }
 
         public void Dispose()
