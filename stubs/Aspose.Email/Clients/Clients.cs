@@ -14,6 +14,27 @@ namespace Aspose.Email.Clients
         Auto
     }
 
+    // A message's summary as the server's envelope gives it: what ImapMessageInfo and
+    // ExchangeMessageInfo both hold.
+    public abstract class MessageSummaryInfo
+    {
+        internal MessageSummaryInfo(IMessageSummary summary)
+        {
+            Subject = summary.Envelope.Subject;
+            From = new MailAddressCollection(summary.Envelope.From);
+            To = new MailAddressCollection(summary.Envelope.To);
+            InternalDate = summary.InternalDate.HasValue ? MailMessage.ToLocal(summary.InternalDate.Value) : DateTime.MinValue;
+        }
+
+        public string Subject { get; }
+
+        public MailAddressCollection From { get; }
+
+        public MailAddressCollection To { get; }
+
+        public DateTime InternalDate { get; }
+    }
+
     internal static class MailSession
     {
         // Connects and signs in; a failed connection or login throws and leaves nothing open.

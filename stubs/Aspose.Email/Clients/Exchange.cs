@@ -56,23 +56,10 @@ namespace Aspose.Email.Clients.Exchange
         public string TasksUri { get; }
     }
 
-    // A message's summary as the server's envelope gives it.
-    public class ExchangeMessageInfo
+    public class ExchangeMessageInfo : MessageSummaryInfo
     {
-        internal ExchangeMessageInfo(IMessageSummary summary)
+        internal ExchangeMessageInfo(IMessageSummary summary) : base(summary)
         {
-            Subject = summary.Envelope.Subject;
-            From = new MailAddressCollection(summary.Envelope.From);
-            To = new MailAddressCollection(summary.Envelope.To);
-            InternalDate = summary.InternalDate.HasValue ? MailMessage.ToLocal(summary.InternalDate.Value) : DateTime.MinValue;
         }
-
-        public string Subject { get; }
-
-        public MailAddressCollection From { get; }
-
-        public MailAddressCollection To { get; }
-
-        public DateTime InternalDate { get; }
     }
 }

@@ -169,23 +169,10 @@ namespace Aspose.Email.Clients.Imap
         }
     }
 
-    // A message's summary as the server's envelope gives it.
-    public class ImapMessageInfo
+    public class ImapMessageInfo : MessageSummaryInfo
     {
-        internal ImapMessageInfo(IMessageSummary summary)
+        internal ImapMessageInfo(IMessageSummary summary) : base(summary)
         {
-            Subject = summary.Envelope.Subject;
-            From = new MailAddressCollection(summary.Envelope.From);
-            To = new MailAddressCollection(summary.Envelope.To);
-            InternalDate = summary.InternalDate.HasValue ? MailMessage.ToLocal(summary.InternalDate.Value) : DateTime.MinValue;
         }
-
-        public string Subject { get; }
-
-        public MailAddressCollection From { get; }
-
-        public MailAddressCollection To { get; }
-
-        public DateTime InternalDate { get; }
     }
 }
