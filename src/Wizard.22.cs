@@ -40,7 +40,8 @@ namespace QuadeRio
 
         /// <summary>
         /// Shows the sign-in state: 0 connecting, 1 signed in (the folder page opens and the tree
-        /// worker starts), -1 failed (the inputs that the start click locked are given back).
+        /// worker starts), -1 failed. When the sign-in ends either way, the inputs that the start click
+        /// locked are given back.
         /// </summary>
         void UpdateAuthStatus(int status)
         {
@@ -68,6 +69,9 @@ namespace QuadeRio
             {
                 connectionStatusLabel.ForeColor = Color.Red;
                 connectionStatusLabel.Text = "Authentication failed";
+            }
+            if (status != 0)
+            {
                 firstInputBox.Enabled = true;
                 filterTextBox.Enabled = true;
                 confirmCheck.Enabled = true;

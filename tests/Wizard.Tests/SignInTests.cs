@@ -19,10 +19,10 @@ namespace Wizard.Tests
             w.Click("startButton");
         }
 
-        /// <summary>Signs in as alice and waits until the tree worker has filled the folder tree.</summary>
-        internal static void SignInAndLoadTree(WizardHost w)
+        /// <summary>Signs in (as alice unless told) and waits until the tree worker has filled the folder tree.</summary>
+        internal static void SignInAndLoadTree(WizardHost w, string user = "alice", string password = "alice123")
         {
-            SignIn(w, "alice", "alice123");
+            SignIn(w, user, password);
             Assert.True(w.WaitFor(() => w.C<TabControl>("mainTabs").SelectedIndex == 1 && w.C<TreeView>("folderTree").Nodes.Count > 0
                 && !w.C<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy), "the folder tree did not load");
         }
@@ -68,6 +68,25 @@ namespace Wizard.Tests
                 Assert.True(w.Ui(() => w.C<TextBox>("firstInputBox").Enabled && w.C<TextBox>("filterTextBox").Enabled));
                 Assert.False(w.Ui(() => w.C<TabControl>("mainTabs").TabPages[1].Enabled));
                 Assert.Equal(0, w.Ui(() => w.C<TreeView>("folderTree").Nodes.Count));
+            }
+        }
+
+        [Fact]
+        public void AfterASignInAndResetAnotherAccountCanSignIn()
+        {
+            using (var w = new WizardHost())
+            {
+                SignInAndLoadTree(w);
+                w.Ui(() => w.C<TabControl>("mainTabs").SelectedIndex = 0);
+                WizardHost.Answer = DialogResult.Yes;
+                w.Click("cancelButton2");
+                Assert.Equal(0, w.Ui(() => w.C<TreeView>("folderTree").Nodes.Count));
+                Assert.True(w.Ui(() => w.C<TextBox>("firstInputBox").Enabled && w.C<TextBox>("filterTextBox").Enabled
+                    && w.C<CheckBox>("confirmCheck").Enabled), "the inputs stay locked after the reset");
+                SignInAndLoadTree(w, "bob", "bob123");
+                var labels = w.Ui(() => Labels(w.C<TreeView>("folderTree").Nodes));
+                Assert.Contains(labels, l => l.Trim().StartsWith("Inbox ("));
+                Assert.DoesNotContain(labels, l => l.Contains("Projects"));
             }
         }
 

@@ -22,12 +22,16 @@ namespace Wizard.Tests
         static Control ui;
         static readonly List<string> shown = new List<string>();
 
+        /// <summary>The answer given to the message boxes that appear next: OK, or Yes to a question.</summary>
+        public static DialogResult Answer = DialogResult.OK;
+
         public QuadeRio.Wizard Form { get; private set; }
 
         public WizardHost()
         {
             StartUiThread();
             lock (shown) shown.Clear();
+            Answer = DialogResult.OK;
             Form = Ui(() => { var f = new QuadeRio.Wizard(); f.Show(); return f; });
             Thread.Sleep(300);
         }
@@ -68,7 +72,7 @@ namespace Wizard.Tests
                 f.Tag = "answered";
                 lock (shown)
                     shown.Add((string)messageText.GetValue(f));
-                f.BeginInvoke(new Action(() => f.DialogResult = DialogResult.OK));
+                f.BeginInvoke(new Action(() => f.DialogResult = Answer));
             }
         }
 
