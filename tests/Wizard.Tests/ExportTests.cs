@@ -67,6 +67,36 @@ namespace Wizard.Tests
             }
         }
 
+        [Fact]
+        public void ATickedSubjectFilterWithNoTextWarnsAndStartsNothingUntilASubjectIsTyped()
+        {
+            using (var w = new WizardHost())
+            {
+                string target = NewTarget("filter");
+                SignInTests.SignInAndLoadTree(w);
+                w.Tick("Inbox");
+                w.PickTarget(2);
+                w.Ui(() =>
+                {
+                    w.C<TextBox>("pathTextBox").Text = target;
+                    w.C<CheckBox>("advancedCheck").Checked = true;
+                    w.C<CheckBox>("archiveCheckBox").Checked = true;
+                });
+                w.Click("cancelButton");
+                Assert.True(w.WaitForDialog(ResourceKeys.GetString(44450)));
+                Assert.Null(w.Get<Thread>("workerThread"));
+                Assert.False(Directory.Exists(target));
+                Assert.True(w.Ui(() => w.C<Button>("cancelButton").Enabled && w.C<Button>("cancelButton").Text == "Convert"
+                    && !w.C<ProgressBar>("progressBar").Visible));
+                w.Ui(() => w.C<TextBox>("subjectTextBox").Text = "status");
+                w.Click("cancelButton");
+                Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
+                Assert.True(w.WaitForDialog(target), string.Join("|", w.Dialogs));
+                Assert.True(WaitForReset(w));
+                Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")));
+            }
+        }
+
         [Theory]
         [InlineData(16, 46391)]
         [InlineData(14, 27761)]
