@@ -169,6 +169,12 @@ namespace Aspose.Email.Clients
             return result;
         }
 
+        // APPEND, dated as the message when it has a date; the new message's UID, or null when the server does not say.
+        internal static UniqueId? Append(IMailFolder folder, MimeKit.MimeMessage mime, MessageFlags flags)
+        {
+            return mime.Date == DateTimeOffset.MinValue ? folder.Append(mime, flags) : folder.Append(mime, flags, mime.Date);
+        }
+
         // Message count from STATUS; -1 for a folder that cannot hold messages (and the namespace root "").
         internal static int Count(IMailFolder folder)
         {

@@ -114,11 +114,7 @@ namespace Aspose.Email.Clients.Imap
         // APPEND as read, dated as the message; returns the new message's UID ("" when the server does not say).
         public string AppendMessage(string folderName, MailMessage message)
         {
-            IMailFolder folder = Folder(folderName);
-            MimeMessage mime = message.Mime;
-            UniqueId? uid = mime.Date == DateTimeOffset.MinValue
-                ? folder.Append(mime, MessageFlags.Seen)
-                : folder.Append(mime, MessageFlags.Seen, mime.Date);
+            UniqueId? uid = MailSession.Append(Folder(folderName), message.Mime, MessageFlags.Seen);
             return uid.HasValue ? uid.Value.Id.ToString() : string.Empty;
         }
 

@@ -189,10 +189,7 @@ namespace Aspose.Email.Clients.Exchange.WebService
         public string AppendMessage(string folderUri, MailMessage message)
         {
             IMailFolder folder = Folder(folderUri);
-            MimeMessage mime = message.Mime;
-            UniqueId? uid = mime.Date == DateTimeOffset.MinValue
-                ? folder.Append(mime, MessageFlags.None)
-                : folder.Append(mime, MessageFlags.None, mime.Date);
+            UniqueId? uid = MailSession.Append(folder, message.Mime, MessageFlags.None);
             return uid.HasValue ? ItemUri(folder.FullName, uid.Value.Validity, uid.Value.Id) : string.Empty;
         }
 
