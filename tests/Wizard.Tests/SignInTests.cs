@@ -85,8 +85,9 @@ namespace Wizard.Tests
                     && w.C<CheckBox>("confirmCheck").Enabled), "the inputs stay locked after the reset");
                 SignInAndLoadTree(w, "bob", "bob123");
                 var labels = w.Ui(() => Labels(w.C<TreeView>("folderTree").Nodes));
-                Assert.Contains(labels, l => l.Trim().StartsWith("Inbox ("));
-                Assert.DoesNotContain(labels, l => l.Contains("Projects"));
+                // bob's own, empty Inbox and not alice's folders; the upload tests may have left folders in bob's account.
+                Assert.Contains("  Inbox (0)", labels);
+                Assert.DoesNotContain("  Projects (1)", labels);
             }
         }
 
