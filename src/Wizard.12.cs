@@ -381,8 +381,7 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// While workerThread is alive it is paused during the warning, then resumed, and closing
-        /// is cancelled. Otherwise, or when inspecting the thread throws, the user confirms: Yes
+        /// While workerThread is alive it runs on during the warning, and closing is cancelled. Otherwise, or when inspecting the thread throws, the user confirms: Yes
         /// ends every running process whose lowercase name contains the given text and lets the
         /// close continue; No cancels it.
         /// </summary>
@@ -397,10 +396,8 @@ namespace QuadeRio
                     {
                         if (workerThread.IsAlive)
                         {
-                            workerThread.Suspend();
                             completed = true;
                             var ddd = MessageBox.Show(Lang._You_can_not_close.Statement(), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            workerThread.Resume();
                             e.Cancel = true;
                         }
                     }
@@ -420,7 +417,7 @@ namespace QuadeRio
                         {
                             string s1 = p.ProcessName.ToLower();
                             if (s1.Contains("zs1"))
-                                p.Kill();
+                                try { p.Kill(); } catch { }
                         }
                     }
                     else

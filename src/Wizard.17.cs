@@ -81,14 +81,14 @@ namespace QuadeRio {
                     second = oMail.Date.Second.ToString();
                 }
                 else {
-                    // DeliveryTime.Date is truncated to midnight, so Hour, minute and second are
-                    // always "0" on this path.
+                    // The time parts come from DeliveryTime itself, not from its Date, which is
+                    // truncated to midnight.
                     date = msg.DeliveryTime.Date.Day.ToString();
                     month = msg.DeliveryTime.Date.Month.ToString();
                     Year = msg.DeliveryTime.Date.Year.ToString();
-                    Hour = msg.DeliveryTime.Date.Hour.ToString();
-                    minute = msg.DeliveryTime.Date.Minute.ToString();
-                    second = msg.DeliveryTime.Date.Second.ToString();
+                    Hour = msg.DeliveryTime.Hour.ToString();
+                    minute = msg.DeliveryTime.Minute.ToString();
+                    second = msg.DeliveryTime.Second.ToString();
                 }
             }
             catch {
@@ -114,12 +114,12 @@ namespace QuadeRio {
                 fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(16748) + Hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
             }
             if (filenameFormat == 5) {
-                // Formats 5 and 6 join Hour and minute with nothing between, so 9:05 gives "95"
-                // and 19:05 gives "195".
-                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour + minute;
+                // Formats 5 and 6 join Hour and minute with nothing between, each padded to two
+                // digits, so 9:05 gives "0905" and 19:05 gives "1905".
+                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 6) {
-                fileName = sendlast + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour + minute;
+                fileName = sendlast + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 7) {
                 fileName = month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + sendlast;
@@ -224,6 +224,8 @@ namespace QuadeRio {
             filterGroup.Visible = false;
             actionGroup.Visible = false;
             domainBox.Text = ResourceKeys.GetString(11507);
+            domainBox.Visible = true;
+            captionLabel.Visible = true;
             optionalTextBox.Text = string.Empty;
             detailLabel2.Text = ResourceKeys.GetString(12114);
             firstInputLabel.Text = ResourceKeys.GetString(12201);
@@ -322,15 +324,16 @@ namespace QuadeRio {
                 cancelButton2.Enabled = false;
                 confirmCheck.Enabled = false;
                 // Mode 16 reads domainBox as a port. Text that is not a number, or a value above
-                // 32767, makes Convert.ToInt16 throw. The outer catch then enables the start
-                // button again.
+                // 65535, makes Convert.ToUInt16 throw. The outer catch then enables the inputs
+                // again.
                 if (modeIndex == 16) {
                     if (domainBox.Text == string.Empty) {
                         MessageBox.Show(ResourceKeys.GetString(40714), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         startButton.Enabled = true;
+                        firstInputBox.Enabled = filterTextBox.Enabled = cancelButton2.Enabled = confirmCheck.Enabled = true;
                         return;
                     }
-                    imapPort = Convert.ToInt16(domainBox.Text);
+                    imapPort = Convert.ToUInt16(domainBox.Text);
                 }
                 // The thread is only created here. Start comes after firstInputValue, exchangeUrl
                 // and the trimmed folder name are set, so ConnectAccount reads the final values.
@@ -349,8 +352,9 @@ namespace QuadeRio {
                 exportThread.Start();
             }
             catch {
-                // On any failure only the start button is enabled again.
+                // On any failure the start button and the inputs are enabled again.
                 startButton.Enabled = true;
+                firstInputBox.Enabled = filterTextBox.Enabled = cancelButton2.Enabled = confirmCheck.Enabled = true;
             }
         }
     }

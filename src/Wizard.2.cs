@@ -52,6 +52,7 @@ namespace QuadeRio
                     }
                     catch
                     { }  // Ignore; use the default defined earlier.
+                    aKey.Close();
 
                 }
             }

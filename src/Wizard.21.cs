@@ -228,7 +228,7 @@ namespace QuadeRio
                 pathTextBox.Text = firstpart;
 
                 // Modes 22 and 23 show the account box under the caption from TrData(17865). They
-                // leave the path label and comment box hidden.
+                // leave the path label and the comment box and label hidden.
                 if ((exportMode == 22) || (exportMode == 23))
                 {
                     accountLabel.Visible = true;
@@ -236,6 +236,7 @@ namespace QuadeRio
                     accountBox.Visible = true;
                     pathLabel.Visible = false;
                     commentTextBox.Visible = false;
+                    commentLabel.Visible = false;
                     return;
                 }
 

@@ -37,19 +37,18 @@ namespace QuadeRio
 					{
 						if (this.workerThread.IsAlive)
 						{
-							// The thread stays paused until the warning is closed; flag then skips
-							// the kill prompt.
-							this.workerThread.Suspend();
+							// The thread runs on while the warning is shown, since suspending it
+							// could stop it inside a lock the UI needs; flag then skips the kill
+							// prompt.
 							flag = true;
 							string text = ResourceKeys.GetString(8202);
 							MessageBoxButtons buttons = MessageBoxButtons.OK;
 							DialogResult dialogResult = MessageBox.Show(text, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
-							this.workerThread.Resume();
 						}
 					}
 					catch
 					{
-						// If Suspend or Resume throws, the kill prompt is shown instead.
+						// If the warning throws, the kill prompt is shown instead.
 						flag = false;
 					}
 				}
@@ -63,13 +62,14 @@ namespace QuadeRio
 						Process[] processes = Process.GetProcesses();
 						foreach (Process process in processes)
 						{
-							// Matching uses the lowercased process name; a failed Kill lands in
-							// the outer catch and ends the loop.
+							// Matching uses the lowercased process name; a failed Kill is skipped
+							// and the loop goes on.
 							bool flag2 = process.ProcessName.ToLower().Contains(ResourceKeys.GetString(8419));
 							if (flag2)
 							{
-								process.Kill();
+								try { process.Kill(); } catch { }
 							}
+							process.Dispose();
 						}
 					}
 				}

@@ -24,25 +24,17 @@ namespace QuadeRio
             try
             {
                 // When cancelButton shows the caption this method gives it at launch, a job is
-                // treated as running, so the click pauses it and asks a question instead of
-                // starting another job.
+                // treated as running, so the click asks a question instead of starting another
+                // job. The job runs on while the question is shown: suspending its thread could
+                // stop it inside a lock the UI needs.
                 if (cancelButton.Text == StringResources.ResourceKeys.GetString(13422))
                 {
-                    // workerThread may be null here, for example when the running job was started
-                    // through exportWorker; then nothing is suspended and only the flag below is
-                    // set.
-                    if (workerThread != null)
-                        workerThread.Suspend();
                     // Yes sets isDirectoryScanned to true and any other answer sets it to false,
                     // so each pause overwrites the choice made at an earlier pause.
                     if (MessageBox.Show(StringResources.ResourceKeys.GetString(35436), dialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         isDirectoryScanned = true;
                     else
                         isDirectoryScanned = false;
-                    // The thread is resumed only after the dialog closes, so it stays frozen for
-                    // as long as the question is on screen.
-                    if (workerThread != null)
-                        workerThread.Resume();
                 }
                 else
                 {
