@@ -71,7 +71,9 @@ namespace QuadeRio
 
                 try
                 {
-                    outputBuf = outputBuf + qtChar.ToString() + message.Subject + qtChar.ToString() + sepChar.ToString();
+                    // Quotes are stripped, as in the fields below, so the subject cannot end its
+                    // field early.
+                    outputBuf = outputBuf + qtChar.ToString() + message.Subject.Replace("\"", "") + qtChar.ToString() + sepChar.ToString();
                 }
                 catch
                 {

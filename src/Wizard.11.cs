@@ -85,7 +85,7 @@ namespace QuadeRio
                 {
                     // If winword.exe cannot be started, Process.Start throws into the outer catch,
                     // which shows the error and calls ResetForm a second time.
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
 
 
@@ -149,7 +149,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
                 if (Directory.Exists(lRes))
                 {
@@ -203,7 +203,7 @@ namespace QuadeRio
                 }
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
-                    System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 
                 if (Directory.Exists(lRes))
                     System.Diagnostics.Process.Start("explorer.exe", lRes);
@@ -254,7 +254,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
                 if (Directory.Exists(lRes))
                 {
@@ -307,7 +307,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
 
 
@@ -361,8 +361,8 @@ namespace QuadeRio
                 ReadFolderStructure(7, null, null, pathTextBox.Text, "", "", null, null, null);
                 try
                 {
-                    // CloseWord is reached only when ReadFolderStructure returns normally; an
-                    // exception from the scan goes to the outer catch without passing here, and a
+                    // CloseWord is reached here when ReadFolderStructure returns normally; an
+                    // exception from the scan goes to the outer catch, which closes Word too. A
                     // failure inside CloseWord itself is swallowed.
                     officeConverter.CloseWord();
                 }
@@ -391,16 +391,16 @@ namespace QuadeRio
                 DialogResult dr = TopMostMessageBox.Show(lClasssicWPD, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    // In this mode the second notice shows the literal text Openning rather than
-                    // the GetString lookup the other modes use.
-                    lClasssicWPD = "Openning";
+                    // As in the other modes, the second notice text comes from the GetString
+                    // lookup.
+                    lClasssicWPD = TheForm.rApp.GetString("Openning", 137);
                     DialogResult dr1 = TopMostMessageBox.Show(lClasssicWPD, dialogTitle);
                 }
 
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
                 // As in the other modes, Explorer opens the scanned folder, not the output folder
                 // named in the message.
@@ -410,6 +410,7 @@ namespace QuadeRio
             catch (Exception exc)
             {
                 DialogResult dr = System.Windows.Forms.MessageBox.Show(exc.Message);
+                try { officeConverter.CloseWord(); } catch { };
                 ResetForm();
             }
             }
@@ -446,8 +447,8 @@ namespace QuadeRio
                 ReadFolderStructure(8, null, null, pathTextBox.Text, "", "", null, null, null);
                 try
                 {
-                    // Word is closed only after a scan that returns normally; errors from closing
-                    // are ignored.
+                    // Word is closed here after a scan that returns normally, and in the outer
+                    // catch after one that throws; errors from closing are ignored.
                     officeConverter.CloseWord();
                 }
                 catch { };
@@ -482,7 +483,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
                 if (Directory.Exists(lResOdt))
                 {
@@ -492,6 +493,7 @@ namespace QuadeRio
             catch (Exception exc)
             {
                 DialogResult dr = System.Windows.Forms.MessageBox.Show(exc.Message);
+                try { officeConverter.CloseWord(); } catch { };
                 ResetForm();
             }
             }
@@ -530,7 +532,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
 
                 }
                 if (Directory.Exists(lResWpd))
@@ -587,7 +589,7 @@ namespace QuadeRio
                 String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
                 if (File.Exists(lSrcDir))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", lSrcDir);
+                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
                 }
 
                 // A path with surrounding spaces may fail this check even though the trimmed form

@@ -1798,20 +1798,19 @@ namespace QuadeRio
                                         }
                                         strBuffer13 = strBuffer13.Trim();
                                         // Final level: the mbox path and directory are built the
-                                        // same way. An existing mbox file ends the walk without
-                                        // opening a new writer, while a missing one gets a fresh
-                                        // MboxrdStorageWriter.
+                                        // same way. An existing mbox file, e.g. from an earlier
+                                        // run, is opened for appending, while a missing one gets
+                                        // a fresh MboxrdStorageWriter.
                                         string newPath = folderPath + ResourceKeys.GetString(4630) + strBuffer13;
                                         folderPath = folderPath + '\\' + strBuffer13 + ResourceKeys.GetString(27690);
                                         DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                         searchText = newPath;
-                                        if (File.Exists(searchText)) break;
                                         if (mboxWriter != null)
                                         {
                                             mboxWriter.Dispose();
                                             mboxWriter = null;
                                         }
-                                        mboxWriter = new MboxrdStorageWriter(searchText, false);
+                                        mboxWriter = File.Exists(searchText) ? new MboxrdStorageWriter(new FileStream(searchText, FileMode.Append), false) : new MboxrdStorageWriter(searchText, false);
                                         break;
                                     }
                                 }
@@ -1889,17 +1888,14 @@ namespace QuadeRio
 
                             string mboxFileName = folderPath + ResourceKeys.GetString(4630) + pathTempMailMessages2 + ResourceKeys.GetString(27699);
 
-                            // A new writer is created only when the file does not exist yet, after
-                            // the previous one is disposed.
-                            if (!File.Exists(mboxFileName))
+                            // A new writer is created after the previous one is disposed; an
+                            // existing file is opened for appending.
+                            if (mboxWriter != null)
                             {
-                                if (mboxWriter != null)
-                                {
-                                    mboxWriter.Dispose();
-                                    mboxWriter = null;
-                                }
-                                mboxWriter = new MboxrdStorageWriter(mboxFileName, false);
+                                mboxWriter.Dispose();
+                                mboxWriter = null;
                             }
+                            mboxWriter = File.Exists(mboxFileName) ? new MboxrdStorageWriter(new FileStream(mboxFileName, FileMode.Append), false) : new MboxrdStorageWriter(mboxFileName, false);
                         }
 
                         try
@@ -2856,7 +2852,8 @@ namespace QuadeRio
                                                                 // The attachment is written before being listed, so
                                                                 // the header lists the name actually used on disk,
                                                                 // including any irow7 prefix.
-                                                                objMapiModified_Att.Save(attachmentPath);
+                                                                if (attachmentFullname.Length > 0)
+                                                                    objMapiModified_Att.Save(attachmentPath);
 
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
@@ -2997,7 +2994,7 @@ namespace QuadeRio
                                                             }
                                                             else
                                                             {
-                                                                pathTempMailMessages55 = folderPath + ResourceKeys.GetString(4630) + irow7.ToString() + ResourceKeys.GetString(30302);
+                                                                pathTempMailMessages55 = folderPath + ResourceKeys.GetString(4630) + irow7.ToString() + ResourceKeys.GetString(30354);
                                                             }
 
                                                             // MailPrinter with no formatting flags renders the
@@ -3067,7 +3064,8 @@ namespace QuadeRio
                                                                     attachmentFullname = irow7.ToString() + ResourceKeys.GetString(25734) + attachmentFullname;
                                                                     attachmentPath = attachmentFolder + ResourceKeys.GetString(4630) + attachmentFullname;
                                                                 }
-                                                                objMapiModified_Att.Save(attachmentPath);
+                                                                if (attachmentFullname.Length > 0)
+                                                                    objMapiModified_Att.Save(attachmentPath);
 
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
@@ -3206,7 +3204,7 @@ namespace QuadeRio
                                                             }
                                                             else
                                                             {
-                                                                pathTempMailMessages55 = folderPath + ResourceKeys.GetString(4630) + irow7.ToString() + ResourceKeys.GetString(30363);
+                                                                pathTempMailMessages55 = folderPath + ResourceKeys.GetString(4630) + irow7.ToString() + targetExtension;
                                                             }
 
                                                             // officeConverter reads the wrapped HTML file from
@@ -3492,6 +3490,7 @@ namespace QuadeRio
                                                                     // the selected path without its first segment, with
                                                                     // true as PutInFolder's second argument.
                                                                     twoDoc44.PutInFolder(strCurrentFolder, true);
+                                                                    countMessagesValid++;
 
                                                                     // Only the attachment files are deleted one by one,
                                                                     // since the list was cleared after embedding the
@@ -3521,14 +3520,12 @@ namespace QuadeRio
                                                                 catch
                                                                 {
                                                                 }
-                                                                // The temporary HTML and MSG are deleted and the
-                                                                // message counted even when an error inside the
-                                                                // Notes block was swallowed.
+                                                                // The temporary HTML and MSG are deleted even when
+                                                                // an error inside the Notes block was swallowed;
+                                                                // the message is counted only once filed.
                                                                 File.Delete(textHTML_target);
 
                                                                 File.Delete(tempFNname);
-
-                                                                countMessagesValid++;
                                                             }
                                                         }
                                                         catch
@@ -3622,13 +3619,14 @@ namespace QuadeRio
                                                                         Chilkat.Email chilkatmessage = new Chilkat.Email();
                                                                         // AppendMail uploads into folderPath, the mailbox
                                                                         // the folder walk ended on.
-                                                                        if (chilkatmessage.LoadEml(pathTempMailMessages_45))
-                                                                            bResult45 = clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
+                                                                        bResult45 = chilkatmessage.LoadEml(pathTempMailMessages_45) && clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
                                                                     }
 
                                                                     if (bResult45)
                                                                     {
-                                                                        countMessagesValid++;
+                                                                        // A message too large to upload is skipped, not counted.
+                                                                        if (result45)
+                                                                            countMessagesValid++;
                                                                         File.Delete(pathTempMailMessages_45);
                                                                         break;
                                                                     }
@@ -4003,8 +4001,8 @@ namespace QuadeRio
                                             // An exception while handling a message logs resource
                                             // 33704 with the running count and, when the summary
                                             // exists, its number with subject, sender and date.
-                                            // The break then ends this folder's message loop, so
-                                            // the folder's remaining messages are not processed.
+                                            // The loop then goes on with the folder's next
+                                            // message.
                                             try
                                             {
                                                 string strBuffer7 = ResourceKeys.GetString(33704) + countMessages.ToString();
@@ -4023,7 +4021,7 @@ namespace QuadeRio
                                             catch
                                             {
                                             }
-                                            break;
+                                            continue;
                                         }
                                 }
 
@@ -4042,7 +4040,10 @@ namespace QuadeRio
 
                                 //dispose and close - cleanup
                                 if (iSavingType == 4 && mboxWriter != null)
+                                {
                                     mboxWriter.Dispose();
+                                    mboxWriter = null;
+                                }
                                 else
                                     if (iSavingType == 12 && mboxWriter != null)
                                     {

@@ -14,13 +14,20 @@ namespace Aspose.Email.Storage.Mbox
 
     public class MboxrdStorageWriter : IDisposable
     {
-        private readonly FileStream file;
+        private readonly Stream file;
 
         // Creates (or empties) the mbox file. The file is this writer's own, so leaveOpen has nothing
         // to leave open: Dispose always closes it.
         public MboxrdStorageWriter(string fileName, bool leaveOpen)
         {
             file = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+        }
+
+        // Writes at the stream's position, e.g. the end of an existing mbox file opened for appending.
+        // The code passes leaveOpen false only: Dispose closes the stream.
+        public MboxrdStorageWriter(Stream stream, bool leaveOpen)
+        {
+            file = stream;
         }
 
         // Appends "From sender asctime", the message with LF line ends where every line matching

@@ -132,6 +132,21 @@ namespace Wizard.Tests
             }
         }
 
+        [Fact]
+        public void CsvRowStripsQuotesFromTheSubjectSoItKeepsItsSixFields()
+        {
+            string eml = ExportTests.NewTarget("quoted") + ".eml";
+            File.WriteAllText(eml, "From: a@b.test\r\nTo: c@d.test\r\nSubject: Say \"hi\", then go\r\n\r\nbody\r\n");
+            var message = Aspose.Email.Mapi.MapiMessage.FromMailMessage(Aspose.Email.MailMessage.Load(eml));
+            using (var w = new WizardHost())
+            {
+                var format = typeof(QuadeRio.Wizard).GetMethod("FormatMessageRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                string row = w.Ui(() => (string)format.Invoke(w.Form, new object[] { message }));
+                Assert.Contains("\"Say hi, then go\",", row);
+                Assert.Equal(12, row.Count(c => c == '"'));
+            }
+        }
+
         /// <summary>
         /// The profile is looked for under %APPDATA% + TrData(47440), which under Mono is XDG_CONFIG_HOME
         /// followed by the digits; a profile is a folder there whose name ends with TrData(47483). Those names
