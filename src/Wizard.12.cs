@@ -95,7 +95,7 @@ namespace QuadeRio
                     Process.Start(Lang._Notepad.Statement(), reportPath);
                 if (Directory.Exists(strTargetFolder))
                 {
-                    Process.Start(Lang._Notepad.Statement(), strTargetFolder);
+                    Process.Start("explorer.exe", strTargetFolder);
                 }
             }
             catch (Exception ex)

@@ -634,7 +634,7 @@ if( File.Exists(filepath1) )
 }
 if( Directory.Exists(strfolder) ) 
 {
-   System.Diagnostics.Process p2 = System.Diagnostics.Process.Start("notepad.exe", strfolder);
+   System.Diagnostics.Process p2 = System.Diagnostics.Process.Start("explorer.exe", strfolder);
 }
 		}
 		catch( Exception ex)
