@@ -323,14 +323,17 @@ namespace QuadeRio
                                         // The source folder is deleted only after the archive is
                                         // written. A failed delete is ignored, so the folder can
                                         // remain beside its archive.
-                                        zip.WriteZipAndClose();
-                                        UpdateProgressMessage(-2);
-                                        try
+                                        success = zip.WriteZipAndClose();
+                                        if (success)
                                         {
-                                            Directory.Delete(sourcePath, true);
-                                        }
-                                        catch
-                                        {
+                                            UpdateProgressMessage(-2);
+                                            try
+                                            {
+                                                Directory.Delete(sourcePath, true);
+                                            }
+                                            catch
+                                            {
+                                            }
                                         }
                                     }
                                 }
@@ -380,14 +383,17 @@ namespace QuadeRio
                                 success = zip.AppendFiles(sourcePath + ResourceKeys.GetString(18015), true);
                                 if (success)
                                 {
-                                    zip.WriteZipAndClose();
-                                    UpdateProgressMessage(-2);
-                                    try
+                                    success = zip.WriteZipAndClose();
+                                    if (success)
                                     {
-                                        Directory.Delete(sourcePath, true);
-                                    }
-                                    catch
-                                    {
+                                        UpdateProgressMessage(-2);
+                                        try
+                                        {
+                                            Directory.Delete(sourcePath, true);
+                                        }
+                                        catch
+                                        {
+                                        }
                                     }
                                 }
                             }
