@@ -551,6 +551,7 @@ private void RunPstOperation()
 	{
 		try
 		{
+		Exception failure = null;
 		try
 		{
 			// In this mode no PST is created here and ReadFolderStructure gets a null root folder.
@@ -567,11 +568,12 @@ private void RunPstOperation()
 				ReadFolderStructure(0,null,pstStorage.RootFolder,"", "", "", null, null, null);
 			}
 		}
-		catch
+		catch (Exception ex)
 		{
+			failure = ex;
 		}
-		// Errors from creation or traversal are caught above, so the storage is still disposed and
-		// the summary still appears.
+		// Errors from creation or traversal are caught above, so the storage is still disposed; the
+		// error then goes to the outer catch, which shows it in place of the summary.
 		try
 		{
 			if (pstStorage != null) pstStorage.Dispose();
@@ -579,6 +581,7 @@ private void RunPstOperation()
 		catch
 		{
 		}
+		if (failure != null) throw failure;
 
 		string strallmessages;
 if(isDirectoryScanned) strallmessages = ResourceKeys.GetString(18199); else strallmessages = ResourceKeys.GetString(18238);

@@ -74,6 +74,23 @@ namespace Wizard.Tests
         }
 
         [Fact]
+        public void PstInAFolderThatDoesNotExistShowsTheErrorAndNoSummary()
+        {
+            using (var w = new WizardHost())
+            {
+                SignInTests.SignInAndLoadTree(w);
+                string target = Path.Combine(ExportTests.NewTarget("pst"), "mail.pst");
+                w.Tick("Inbox");
+                w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
+                w.Click("cancelButton");
+                WaitForRun(w);
+                Assert.DoesNotContain(K(18238) + K(18307) + target, w.Dialogs);
+                Assert.Contains(w.Dialogs, d => d.Contains(target));
+                Assert.True(ExportTests.WaitForReset(w));
+            }
+        }
+
+        [Fact]
         public void MsgBuildsTheFolderTreeAndReportsIt()
         {
             using (var w = new WizardHost())
