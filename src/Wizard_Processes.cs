@@ -251,6 +251,7 @@ namespace QuadeRio
                                     string gmailqueryDateFormatPst = DateTime.Now.ToString(StringResources.ResourceKeys.GetString(46339));
                                     searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + gmailqueryDateFormatPst;
                                     FileStream createdFile = File.Create(searchText);
+                                    createdFile.Close();
                                     searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + gmailqueryDateFormatPst + StringResources.ResourceKeys.GetString(27690);
                                     DirectoryInfo dirInfo = Directory.CreateDirectory(searchText);
                                     pathTextBox.Text = searchText;

@@ -149,6 +149,35 @@ namespace Wizard.Tests
             }
         }
 
+        [Fact]
+        public void MailClientProfileClosesTheFileItCreatesBesideTheRunFolder()
+        {
+            string config = ExportTests.NewTarget("config");
+            string profiles = config + ResourceKeys.TrData(47440);
+            Directory.CreateDirectory(Path.Combine(profiles, "p" + ResourceKeys.TrData(47483)));
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try
+            {
+                using (var w = new WizardHost())
+                {
+                    SignInTests.SignInAndLoadTree(w);
+                    w.Tick("Inbox");
+                    w.PickTarget(15);
+                    w.Click("cancelButton");
+                    WaitForRun(w);
+                    string created = w.Get<string>("exportRoot") + K(4630) + K(46372) + DateTime.Now.ToString(K(46339));
+                    using (File.Open(created, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+            }
+        }
+
         /// <summary>
         /// The profile is looked for under %APPDATA% + TrData(47440), which under Mono is XDG_CONFIG_HOME
         /// followed by the digits; a profile is a folder there whose name ends with TrData(47483). Those names
