@@ -556,10 +556,10 @@ namespace QuadeRio
             if (folderMode)
             {
                 DateTime DateAndTime = DateTime.Now;
-                // The stamp uses day, full month name in the current culture, year, then hh and
-                // mm. Because hh is the 12-hour clock with no AM/PM marker, 2 AM and 2 PM produce
-                // the same name.
-                outputpath = DateAndTime.ToString("dd_MMMM_yyyy__hh_mm");
+                // The stamp uses day, full month name in the current culture, year, then HH and
+                // mm. Because HH is the 24-hour clock, 2 AM and 2 PM produce different names,
+                // so runs twelve hours apart do not share a folder.
+                outputpath = DateAndTime.ToString("dd_MMMM_yyyy__HH_mm");
                 saveDialog.FileName = outputpath;
                 pathTextBox.Text = pathTextBox.Text + "\\" + outputpath + "\\MailData";
 
@@ -567,7 +567,7 @@ namespace QuadeRio
             else
             {
                 DateTime DateAndTime = DateTime.Now;
-                string tempPath = DateAndTime.ToString("dd_MMMM_yyyy__hh_mm");
+                string tempPath = DateAndTime.ToString("dd_MMMM_yyyy__HH_mm");
                 // The stamp is appended directly after the closing parenthesis with no separator,
                 // and both branches end in a MailData subfolder.
                 outputpath = "Office365 Export Results (outlook.office365.com)" + tempPath;

@@ -106,9 +106,9 @@ namespace QuadeRio
                     return;
                 }
                 DateTime now = DateTime.Now;
-                // The pattern gives day, month, year, 12-hour hour, minute and second, with no
-                // zero padding and no AM/PM marker.
-                string text = now.ToString("d-M-yyyy-h-m-s");
+                // The pattern gives day, month, year, 24-hour hour, minute and second, with no
+                // zero padding.
+                string text = now.ToString("d-M-yyyy-H-m-s");
                 string text2 = folderDialog.SelectedPath;
                 text2 += "/Rennezo.Everything.Converted.ListOfFiles-" + text;
                 // CreateDirectory also succeeds when the folder already exists, and Windows
