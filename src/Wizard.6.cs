@@ -55,7 +55,7 @@ string strsavedname = pathTextBox.Text.Trim();
 	try
  {
  string currcreatedf = string.Empty;
-currcreatedf = "CHECKPOINT: CREATED FOLDER: " +pathTextBox.Text.Trim();
+if(!deleteCheckBox.Checked) currcreatedf = "CHECKPOINT: CREATED FOLDER: " +pathTextBox.Text.Trim(); else currcreatedf = ResourceKeys.GetString(19477);
  {WriteLogLine(currcreatedf);}
 	// The same isDirectoryScanned flag that chose the first summary text also picks the second log
 	// line.
@@ -138,7 +138,7 @@ string strsavedname = pathTextBox.Text.Trim();
 	 try
  {
  string currcreatedf = string.Empty;
-currcreatedf = "CHECKPOINT: CREATED FOLDER: " +pathTextBox.Text.Trim();
+if(!deleteCheckBox.Checked) currcreatedf = "CHECKPOINT: CREATED FOLDER: " +pathTextBox.Text.Trim(); else currcreatedf = ResourceKeys.GetString(19477);
  {WriteLogLine(currcreatedf);}
 	if(isDirectoryScanned)
 		{string[] args = new string[1];
