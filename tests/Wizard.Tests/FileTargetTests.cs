@@ -74,6 +74,23 @@ namespace Wizard.Tests
         }
 
         [Fact]
+        public void PstInAFolderThatDoesNotExistShowsTheErrorAndNoSummary()
+        {
+            using (var w = new WizardHost())
+            {
+                SignInTests.SignInAndLoadTree(w);
+                string target = Path.Combine(ExportTests.NewTarget("pst"), "mail.pst");
+                w.Tick("Inbox");
+                w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
+                w.Click("cancelButton");
+                WaitForRun(w);
+                Assert.DoesNotContain(K(18238) + K(18307) + target, w.Dialogs);
+                Assert.Contains(w.Dialogs, d => d.Contains(target));
+                Assert.True(ExportTests.WaitForReset(w));
+            }
+        }
+
+        [Fact]
         public void MsgBuildsTheFolderTreeAndReportsIt()
         {
             using (var w = new WizardHost())
@@ -144,6 +161,35 @@ namespace Wizard.Tests
                 string row = w.Ui(() => (string)format.Invoke(w.Form, new object[] { message }));
                 Assert.Contains("\"Say hi, then go\",", row);
                 Assert.Equal(12, row.Count(c => c == '"'));
+            }
+        }
+
+        [Fact]
+        public void MailClientProfileClosesTheFileItCreatesBesideTheRunFolder()
+        {
+            string config = ExportTests.NewTarget("config");
+            string profiles = config + ResourceKeys.TrData(47440);
+            Directory.CreateDirectory(Path.Combine(profiles, "p" + ResourceKeys.TrData(47483)));
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try
+            {
+                using (var w = new WizardHost())
+                {
+                    SignInTests.SignInAndLoadTree(w);
+                    w.Tick("Inbox");
+                    w.PickTarget(15);
+                    w.Click("cancelButton");
+                    WaitForRun(w);
+                    string created = w.Get<string>("exportRoot") + K(4630) + K(46372) + DateTime.Now.ToString(K(46339));
+                    using (File.Open(created, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
             }
         }
 
