@@ -571,10 +571,11 @@ namespace QuadeRio
                         bool Exist_Node = false;
                         int i = -1;
 
-                        // Children are compared with any trailing "(count)" removed from both
-                        // names, case-insensitively, and a child matches when its name starts with
-                        // the new one. Example: child "Inbox(3)" and segment "Inbox(5)" both
-                        // reduce to "Inbox", so they match and the child is relabelled "Inbox(5)".
+                        // Children are compared with any trailing "(count)" and spaces removed
+                        // from both names, case-insensitively, and a child matches only when the
+                        // names are equal, so "Notes Old" is not taken for "Notes". Example: child
+                        // "Inbox(3)" and segment "Inbox(5)" both reduce to "Inbox", so they match
+                        // and the child is relabelled "Inbox(5)".
                         // For a name without "(", LastIndexOf returns -1, Substring throws, and
                         // the catch keeps the whole name.
                         for (i = 0; i < newTreeNode.Nodes.Count; i++)
@@ -597,7 +598,7 @@ namespace QuadeRio
                             {
                             }
 
-                            if (childnode.IndexOf(mynode1, 0, StringComparison.OrdinalIgnoreCase) == 0)
+                            if (string.Equals(childnode.Trim(), mynode1.Trim(), StringComparison.OrdinalIgnoreCase))
                             {
                                 if (childnode != mynode)
                                 {

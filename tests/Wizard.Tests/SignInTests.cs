@@ -58,6 +58,35 @@ namespace Wizard.Tests
         }
 
         [Fact]
+        public void AFolderWhoseNameExtendsAnothersKeepsItsOwnNode()
+        {
+            using (var client = new MailKit.Net.Imap.ImapClient { ServerCertificateValidationCallback = (s, c, h, e) => true, CheckCertificateRevocation = false })
+            {
+                client.Connect("127.0.0.1", 993, true);
+                client.Authenticate("admin", "admin123");
+                // The server lists the folder made last first, so "Notes Old" comes before "Notes".
+                var root = client.GetFolder(client.PersonalNamespaces[0]);
+                root.Create("Notes", true);
+                root.Create("Notes Old", true);
+                try
+                {
+                    using (var w = new WizardHost())
+                    {
+                        SignInAndLoadTree(w, "admin", "admin123");
+                        var labels = w.Ui(() => Labels(w.C<TreeView>("folderTree").Nodes));
+                        Assert.Contains("  Notes Old (0)", labels);
+                        Assert.Contains("  Notes (0)", labels);
+                    }
+                }
+                finally
+                {
+                    client.GetFolder("Notes Old").Delete();
+                    client.GetFolder("Notes").Delete();
+                }
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordShowsTheFailureAndGivesTheInputsBack()
         {
             using (var w = new WizardHost())
