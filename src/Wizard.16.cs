@@ -402,7 +402,7 @@ namespace QuadeRio
                     else
                         UpdateProgressStatus(-1);
 
-                    string str_domain_xml = "https://exchange.xml";
+                    string str_domain_xml = "https://exchange/EWS/Exchange.asmx";
 
                     str_domain_xml = str_domain_xml.Replace("exchange", accountBox.Text);
                     int int_check_domain = emailBox.Text.IndexOf(@"\");

@@ -44,9 +44,9 @@ namespace Wizard.Tests
         }
 
         /// <summary>Signs in to the source, ticks Inbox and 2024, picks the upload target and fills in bob's account.</summary>
-        static void Upload(WizardHost w, int targetRow, string password = "bob123", bool append = false, bool noNewFolder = false, bool listMailboxes = false)
+        static void Upload(WizardHost w, int targetRow, string password = "bob123", bool append = false, bool noNewFolder = false, bool listMailboxes = false, string mailServer = "127.0.0.1")
         {
-            Environment.SetEnvironmentVariable("MAIL_SERVER", "127.0.0.1");
+            Environment.SetEnvironmentVariable("MAIL_SERVER", mailServer);
             ClearTarget();
             SignInTests.SignInAndLoadTree(w);
             w.Tick("Inbox", "2024");
@@ -117,7 +117,8 @@ namespace Wizard.Tests
         {
             using (var w = new WizardHost())
             {
-                Upload(w, 22);
+                // No MAIL_SERVER: the server typed in the account box is the one reached.
+                Upload(w, 22, mailServer: null);
                 AssertCompleted(w, 18238);
                 var folders = TargetFolders();
                 Assert.Contains(folders, f => f.StartsWith("26766") && f.EndsWith("Inbox (4)"));
