@@ -276,6 +276,7 @@ namespace QuadeRio
                         {
                             DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(38240), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         }
+                        imap.Disconnect();
                         ResetForm();
                         return;
                     }
@@ -284,6 +285,7 @@ namespace QuadeRio
                 }
                 catch
                 {
+                    imap.Disconnect();
                     // An exception during the connection work gets the same per-mode warnings as a
                     // plain failure.
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
@@ -374,8 +376,8 @@ namespace QuadeRio
 
         /// <summary>
         /// Performs the same check as IMAPOption but through MailBee, without starting a worker. It
-        /// returns the negation of Error_flag, which is set by a failed login, a failed folder
-        /// creation or an exception, and cleared again when a fallback attempt succeeds.
+        /// returns the negation of Error_flag, which is set by a failed connect, a failed login, a
+        /// failed folder creation or an exception, and cleared again when a fallback attempt succeeds.
         /// </summary>
         private bool CheckFolderAccess()
         {
@@ -549,6 +551,8 @@ namespace QuadeRio
                         Error_flag = true;
                     bool DISCON_RESULT = imap.Disconnect();
                 }
+                else
+                    Error_flag = true;
             }
             catch (Exception e)
             {
@@ -565,6 +569,7 @@ namespace QuadeRio
                         isLoginChecked = true;
                     }
                 }
+                try { imap.Disconnect(); } catch { }
             }
             // On failure, modes 25 and 26 move to an alternate host, while the other modes retry
             // the same host and port once more.
@@ -623,10 +628,13 @@ namespace QuadeRio
                             Error_flag = true;
                         bool DISCON_RESULT = imap.Disconnect();
                     }
+                    else
+                        Error_flag = true;
                 }
                 catch (Exception)
                 {
                     Error_flag = true;
+                    try { imap.Disconnect(); } catch { }
                 }
             }
 
@@ -677,10 +685,13 @@ namespace QuadeRio
                             Error_flag = true;
                         bool DISCON_RESULT = imap.Disconnect();
                     }
+                    else
+                        Error_flag = true;
                 }
                 catch (Exception)
                 {
                     Error_flag = true;
+                    try { imap.Disconnect(); } catch { }
                 }
             }
             // An exception or failure in the last attempt made leaves Error_flag set, and that
