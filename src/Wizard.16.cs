@@ -321,17 +321,14 @@ namespace QuadeRio
                 }
                 catch
                 {
-                    // Once a client exists, errors in this block are swallowed and the export
-                    // thread is still started below.
-                    if (Client == null)
-                    {
-                        string message = "Please check credentials & try again !";
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result;
-                        result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
-                        ResetForm();
-                        return;
-                    }
+                    // Any error in this block, also a client that was made but could not read the
+                    // mailbox info, ends the run here, so no export thread starts.
+                    string message = "Please check credentials & try again !";
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult result;
+                    result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetForm();
+                    return;
                 }
                 #endregion
 
@@ -455,14 +452,11 @@ namespace QuadeRio
                 }
                 catch (Exception)
                 {
-                    if (Client == null)
-                    {
-                        string message = "Please check credentials & try again !";
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
-                        ResetForm();
-                        return;
-                    }
+                    string message = "Please check credentials & try again !";
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetForm();
+                    return;
                 }
                 #endregion
                 StartExchangeWorker();
