@@ -77,6 +77,7 @@ namespace QuadeRio
                 {
                     // Any exception from building the client or reading the Inbox lands here, so
                     // network and server errors are reported with the same wrong-password text.
+                    if (client != null) client.Dispose();
                     UpdateAuthStatus(-1);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
                     DialogResult result = MessageBox.Show(Environment.NewLine + "Authentication failed." + Environment.NewLine + Environment.NewLine + "The username or password you have entered is incorrect." + Environment.NewLine + "Please verify that your password is correct." + Environment.NewLine + "Make sure that you use the full Office 365 username (i.e. your email address)." + Environment.NewLine, dialogTitle, buttons, MessageBoxIcon.Exclamation);
@@ -146,6 +147,7 @@ namespace QuadeRio
                 {
                     // Every failure of this branch, including an exhausted endpoint list, ends
                     // with status -1 and the same message.
+                    if (client != null) client.Dispose();
                     UpdateAuthStatus(-1);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
                     DialogResult result = MessageBox.Show(Environment.NewLine + "Authentication failed." + Environment.NewLine + Environment.NewLine + "The username or password you have entered is incorrect." + Environment.NewLine + "Please verify that your password is correct." + Environment.NewLine + "Make sure that you use the full Office 365 username (i.e. your email address)." + Environment.NewLine, dialogTitle, buttons, MessageBoxIcon.Exclamation);
@@ -221,6 +223,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            if (imap != null) imap.Dispose();
                             // All three hosts failed, so status -1 is set and the user is told to
                             // use an app-specific password.
                             UpdateAuthStatus(-1);
@@ -290,6 +293,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            if (imap != null) imap.Dispose();
                             // Reached only after all three resource-defined hosts have thrown.
                             UpdateAuthStatus(-1);
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
@@ -405,9 +409,11 @@ namespace QuadeRio
                                     imapClient.ListMailboxes("", ResourceKeys.GetString(26660));
                                     imapClient.Disconnect();
                                     // On success the possibly suffixed login replaces the entered
-                                    // one, and selectedPath names the server that accepted it.
+                                    // one, selectedPath names the server that accepted it, and on
+                                    // the second pass imapPort keeps the port 143 that worked.
                                     firstInputValue = login;
                                     selectedPath = ResourceKeys.GetString(43037);
+                                    if (attempt == 1) imapPort = 143;
                                     ResetRefreshState();
                                     UpdateAuthStatus(1);
                                     break;
@@ -458,8 +464,8 @@ namespace QuadeRio
                                         catch { }
                                         return;
                                     }
-                                    // imapPort is changed to 143 only when the second pass reaches
-                                    // this point, so later steps use the port that was tried.
+                                    // On the second pass imapPort is changed to 143 here too, so
+                                    // later steps use the port that was tried.
                                     if (attempt == 1) imapPort = 143;
                                     Chilkat.Mailboxes mailboxes = imapClient.ListMailboxes("", ResourceKeys.GetString(26660));
                                     // A null mailbox list moves on to the next pass instead of
@@ -593,6 +599,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            if (imap != null) imap.Dispose();
                             // All three host forms failed, so the check ends with status -1 and a
                             // service-specific message.
                             UpdateAuthStatus(-1);
@@ -676,6 +683,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            if (imap != null) imap.Dispose();
                             // All three hosts have thrown, so status -1 is set and the
                             // app-specific password message is shown.
                             UpdateAuthStatus(-1);
@@ -744,6 +752,7 @@ namespace QuadeRio
                     }
                     catch (Exception)
                     {
+                        if (imap != null) imap.Dispose();
                         // Both login forms failed against the user's server, so the check ends
                         // with status -1 and a message.
                         UpdateAuthStatus(-1);
