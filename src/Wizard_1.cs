@@ -80,17 +80,10 @@ namespace QuadeRio
                                 folderTree.Invoke(new Add(Add1), new object[] { rootFolder1, pendingFiles[i], 25, 25 });
                                 nppf1 = currentTreeNode;
                                 nppf1.Tag = pendingFiles[i];
-                                // A failed impersonation is ignored. GetMailboxInfo on the next
-                                // lines is the call that decides whether this mailbox is usable:
-                                // if it throws, the catch at the end of the iteration reports the
-                                // address and the loop moves on to the next one.
-                                try
-                                {
-                                    OlClient1.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
-                                }
-                                catch (Exception)
-                                {
-                                }
+                                // A failed impersonation, like a failed GetMailboxInfo on the
+                                // next lines, goes to the catch at the end of the iteration, which
+                                // reports the address, and the loop moves on to the next one.
+                                OlClient1.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
                                 ExchangeMailboxInfo mboxU1;
                                 mboxU1 = OlClient1.GetMailboxInfo(pendingFiles[i]);
 
@@ -164,9 +157,9 @@ namespace QuadeRio
                                 catch
                                 {
                                 }
-                                // Second pass reads the folder "MsgFolderRoot" and shows its
-                                // children under a node labelled "Public Folders".
-                                root1 = "MsgFolderRoot";
+                                // Second pass reads the public folders root, "PublicFoldersRoot",
+                                // and shows its children under a node labelled "Public Folders".
+                                root1 = "PublicFoldersRoot";
                                 try
                                 {
                                     ExchangeFolderInfo rt1 = OlClient1.GetFolderInfo(root1);
@@ -297,7 +290,7 @@ namespace QuadeRio
                             catch
                             {
                             }
-                            root = "MsgFolderRoot";
+                            root = "PublicFoldersRoot";
                             try
                             {
                                 ExchangeFolderInfo rt = OlClient.GetFolderInfo(root);
@@ -392,17 +385,11 @@ namespace QuadeRio
                                     folderTree.Invoke(new Add(Add1), new object[] { rootFolder, pendingFiles[i], 25, 25 });
                                     nppf = currentTreeNode;
                                     nppf.Tag = pendingFiles[i];
-                                    try
-                                    {
-                                        client.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
-                                    }
-                                    catch (Exception)
-                                    {
-                                    }
+                                    client.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
                                     ExchangeMailboxInfo mboxU;
-                                    // An exception from this call skips the lists and both folder
-                                    // passes for this address and goes straight to the catch that
-                                    // names it.
+                                    // An exception from this call or the impersonation above skips
+                                    // the lists and both folder passes for this address and goes
+                                    // straight to the catch that names it.
                                     mboxU = client.GetMailboxInfo(pendingFiles[i]);
 
                                     try
@@ -457,7 +444,7 @@ namespace QuadeRio
                                     catch
                                     {
                                     }
-                                    root = "MsgFolderRoot";
+                                    root = "PublicFoldersRoot";
                                     try
                                     {
                                         ExchangeFolderInfo rt = client.GetFolderInfo(root);
@@ -568,7 +555,7 @@ namespace QuadeRio
                                 {
                                 }
                                 // From here on this path matches the other single-mailbox
-                                // listings: the RootUri folders first, then the "MsgFolderRoot"
+                                // listings: the RootUri folders first, then the "PublicFoldersRoot"
                                 // children under a "Public Folders" node.
                                 String root;
                                 root = mbox.RootUri;
@@ -597,7 +584,7 @@ namespace QuadeRio
                                 catch
                                 {
                                 }
-                                root = "MsgFolderRoot";
+                                root = "PublicFoldersRoot";
                                 try
                                 {
                                     ExchangeFolderInfo rt = client.GetFolderInfo(root);
@@ -710,7 +697,7 @@ namespace QuadeRio
                                 {
                                     try
                                     {
-                                        // Cancelling ends only this loop; the "MsgFolderRoot" pass
+                                        // Cancelling ends only this loop; the "PublicFoldersRoot" pass
                                         // below still begins and stops at its own check.
                                         if (cancelRequested)
                                             break;
@@ -728,7 +715,7 @@ namespace QuadeRio
                             catch
                             {
                             }
-                            root = "MsgFolderRoot";
+                            root = "PublicFoldersRoot";
                             try
                             {
                                 ExchangeFolderInfo rt = client.GetFolderInfo(root);
