@@ -43,15 +43,9 @@ namespace QuadeRio
 
         private void OnTreeWorkDoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            try
-            {
-                // Any exception from FillTree is caught and discarded, so the worker ends normally
-                // and its completion arguments carry no Error.
-                FillTree();
-            }
-            catch
-            {
-            }
+            // An exception from FillTree ends the worker and reaches OnLoadCompleted as its
+            // completion arguments' Error.
+            FillTree();
         }
 
         private void ConfirmOverwrite(object sender, EventArgs e)
@@ -67,6 +61,13 @@ namespace QuadeRio
 
         private void OnLoadCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            // A fill that failed is reported as the fill's own failures are, and the form is reset.
+            if (e.Error != null)
+            {
+                MessageBox.Show(Strings.OPENSTOREFAILMSG, dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                ResetForm();
+                return;
+            }
             // Both this selection and GetItem(0) below assume itemList already holds at least one
             // item.
             itemList.SelectedIndex = 0;
