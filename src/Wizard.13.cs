@@ -95,13 +95,15 @@ namespace QuadeRio
 			{
 				return;
 			}
+			MailBee.ImapMail.Imap imap = null;
 			try
 			{
-				MailBee.ImapMail.Imap imap = new MailBee.ImapMail.Imap();
+				imap = new MailBee.ImapMail.Imap();
 				if (imap.Connect(host, imapPort))
 				{
 					if (!imap.Login(firstInputValue, exchangeUrl))
 					{
+						imap.Disconnect();
 						return;
 					}
 					// Invoke runs Add1 on folderTree's thread, and the next lines then read
@@ -169,6 +171,9 @@ namespace QuadeRio
 			}
 			catch
 			{
+				// A failure after connecting closes the session and resets the form as well.
+				try { imap.Disconnect(); } catch { }
+				ResetForm();
 			}
 		}
 	}
