@@ -277,6 +277,7 @@ namespace QuadeRio
                                 DialogResult dialogResult4 = MessageBox.Show(ResourceKeys.GetString(38240)
                                     , dialogTitle, buttons2, MessageBoxIcon.Exclamation);
                             }
+                            if (imapClient != null) imapClient.Dispose();
                             ResetForm();
                             return;
                         }
@@ -327,6 +328,7 @@ namespace QuadeRio
                                 DialogResult dialogResult7 = MessageBox.Show(ResourceKeys.GetString(38240)
                                     , dialogTitle, buttons3, MessageBoxIcon.Exclamation);
                             }
+                            if (imapClient != null) imapClient.Dispose();
                             ResetForm();
                             return;
                         }
