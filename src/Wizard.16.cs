@@ -321,17 +321,14 @@ namespace QuadeRio
                 }
                 catch
                 {
-                    // Once a client exists, errors in this block are swallowed and the export
-                    // thread is still started below.
-                    if (Client == null)
-                    {
-                        string message = "Please check credentials & try again !";
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result;
-                        result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
-                        ResetForm();
-                        return;
-                    }
+                    // Any error in this block, also a client that was made but could not read the
+                    // mailbox info, ends the run here, so no export thread starts.
+                    string message = "Please check credentials & try again !";
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult result;
+                    result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetForm();
+                    return;
                 }
                 #endregion
 
@@ -402,7 +399,7 @@ namespace QuadeRio
                     else
                         UpdateProgressStatus(-1);
 
-                    string str_domain_xml = "https://exchange.xml";
+                    string str_domain_xml = "https://exchange/EWS/Exchange.asmx";
 
                     str_domain_xml = str_domain_xml.Replace("exchange", accountBox.Text);
                     int int_check_domain = emailBox.Text.IndexOf(@"\");
@@ -455,14 +452,11 @@ namespace QuadeRio
                 }
                 catch (Exception)
                 {
-                    if (Client == null)
-                    {
-                        string message = "Please check credentials & try again !";
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
-                        ResetForm();
-                        return;
-                    }
+                    string message = "Please check credentials & try again !";
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult result = System.Windows.Forms.MessageBox.Show(message, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetForm();
+                    return;
                 }
                 #endregion
                 StartExchangeWorker();
