@@ -225,9 +225,8 @@ namespace QuadeRio
                             else if (exportMode == 15)
                             {
                                 // Mode 15 needs isPstOpen to be true. Otherwise it warns and
-                                // returns with no thread created and the caption left unchanged.
-                                charsetComboBox.Enabled = false;
-                                formatLabel.Enabled = false;
+                                // returns with no thread created, the caption and inputs left
+                                // unchanged.
                                 if (!isPstOpen)
                                 {
                                     string message = StringResources.ResourceKeys.GetString(46151);
@@ -236,6 +235,8 @@ namespace QuadeRio
                                 }
                                 else
                                 {
+                                    charsetComboBox.Enabled = false;
+                                    formatLabel.Enabled = false;
                                     // One timestamp is taken once and used for both names, so the
                                     // file created at the base path and the directory created at
                                     // the base path plus a suffix share the same stem under
