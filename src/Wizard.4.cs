@@ -386,8 +386,8 @@ namespace QuadeRio
                         if (dateCheckBox.Checked)
                         {
                             itemsApplied++;
-                            DateTime tempStartDate = endDatePicker.Value;
-                            DateTime tempEndDate = startDatePicker.Value;
+                            DateTime tempStartDate = startDatePicker.Value;
+                            DateTime tempEndDate = endDatePicker.Value;
                             // Both dates are cut to midnight, so only calendar days are compared.
                             // The item matches when its day is on or after dateStart and strictly
                             // before dateEnd. For example, with bounds of 1 March and 5 March, an
@@ -476,8 +476,8 @@ namespace QuadeRio
                         if (dateCheckBox.Checked)
                         {
                             itemsApplied++;
-                            DateTime tempStartDate = endDatePicker.Value;
-                            DateTime tempEndDate = startDatePicker.Value;
+                            DateTime tempStartDate = startDatePicker.Value;
+                            DateTime tempEndDate = endDatePicker.Value;
                             DateTime dateStart = new DateTime(tempStartDate.Year, tempStartDate.Month, tempStartDate.Day);
                             DateTime dateMsg = new DateTime(dtCreation.Year, dtCreation.Month, dtCreation.Day);
 
@@ -662,8 +662,8 @@ namespace QuadeRio
                         if (dateCheckBox.Checked)
                         {
                             itemsApplied++;
-                            DateTime tempStartDate = endDatePicker.Value;
-                            DateTime tempEndDate = startDatePicker.Value;
+                            DateTime tempStartDate = startDatePicker.Value;
+                            DateTime tempEndDate = endDatePicker.Value;
                             DateTime dateStart = new DateTime(tempStartDate.Year, tempStartDate.Month, tempStartDate.Day);
                             DateTime dateMsg = new DateTime(dtCreation.Year, dtCreation.Month, dtCreation.Day);
 
@@ -866,8 +866,8 @@ namespace QuadeRio
                         // The date test uses the same midnight cut and the same half-open range as
                         // the Aspose overload. The item's day must be on or after the first bound
                         // and before the second.
-                        DateTime tempStartDate = endDatePicker.Value;
-                        DateTime tempEndDate = startDatePicker.Value;
+                        DateTime tempStartDate = startDatePicker.Value;
+                        DateTime tempEndDate = endDatePicker.Value;
                         DateTime dateStart = new DateTime(tempStartDate.Year, tempStartDate.Month, tempStartDate.Day);
                         DateTime dateMsg = new DateTime(dtCreation.Year, dtCreation.Month, dtCreation.Day);
 

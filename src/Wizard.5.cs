@@ -220,15 +220,15 @@ namespace QuadeRio
             try
             {
                 // Only calendar days are compared: each DateTime is rebuilt from year, month and
-                // day, which drops the time. The lower bound comes from endDatePicker and the
-                // upper bound from startDatePicker. The range includes the lower day and excludes
+                // day, which drops the time. The lower bound comes from startDatePicker and the
+                // upper bound from endDatePicker. The range includes the lower day and excludes
                 // the upper day. Example: with lower day D and upper day D+2, a message on D at
                 // 00:00 or on D+1 at 23:59 passes, while any time on D+2 fails.
                 if (dateCheckBox.Checked)
                 {
                     activeFilters++;
-                    DateTime lowerDate = endDatePicker.Value;
-                    DateTime upperDate = startDatePicker.Value;
+                    DateTime lowerDate = startDatePicker.Value;
+                    DateTime upperDate = endDatePicker.Value;
                     DateTime lowerDay = new DateTime(lowerDate.Year, lowerDate.Month, lowerDate.Day);
                     DateTime messageDay = new DateTime(messageDate.Year, messageDate.Month, messageDate.Day);
                     if (DateTime.Compare(messageDay, lowerDay) >= 0)

@@ -506,14 +506,14 @@ namespace QuadeRio
             folderLabel2.AutoSize = true;
             folderLabel2.Location = new Point(110, 83);
             folderLabel2.Text = "Between";
-            endDatePicker.Bounds = new Rectangle(170, 80, 130, 20);
+            endDatePicker.Bounds = new Rectangle(345, 80, 130, 20);
             endDatePicker.Format = DateTimePickerFormat.Short;
             endDateLabel.AutoSize = true;
             endDateLabel.Location = new Point(310, 83);
             endDateLabel.Text = "and";
-            startDatePicker.Bounds = new Rectangle(345, 80, 130, 20);
+            startDatePicker.Bounds = new Rectangle(170, 80, 130, 20);
             startDatePicker.Format = DateTimePickerFormat.Short;
-            advancedPanel.Controls.AddRange(new Control[] { archiveCheckBox, subjectTextBox, fromCheckBox, fromTextBox, attachmentCheckBox, toTextBox, dateCheckBox, folderLabel2, endDatePicker, endDateLabel, startDatePicker });
+            advancedPanel.Controls.AddRange(new Control[] { archiveCheckBox, subjectTextBox, fromCheckBox, fromTextBox, attachmentCheckBox, toTextBox, dateCheckBox, folderLabel2, startDatePicker, endDateLabel, endDatePicker });
             actionGroupBox.Bounds = new Rectangle(600, 200, 280, 100);
             actionGroupBox.Visible = false;
             actionLabel.AutoSize = true;

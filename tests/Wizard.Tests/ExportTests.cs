@@ -97,6 +97,29 @@ namespace Wizard.Tests
             }
         }
 
+        [Fact]
+        public void TheDateFilterPassesAMessageFromTheStartDayUpToTheEndDay()
+        {
+            string eml = NewTarget("dated") + ".eml";
+            File.WriteAllText(eml, "From: a@b.test\r\nSubject: s\r\nDate: Tue, 05 Mar 2024 12:00:00 +0000\r\n\r\nbody\r\n");
+            var message = new Chilkat.Email();
+            Assert.True(message.LoadEml(eml));
+            var filter = typeof(QuadeRio.Wizard).GetMethod("MatchesFilter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(Chilkat.Email) }, null);
+            using (var w = new WizardHost())
+            {
+                Func<int, int, bool> passes = (startDay, endDay) => w.Ui(() =>
+                {
+                    w.C<CheckBox>("dateCheckBox").Checked = true;
+                    w.C<DateTimePicker>("startDatePicker").Value = new DateTime(2024, 3, startDay);
+                    w.C<DateTimePicker>("endDatePicker").Value = new DateTime(2024, 3, endDay);
+                    return (bool)filter.Invoke(w.Form, new object[] { message });
+                });
+                Assert.True(passes(1, 10));
+                Assert.True(passes(5, 6));
+                Assert.False(passes(1, 5));
+            }
+        }
+
         [Theory]
         [InlineData(16, 46391)]
         [InlineData(14, 27761)]
