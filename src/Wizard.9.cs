@@ -2851,12 +2851,11 @@ namespace QuadeRio
                                                                 }
                                                                 // The attachment is written before being listed, so
                                                                 // the header lists the name actually used on disk,
-                                                                // including any irow7 prefix.
-                                                                if (attachmentFullname.Length > 0)
-                                                                    objMapiModified_Att.Save(attachmentPath);
-
+                                                                // including any irow7 prefix. One with no name is
+                                                                // neither written nor listed.
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
+                                                                    objMapiModified_Att.Save(attachmentPath);
                                                                     AttachmentList55 = AttachmentList55 + attachmentFullname;
                                                                     AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
                                                                 }
@@ -3065,10 +3064,8 @@ namespace QuadeRio
                                                                     attachmentPath = attachmentFolder + ResourceKeys.GetString(4630) + attachmentFullname;
                                                                 }
                                                                 if (attachmentFullname.Length > 0)
-                                                                    objMapiModified_Att.Save(attachmentPath);
-
-                                                                if (attachmentFullname.Length > 0)
                                                                 {
+                                                                    objMapiModified_Att.Save(attachmentPath);
                                                                     AttachmentList55 = AttachmentList55 + attachmentFullname;
                                                                     AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
                                                                 }
