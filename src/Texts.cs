@@ -1,7 +1,7 @@
 /*
  * The program's named texts and small shared types: Strings, GlobalData and TheForm.rApp for
- * src/Wizard_1.cs and src/Wizard.11.cs, Lang with its Statement() extension for src/Wizard.12.cs,
- * the rows of the two object lists (ListEntry), and the delegate types the form marshals with.
+ * src/Wizard.FillTree.cs and src/Wizard.DocumentExports.cs, Lang with its Statement() extension
+ * for src/Wizard.FolderTree.cs, the rows of the two object lists (ListEntry), and the delegate types the form marshals with.
  * Unlike the ResourceKeys lookups these are named texts, so they hold plain words.
  */
 using System.Windows.Forms;

@@ -1,5 +1,5 @@
 // Stands in for Aspose.Email.Calendar: Task and Appointment only as the code names them (the parameters of
-// the filter in src/Wizard.4.cs, which nothing calls): plain items with the fields that filter reads.
+// the filter in src/Wizard.EditionAndFilters.cs, which nothing calls): plain items with the fields that filter reads.
 using System;
 
 namespace Aspose.Email.Calendar

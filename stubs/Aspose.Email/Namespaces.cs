@@ -1,5 +1,5 @@
-// Stands in for Aspose.Email namespaces the code only names in `using` lines (src/Wizard.10.cs,
-// src/Wizard.12.cs, src/Wizard.16.cs): nothing in them is called, so each holds one internal type.
+// Stands in for Aspose.Email namespaces the code only names in `using` lines (src/Wizard.ExportLog.cs,
+// src/Wizard.FolderTree.cs, src/Wizard.ExchangeTargets.cs): nothing in them is called, so each holds one internal type.
 namespace Aspose.Email.Mail
 {
     internal static class NamespaceMarker

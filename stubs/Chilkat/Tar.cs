@@ -1,4 +1,4 @@
-// Stand-in for Chilkat.Tar, written from its callers in src/ (Wizard.5.cs TarExport) and doing the work
+// Stand-in for Chilkat.Tar, written from its callers in src/ (Wizard.ArchiveExports.cs TarExport) and doing the work
 // with SharpZipLib 1.4.2. UnlockComponent stands for the licence check and always fails (PLAN.md
 // section 4). Failure is reported as false, never by throwing.
 using System;

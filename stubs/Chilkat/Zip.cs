@@ -1,4 +1,4 @@
-// Stand-in for Chilkat.Zip, written from its callers in src/ (Wizard.5.cs ZipExport) and doing the work
+// Stand-in for Chilkat.Zip, written from its callers in src/ (Wizard.ArchiveExports.cs ZipExport) and doing the work
 // with System.IO.Compression. UnlockComponent stands for the licence check and always fails (PLAN.md
 // section 4). Failure is reported as false, never by throwing.
 using System;

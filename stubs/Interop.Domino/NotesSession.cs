@@ -1,5 +1,5 @@
 // Plain stand-in for the Lotus Notes client and Domino server behind the Domino COM interop:
-// there is no Notes here. Only what src/ calls (Wizard.5.cs:732-773, Wizard.9.cs:3355-3494,
+// there is no Notes here. Only what src/ calls (Wizard.ArchiveExports.cs:732-773, Wizard.ReadFolderStructure.cs:3355-3494,
 // Wizard.cs:76-83). A database is a folder at the path the code gives; each saved document is a
 // text file in it, under its Notes folder, with its embedded files in a folder beside it.
 using System;

@@ -1,7 +1,7 @@
 // Stand-in for MailBee.NET's MailBee.ImapMail.Imap, on MailKit's ImapClient. Like the library it stands
 // for, every member throws on failure, and the exception message ends with the server's own refusal line
 // (for example "A00000008 NO [ALREADYEXISTS] Mailbox already exists"), which callers search for markers
-// (Wizard.14.cs:558, Wizard.9.cs:1397,1419,1541,1552,3839).
+// (Wizard.ImapTarget.cs:558, Wizard.ReadFolderStructure.cs:1397,1419,1541,1552,3839).
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,4 +1,4 @@
-// Stand-in for MailBee.NET's MailBee.Security namespace (Wizard_1.cs imports it and uses no type from it):
+// Stand-in for MailBee.NET's MailBee.Security namespace (Wizard.FillTree.cs imports it and uses no type from it):
 // here it holds how every Imap session reaches its server, on MailKit: the MAIL_SERVER host override,
 // SSL chosen by port, and acceptance of the local server's self-signed certificate.
 using System;

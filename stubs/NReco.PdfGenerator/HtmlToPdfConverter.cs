@@ -1,5 +1,5 @@
 // Stand-in for NReco.PdfGenerator's HtmlToPdfConverter: only what src/ calls
-// (the constructor and GeneratePdfFromFile, Wizard.9.cs:2666-2688). The work is done by
+// (the constructor and GeneratePdfFromFile, Wizard.ReadFolderStructure.cs:2666-2688). The work is done by
 // Debian's wkhtmltopdf, run as a process.
 using System;
 using System.Diagnostics;

@@ -1,7 +1,7 @@
 // Stand-in for the BrightIdeasSoftware ObjectListView library (ObjectListView.dll): a plain WinForms
 // ListView that builds its rows from model objects through OLVColumn aspects, with only the members
-// the wizard calls (src/Wizard.2.cs, Wizard.4.cs, Wizard.16.cs, Wizard.17.cs, Wizard.20.cs,
-// Wizard.21.cs, wizard.19.cs) and the designer sets.
+// the wizard calls (src/Wizard.Constructor.cs, Wizard.EditionAndFilters.cs, Wizard.ExchangeTargets.cs,
+// Wizard.SourcePage.cs, Wizard.Tabs.cs, Wizard.TargetPicker.cs, Wizard.TreeWorker.cs) and the designer sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;

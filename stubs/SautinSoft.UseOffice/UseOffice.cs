@@ -1,6 +1,6 @@
 // Stand-in for SautinSoft's UseOffice converter class: only what src/ calls (Serial, InitWord,
-// ConvertFile for HTML_to_DOC and HTML_to_RTF, CloseWord; Wizard.11.cs:338-451,
-// Wizard.9.cs:3216-3219). The work is done by Debian's LibreOffice, run headless as a process.
+// ConvertFile for HTML_to_DOC and HTML_to_RTF, CloseWord; Wizard.DocumentExports.cs:338-451,
+// Wizard.ReadFolderStructure.cs:3216-3219). The work is done by Debian's LibreOffice, run headless as a process.
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -22,8 +22,8 @@ namespace Ui.Resources
     }
 
     /// <summary>
-    /// Holder of the nested ResourceKeys that src/Wizard_Processes.cs and the alias in
-    /// src/Wizard.9.cs name; it forwards to the one lookup above.
+    /// Holder of the nested ResourceKeys that src/Wizard.Convert.cs and the alias in
+    /// src/Wizard.ReadFolderStructure.cs name; it forwards to the one lookup above.
     /// </summary>
     public static class StringResources
     {
