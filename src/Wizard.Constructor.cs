@@ -64,21 +64,21 @@ namespace QuadeRio
             {
                 // Both entries name the same file, so indices 0 and 1 of folderImageList show the
                 // same folder icon.
-                List<string> f1Images = new List<string>();
-                f1Images.Add("icons/folder1.gif");
-                f1Images.Add("icons/folder1.gif");
+                List<string> folderIconFiles = new List<string>();
+                folderIconFiles.Add("icons/folder1.gif");
+                folderIconFiles.Add("icons/folder1.gif");
 
                 try
                 {
                     folderImageList.TransparentColor = Color.Transparent;
-                    for (int i = 0; i < f1Images.Count; i++)
+                    for (int i = 0; i < folderIconFiles.Count; i++)
                     {
                         try
                         {
                             // Each image is loaded in its own try, so a missing or unreadable file
                             // is skipped silently. Every later image then moves down one index,
                             // and the ImageGetter mappings point at the wrong icon.
-                            Image img =Image.FromFile(outputFolder + "app_data/oft/" + f1Images[i]);
+                            Image img =Image.FromFile(outputFolder + "app_data/oft/" + folderIconFiles[i]);
                             folderImageList.Images.Add(img);
                         }
                         catch
@@ -217,9 +217,9 @@ namespace QuadeRio
             int imageIndex = -1;
             // Both entries carry the same second value "EML Format", so grouping on column 1 below
             // yields a single group.
-            List<ListEntry> wArray1 = new List<ListEntry>();
-            wArray1.Add(new ListEntry(("RTF"), ("EML Format")));
-            wArray1.Add(new ListEntry(("HTML5"), ("EML Format")));
+            List<ListEntry> categoryEntries = new List<ListEntry>();
+            categoryEntries.Add(new ListEntry(("RTF"), ("EML Format")));
+            categoryEntries.Add(new ListEntry(("HTML5"), ("EML Format")));
             // DbId 1 to 22 maps to DbId minus one, and any other id falls back to 21. For example
             // DbId 5 gives 4, and DbId 0 or 30 gives 21.
             categoryColumn.ImageGetter = delegate (Object x)
@@ -276,17 +276,17 @@ namespace QuadeRio
                 }                        
                 return 21;
             };
-            List<ListEntry> a1 = new List<ListEntry>();
-            foreach (ListEntry entry in wArray1)
+            List<ListEntry> categoryRows = new List<ListEntry>();
+            foreach (ListEntry entry in categoryEntries)
             {
                 // Rows are built with the ListEntry(ListEntry) constructor from each prepared
                 // entry, and those new objects are what the list shows.
-                a1.Add(new ListEntry(entry));
+                categoryRows.Add(new ListEntry(entry));
             }
             categoryList.View = View.Details;
             // SetObjects loads the rows, Sort orders them, and BuildGroups then groups them on the
             // column at index 1 in ascending order.
-            categoryList.SetObjects(a1);
+            categoryList.SetObjects(categoryRows);
             categoryList.Sort();
             categoryList.BuildGroups(categoryList.GetColumn(1), SortOrder.Ascending);
             
@@ -352,14 +352,14 @@ namespace QuadeRio
                 }
                 return 4;
             };
-            List<ListEntry> a2 = new List<ListEntry>();
+            List<ListEntry> itemRows = new List<ListEntry>();
             foreach (ListEntry entry in wArray2)
             {
-                a2.Add(new ListEntry(entry));
+                itemRows.Add(new ListEntry(entry));
             }
             itemList.View = View.Details;
             // itemList is neither sorted nor grouped here, so rows appear in wArray2 order.
-            itemList.SetObjects(a2);
+            itemList.SetObjects(itemRows);
 
             // The tab control is placed at a fixed top offset and given a fixed height rather than
             // keeping its designer values.
@@ -481,16 +481,16 @@ namespace QuadeRio
         /// </summary>
         private void AddDesktopFolders()
         {
-            var rootDietNode = new TreeNode(("Desktop"), 7, 7);
+            var desktopNode = new TreeNode(("Desktop"), 7, 7);
             // No try here: an IO or access error from GetFolderPath or EnumerateDirectories
             // propagates to the caller.
-            var dietDir = new DirectoryInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop));
-            rootDietNode.Tag = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-            foreach (var subDir in dietDir.EnumerateDirectories())
-                AddDirectoryNode(subDir, rootDietNode);
+            var desktopDir = new DirectoryInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop));
+            desktopNode.Tag = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+            foreach (var subDir in desktopDir.EnumerateDirectories())
+                AddDirectoryNode(subDir, desktopNode);
             // Inserting at position 0 puts Desktop ahead of any children already in machineNode;
             // machineNode must already exist, so this needs the constructor to have run.
-            machineNode.Nodes.Insert(0, rootDietNode);
+            machineNode.Nodes.Insert(0, desktopNode);
         }
     }
 }

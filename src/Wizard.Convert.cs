@@ -141,21 +141,21 @@ namespace QuadeRio
                     // instead of a new thread.
                     if (exportMode == 17 || exportMode == 18 || exportMode == 19 || exportMode == 20 || exportMode == 21 || exportMode == 22 || exportMode == 23 || exportMode == 24 || exportMode == 25 || exportMode == 26 || exportMode == 27 || exportMode == 28)
                     {
-                        String gmailqueryDateFormat = string.Empty;
+                        String timestamp = string.Empty;
                         // Mode 20 formats the timestamp with its own format string, and the other
                         // modes in this group share the format used for the log header.
                         if (exportMode == 20)
                         {
-                            DateTime myday = DateTime.Now;
-                            gmailqueryDateFormat = myday.ToString(StringResources.ResourceKeys.GetString(46119));
+                            DateTime now = DateTime.Now;
+                            timestamp = now.ToString(StringResources.ResourceKeys.GetString(46119));
                         }
                         else
                         {
-                            DateTime myday = DateTime.Now;
-                            gmailqueryDateFormat = myday.ToString(StringResources.ResourceKeys.GetString(26766));
+                            DateTime now = DateTime.Now;
+                            timestamp = now.ToString(StringResources.ResourceKeys.GetString(26766));
                         }
                         // The timestamp replaces whatever the user typed in pathTextBox.
-                        pathTextBox.Text = gmailqueryDateFormat;
+                        pathTextBox.Text = timestamp;
                         // This path disables fewer controls than the thread paths below: the
                         // individual filter check boxes and date pickers keep their state, and
                         // only their groups are disabled.
@@ -241,11 +241,11 @@ namespace QuadeRio
                                     // file created at the base path and the directory created at
                                     // the base path plus a suffix share the same stem under
                                     // exportRoot. pathTextBox then points at that directory.
-                                    string gmailqueryDateFormatPst = DateTime.Now.ToString(StringResources.ResourceKeys.GetString(46339));
-                                    searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + gmailqueryDateFormatPst;
+                                    string timestamp = DateTime.Now.ToString(StringResources.ResourceKeys.GetString(46339));
+                                    searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + timestamp;
                                     FileStream createdFile = File.Create(searchText);
                                     createdFile.Close();
-                                    searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + gmailqueryDateFormatPst + StringResources.ResourceKeys.GetString(27690);
+                                    searchText = exportRoot + StringResources.ResourceKeys.GetString(4630) + StringResources.ResourceKeys.GetString(46372) + timestamp + StringResources.ResourceKeys.GetString(27690);
                                     DirectoryInfo dirInfo = Directory.CreateDirectory(searchText);
                                     pathTextBox.Text = searchText;
                                     workerThread = new System.Threading.Thread(new ThreadStart(RunDirectScan)); //call the Thread Object with subroutine
@@ -348,7 +348,7 @@ namespace QuadeRio
                 // Any exception from the handler, such as a failure to create a directory or file
                 // or to start a thread, is shown as its full text in a message box, and the
                 // handler then returns normally.
-                DialogResult dltCex = MessageBox.Show(ex.ToString());
+                MessageBox.Show(ex.ToString());
             }
         }
     }

@@ -709,7 +709,7 @@ namespace QuadeRio
         {
             string strSubject;
 
-            strSubject = strSubject = messageItem.Subject;
+            strSubject = messageItem.Subject;
 
             string strFromItems = string.Empty;
 

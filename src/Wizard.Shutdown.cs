@@ -30,7 +30,7 @@ namespace QuadeRio
 		{
 			try
 			{
-				bool flag = false;
+				bool workerRunning = false;
 				if (this.workerThread != null)
 				{
 					try
@@ -38,9 +38,9 @@ namespace QuadeRio
 						if (this.workerThread.IsAlive)
 						{
 							// The thread runs on while the warning is shown, since suspending it
-							// could stop it inside a lock the UI needs; flag then skips the kill
+							// could stop it inside a lock the UI needs; workerRunning then skips the kill
 							// prompt.
-							flag = true;
+							workerRunning = true;
 							string text = ResourceKeys.GetString(8202);
 							MessageBoxButtons buttons = MessageBoxButtons.OK;
 							DialogResult dialogResult = MessageBox.Show(text, this.dialogTitle, buttons, MessageBoxIcon.Exclamation);
@@ -49,10 +49,10 @@ namespace QuadeRio
 					catch
 					{
 						// If the warning throws, the kill prompt is shown instead.
-						flag = false;
+						workerRunning = false;
 					}
 				}
-				if (!flag)
+				if (!workerRunning)
 				{
 					string text = ResourceKeys.GetString(8378);
 					MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -64,8 +64,7 @@ namespace QuadeRio
 						{
 							// Matching uses the lowercased process name; a failed Kill is skipped
 							// and the loop goes on.
-							bool flag2 = process.ProcessName.ToLower().Contains(ResourceKeys.GetString(8419));
-							if (flag2)
+							if (process.ProcessName.ToLower().Contains(ResourceKeys.GetString(8419)))
 							{
 								try { process.Kill(); } catch { }
 							}
@@ -82,7 +81,7 @@ namespace QuadeRio
 		private void ShowSecondPage(object sender, EventArgs e)
 		{
 			this.mainTabs.SelectedIndex = 1;
-			((Control)this.categoryList).Visible = false;
+			this.categoryList.Visible = false;
 			this.browseButton.Enabled = false;
 			this.backButton.Enabled = true;
 		}

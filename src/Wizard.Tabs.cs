@@ -108,13 +108,13 @@ namespace QuadeRio
                 DateTime now = DateTime.Now;
                 // The pattern gives day, month, year, 24-hour hour, minute and second, with no
                 // zero padding.
-                string text = now.ToString("d-M-yyyy-H-m-s");
-                string text2 = folderDialog.SelectedPath;
-                text2 += "/Rennezo.Everything.Converted.ListOfFiles-" + text;
+                string timestamp = now.ToString("d-M-yyyy-H-m-s");
+                string folderPath = folderDialog.SelectedPath;
+                folderPath += "/Rennezo.Everything.Converted.ListOfFiles-" + timestamp;
                 // CreateDirectory also succeeds when the folder already exists, and Windows
                 // accepts the forward slash in the built path as a separator.
-                DirectoryInfo directoryInfo = Directory.CreateDirectory(text2);
-                pathTextBox.Text = text2;
+                Directory.CreateDirectory(folderPath);
+                pathTextBox.Text = folderPath;
                 // dialogTitle2 is "Folder" here and "Binary" in the file branches. A cancelled
                 // dialog returns before this, so pathTextBox and dialogTitle2 keep their old
                 // values.
@@ -127,9 +127,7 @@ namespace QuadeRio
                 // carries the same prefix as the folder name.
                 if (this.folderMode)
                 {
-                    DateTime now2 = DateTime.Now;
-                    string text3 = now2.ToString("d-M-yyyy-h-m-s");
-                    string fileName = text3;
+                    string fileName = DateTime.Now.ToString("d-M-yyyy-h-m-s");
                     saveDialog.FileName = fileName;
                     if (saveDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     {
@@ -140,24 +138,23 @@ namespace QuadeRio
                     this.dialogTitle2 = "Binary";
                     return;
                 }
-                string text4 = DateTime.Now.ToString("d-M-yyyy-h-m-s");
-                string text5 = "Rennezo.Everything.Converted-" + text4;
-                saveDialog.FileName = text5;
+                string timestamp = DateTime.Now.ToString("d-M-yyyy-h-m-s");
+                string suggestedName = "Rennezo.Everything.Converted-" + timestamp;
+                saveDialog.FileName = suggestedName;
                 if (saveDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 {
                     return;
                 }
                 pathTextBox.Text = saveDialog.FileName;
-                saveDialog.FileName = text5;
+                saveDialog.FileName = suggestedName;
                 this.dialogTitle2 = "Binary";
                 return;
             }
             if (this.exportMode == 13)
             {
-                DateTime now3 = DateTime.Now;
-                string text6 = now3.ToString("d-M-yyyy-h-m-s");
-                string text7 = "Rennezo.Everything.Converted-" + text6;
-                saveDialog.FileName = text7;
+                string timestamp = DateTime.Now.ToString("d-M-yyyy-h-m-s");
+                string suggestedName = "Rennezo.Everything.Converted-" + timestamp;
+                saveDialog.FileName = suggestedName;
                 // The PDF filter is set on the shared saveDialog before it is shown.
                 saveDialog.Filter = "PDF Files (*.pdf)|*.pdf";
                 if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)

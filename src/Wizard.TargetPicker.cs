@@ -328,23 +328,23 @@ namespace QuadeRio
                 charsetComboBox.Enabled = false;
                 formatLabel.Enabled = false;
 
-                string ndir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                ndir += ResourceKeys.TrData(47440);
+                string baseDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+                baseDir += ResourceKeys.TrData(47440);
 
                 // If the base folder does not exist, a warning is shown and the method returns.
                 // The path box stays empty, isPstOpen stays false and exportRoot keeps its
                 // previous value.
-                if (!Directory.Exists(ndir))
+                if (!Directory.Exists(baseDir))
                 {
-                    string mystring = ResourceKeys.TrData(46151);
+                    string message = ResourceKeys.TrData(46151);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult result = MessageBox.Show(mystring, dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    DialogResult result = MessageBox.Show(message, dialogTitle, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
 
                 dialogTitle2 = ResourceKeys.TrData(39003);
 
-                DirectoryInfo dInfo = new DirectoryInfo(ndir);
+                DirectoryInfo dInfo = new DirectoryInfo(baseDir);
                 string userdir = string.Empty;
 
                 // The first match in enumeration order wins. If several subdirectories have names
@@ -375,9 +375,9 @@ namespace QuadeRio
                 }
                 else
                 {
-                    string mystring = ResourceKeys.TrData(47539);
+                    string message = ResourceKeys.TrData(47539);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult result = MessageBox.Show(mystring, dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    DialogResult result = MessageBox.Show(message, dialogTitle, buttons, MessageBoxIcon.Exclamation);
 
                     return;
                 }
@@ -414,9 +414,9 @@ namespace QuadeRio
             // All modes that reach this point get the Desktop folder, then TrData(29289), then the
             // formatted time. Unlike modes 0 and 13, no file suffix is added.
             time = DateTime.Now;
-            string firstpart2 = time.ToString(ResourceKeys.TrData(26766));
+            string formattedTime = time.ToString(ResourceKeys.TrData(26766));
             string exportPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            exportPath = exportPath + ResourceKeys.TrData(29289) + firstpart2;
+            exportPath = exportPath + ResourceKeys.TrData(29289) + formattedTime;
             pathTextBox.Text = exportPath;
             dialogTitle2 = ResourceKeys.TrData(39003);
 
