@@ -31,19 +31,19 @@ namespace QuadeRio
                 // skips every notice, the log lines and the opened windows and goes straight to
                 // the catch at the end.
                 ReadFolderStructure(2, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM = "";
+                string message = "";
                 // Both branches assign the same folder name, so the message text does not depend
                 // on isDirectoryScanned; only the second log line below does.
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_To_PDF_All\\";
+                    message = "\\Output\\Convert_To_PDF_All\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_To_PDF_All\\";
+                    message = "\\Output\\Convert_To_PDF_All\\";
 
                 // With pathTextBox holding " C:\Mail " the message becomes
                 // \Output\Convert_To_PDF_All\\Regular\C:\Mail: the doubled backslash comes from
                 // the folder name ending in one and the next segment starting with one, and Trim
                 // removes only the outer spaces.
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 // The empty catch swallows any logging error, so a failed write never stops the
                 // notices and the windows that follow.
                 try
@@ -63,38 +63,38 @@ namespace QuadeRio
                 // The untrimmed text is kept before ResetForm runs, so the Explorer step later
                 // uses the path exactly as entered, whatever ResetForm does to the form's
                 // controls.
-                string lRes = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
                 // The completion message shows the composed path text rather than a resource
                 // string, and its returned result does not change what happens next.
-                DialogResult dr = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
                     // The second notice text comes from TheForm.rApp.GetString with the key
                     // Openning and the number 137, and it overwrites the completion text held in
                     // the same variable.
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
 
                 }
 
                 // The details document is looked up under outputFolder, not under the scanned
                 // folder, so a missing file just skips the Word step.
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
                     // If winword.exe cannot be started, Process.Start throws into the outer catch,
                     // which shows the error and calls ResetForm a second time.
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
 
 
 
                 // Directory.Exists returns false for an empty or malformed path instead of
                 // throwing, so a bad entry only skips Explorer.
-                if (Directory.Exists(lRes))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lRes);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
 
             }
@@ -115,13 +115,13 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(19, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM = "";
+                string message = "";
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_To_RTF_All\\";
+                    message = "\\Output\\Convert_To_RTF_All\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_To_RTF_All\\";
+                    message = "\\Output\\Convert_To_RTF_All\\";
 
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -135,25 +135,25 @@ namespace QuadeRio
                 catch { };
                 // The path is taken before ResetForm for the same reason as in RunStandardScan:
                 // the Explorer step needs the text as entered.
-                string lRes = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
 
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    TopMostMessageBox.Show(message, dialogTitle);
                 }
                 // Whatever the mode, the document opened afterwards is the same Email_Details.docx
                 // under outputFolder.
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
-                if (Directory.Exists(lRes))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lRes);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
 
             }
@@ -174,14 +174,14 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(1, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM = "";
+                string message = "";
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_To_DOCX_All\\";
+                    message = "\\Output\\Convert_To_DOCX_All\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_To_DOCX_All\\";
+                    message = "\\Output\\Convert_To_DOCX_All\\";
 
                 // For " D:\Docs " the message reads \Output\Convert_To_DOCX_All\\Regular\D:\Docs.
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -193,20 +193,20 @@ namespace QuadeRio
                         WriteLogLine("\\local");
                 }
                 catch { };
-                string lRes = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
                 }
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
-                    System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
+                    System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 
-                if (Directory.Exists(lRes))
-                    System.Diagnostics.Process.Start("explorer.exe", lRes);
+                if (Directory.Exists(enteredPath))
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
 
             }
             catch (Exception exc)
@@ -224,13 +224,13 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(5, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM = "";
+                string message = "";
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_To_DOC_All\\";
+                    message = "\\Output\\Convert_To_DOC_All\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_To_DOC_All\\";
+                    message = "\\Output\\Convert_To_DOC_All\\";
 
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -242,23 +242,23 @@ namespace QuadeRio
                         WriteLogLine("\\local");
                 }
                 catch { };
-                string lRes = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
-                if (Directory.Exists(lRes))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lRes);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
 
             }
@@ -277,13 +277,13 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(6, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM = "";
+                string message = "";
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_To_TXT_All\\";
+                    message = "\\Output\\Convert_To_TXT_All\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_To_TXT_All\\";
+                    message = "\\Output\\Convert_To_TXT_All\\";
 
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -295,25 +295,25 @@ namespace QuadeRio
                         WriteLogLine("\\local");
                 }
                 catch { };
-                string lRes = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
 
 
-                if (Directory.Exists(lRes))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lRes);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
             }
             catch (Exception exc)
@@ -367,14 +367,14 @@ namespace QuadeRio
                     officeConverter.CloseWord();
                 }
                 catch { };
-                string lClasssicWPD;
+                string message;
 
                 if (isDirectoryScanned)
-                    lClasssicWPD = "\\Output\\Convert_To_WPD_All\\";
+                    message = "\\Output\\Convert_To_WPD_All\\";
                 else
-                    lClasssicWPD = "\\Output\\Convert_To_WPD_All\\";
+                    message = "\\Output\\Convert_To_WPD_All\\";
 
-                lClasssicWPD = lClasssicWPD + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -386,26 +386,26 @@ namespace QuadeRio
                         WriteLogLine("\\local");
                 }
                 catch { };
-                string lResWpd = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicWPD, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
                     // As in the other modes, the second notice text comes from the GetString
                     // lookup.
-                    lClasssicWPD = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicWPD, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
                 // As in the other modes, Explorer opens the scanned folder, not the output folder
                 // named in the message.
-                if (Directory.Exists(lResWpd))
-                    System.Diagnostics.Process.Start("explorer.exe", lResWpd);
+                if (Directory.Exists(enteredPath))
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
             }
             catch (Exception exc)
             {
@@ -452,14 +452,14 @@ namespace QuadeRio
                     officeConverter.CloseWord();
                 }
                 catch { };
-                string lClasssicODT;
+                string message;
 
                 if (isDirectoryScanned)
-                    lClasssicODT = "\\Output\\Convert_To_ODT_All\\";
+                    message = "\\Output\\Convert_To_ODT_All\\";
                 else
-                    lClasssicODT = "\\Output\\Convert_To_ODT_All\\";
+                    message = "\\Output\\Convert_To_ODT_All\\";
 
-                lClasssicODT = lClasssicODT + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -471,23 +471,23 @@ namespace QuadeRio
                         WriteLogLine("\\local");
                 }
                 catch { };
-                string lResOdt = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicODT, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicODT = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicODT, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
-                if (Directory.Exists(lResOdt))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lResOdt);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
             }
             catch (Exception exc)
@@ -509,34 +509,34 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(12, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicRTF;
+                string message;
                 if (isDirectoryScanned)
-                    lClasssicRTF = "\\Output\\Convert_To_RTF_All\\";
+                    message = "\\Output\\Convert_To_RTF_All\\";
                 else
-                    lClasssicRTF = "\\Output\\Convert_To_RTF_All\\";
+                    message = "\\Output\\Convert_To_RTF_All\\";
 
                 // For "C:\Mail" the message is \Output\Convert_To_RTF_All\C:\Mail, with a single
                 // backslash at the join because only the folder name supplies one.
-                lClasssicRTF = lClasssicRTF + pathTextBox.Text.Trim();
-                string lResWpd = pathTextBox.Text;
+                message = message + pathTextBox.Text.Trim();
+                string enteredPath = pathTextBox.Text;
                 // With no logging step, ResetForm here follows the scan and the message build
                 // directly.
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicRTF, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicRTF = TheForm.rApp.GetString("Openning", 137);
-                    DialogResult dr1 = TopMostMessageBox.Show(lClasssicRTF, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    DialogResult dr1 = TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
 
                 }
-                if (Directory.Exists(lResWpd))
-                     System.Diagnostics.Process.Start("explorer.exe", lResWpd);
+                if (Directory.Exists(enteredPath))
+                     System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 
                 }
             
@@ -556,14 +556,14 @@ namespace QuadeRio
             try
             {
                 ReadFolderStructure(4, null, null, pathTextBox.Text, "", "", null, null, null);
-                string lClasssicHTM;
+                string message;
                 if (isDirectoryScanned)
-                    lClasssicHTM = "\\Output\\Convert_HTML_FullCSS\\";
+                    message = "\\Output\\Convert_HTML_FullCSS\\";
                 else
-                    lClasssicHTM = "\\Output\\Convert_HTML_FullCSS\\";
+                    message = "\\Output\\Convert_HTML_FullCSS\\";
 
                 // For " C:\Mail " the message reads \Output\Convert_HTML_FullCSS\\Regular\C:\Mail.
-                lClasssicHTM = lClasssicHTM + "\\Regular\\" + pathTextBox.Text.Trim();
+                message = message + "\\Regular\\" + pathTextBox.Text.Trim();
                 try
                 {
                     string link = "";
@@ -577,26 +577,26 @@ namespace QuadeRio
                 catch { };
                 // Kept before ResetForm so the Explorer step still has the path as entered; unlike
                 // the message text, it is not trimmed.
-                string lWebPage = pathTextBox.Text;
+                string enteredPath = pathTextBox.Text;
                 ResetForm();
-                DialogResult dr = TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                DialogResult dr = TopMostMessageBox.Show(message, dialogTitle);
                 if (isIncludeAttachments == true)
                 {
-                    lClasssicHTM = TheForm.rApp.GetString("Openning", 137);
-                    TopMostMessageBox.Show(lClasssicHTM, dialogTitle);
+                    message = TheForm.rApp.GetString("Openning", 137);
+                    TopMostMessageBox.Show(message, dialogTitle);
                 }
 
-                String lSrcDir = this.outputFolder + "\\Output\\Email_Details.docx";
-                if (File.Exists(lSrcDir))
+                String detailsFile = this.outputFolder + "\\Output\\Email_Details.docx";
+                if (File.Exists(detailsFile))
                 {
-                    System.Diagnostics.Process outlook = System.Diagnostics.Process.Start("winword.exe", "\"" + lSrcDir + "\"");
+                    System.Diagnostics.Process wordProcess = System.Diagnostics.Process.Start("winword.exe", "\"" + detailsFile + "\"");
                 }
 
                 // A path with surrounding spaces may fail this check even though the trimmed form
                 // was used in the message, in which case Explorer is not opened.
-                if (Directory.Exists(lWebPage))
+                if (Directory.Exists(enteredPath))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", lWebPage);
+                    System.Diagnostics.Process.Start("explorer.exe", enteredPath);
                 }
             }
             catch (Exception exc)
