@@ -183,7 +183,7 @@ if( File.Exists(filepath1) )
 
 /// <summary>
 /// appendCheckBox selects Chilkat; otherwise connectionState 0 selects the Aspose client and any
-/// other value MailBee. Each branch prepares the folder named bmx or bmx1, then runs
+/// other value MailBee. Each branch prepares the folder named bmx or targetFolder, then runs
 /// ReadFolderStructure with mode 13.
 /// </summary>
 private void RunImapOperation()
@@ -307,12 +307,12 @@ try
 				else
 {
 
-string bmx1;
-bmx1 = pathTextBox.Text.ToString();
-// iclientimap stays null unless connectionState is 0, while imap11 is always constructed.
+string targetFolder;
+targetFolder = pathTextBox.Text.ToString();
+// iclientimap stays null unless connectionState is 0, while mailBeeImap is always constructed.
 Aspose.Email.Clients.Imap.ImapClient iclientimap = null;
 
-	MailBee.ImapMail.Imap imap11 = new MailBee.ImapMail.Imap();
+	MailBee.ImapMail.Imap mailBeeImap = new MailBee.ImapMail.Imap();
 
 if( connectionState == 0 )
 {
@@ -330,26 +330,26 @@ mirrowfol = firstInputValue;
 if (isLoginChecked)
 	{
 	mirrowfol = mirrowfol.Replace('.','_');
-	bmx1 = bmx1 + "\\" + mirrowfol; 
+	targetFolder = targetFolder + "\\" + mirrowfol; 
 	}
 	else
-	bmx1 = bmx1 + "\\" + firstInputValue;
+	targetFolder = targetFolder + "\\" + firstInputValue;
 }
 
 	if (exportMode == 20 || exportMode == 25 || exportMode == 28) 
 	{
 		if (!deleteCheckBox.Checked)
-			bmx1 = pathTextBox.Text.ToString();
+			targetFolder = pathTextBox.Text.ToString();
 		else
 		{
 			try
 			{
-			iclientimap.DeleteFolder(bmx1);
+			iclientimap.DeleteFolder(targetFolder);
 			}
 			catch
 			{
 			}
-			bmx1 = string.Empty;
+			targetFolder = string.Empty;
 		}
 	}
 	else
@@ -357,19 +357,19 @@ if (isLoginChecked)
 		if (!deleteCheckBox.Checked)
 		{
 		 // Checking first means an existing folder is reused instead of created again.
-		 if (!iclientimap.ExistFolder(bmx1))
-			iclientimap.CreateFolder(bmx1);
+		 if (!iclientimap.ExistFolder(targetFolder))
+			iclientimap.CreateFolder(targetFolder);
 		}
 		else
 		{
 			try
 {
-		iclientimap.DeleteFolder(bmx1);
+		iclientimap.DeleteFolder(targetFolder);
 }
 	catch
 {
 }
-			bmx1 = string.Empty;
+			targetFolder = string.Empty;
 		}
 	}
 }
@@ -381,12 +381,12 @@ else
 {
 	 try
  {
-imap11 = new MailBee.ImapMail.Imap();
+mailBeeImap = new MailBee.ImapMail.Imap();
 	
-   // If connect or login fails, bmx1 keeps the bare path text and traversal still runs with an
+   // If connect or login fails, targetFolder keeps the bare path text and traversal still runs with an
    // unconnected client.
-   if (imap11.Connect(serverHost, serverPort)) {
-		if(imap11.Login(userName2,password))
+   if (mailBeeImap.Connect(serverHost, serverPort)) {
+		if(mailBeeImap.Login(userName2,password))
 		{
 if(!deleteCheckBox.Checked)
 {
@@ -395,48 +395,48 @@ mirrowfol = firstInputValue;
 if (isLoginChecked)
 	{
 	mirrowfol = mirrowfol.Replace('.','_');
-	bmx1 = bmx1 + "\\" + mirrowfol; 
+	targetFolder = targetFolder + "\\" + mirrowfol; 
 	}
 	else
-	bmx1 = bmx1 + "\\" + firstInputValue;
+	targetFolder = targetFolder + "\\" + firstInputValue;
 }
 
 	if (exportMode == 20 || exportMode == 25 || exportMode == 28) 
 	{
 		if (!deleteCheckBox.Checked)
-			bmx1 = pathTextBox.Text.ToString();
+			targetFolder = pathTextBox.Text.ToString();
 		else
 		{
 			try
 			{
-			bool sucbm = imap11.DeleteFolder(bmx1);
+			bool sucbm = mailBeeImap.DeleteFolder(targetFolder);
 }
 	catch
 {
 }
-			bmx1 = string.Empty;
+			targetFolder = string.Empty;
 		}
 	}
 	else
 	{
 		if (!deleteCheckBox.Checked)
 		{
-		 // A folder list filtered by bmx1 that comes back empty means the folder is absent, so
+		 // A folder list filtered by targetFolder that comes back empty means the folder is absent, so
 		 // only then is it created.
-		 FolderCollection hereFolders = imap11.DownloadFolders(false, null, bmx1);
+		 FolderCollection hereFolders = mailBeeImap.DownloadFolders(false, null, targetFolder);
 		if (hereFolders.Count == 0) 
-			imap11.CreateFolder(bmx1);
+			mailBeeImap.CreateFolder(targetFolder);
 		}
 		else
 		{
 			try
 {
-			imap11.DeleteFolder(bmx1);
+			mailBeeImap.DeleteFolder(targetFolder);
 }
 	catch
 {
 }
-			bmx1 = string.Empty;
+			targetFolder = string.Empty;
 		}
 	}
 		}
@@ -449,7 +449,7 @@ if (isLoginChecked)
 }
 	// Both client slots are passed; ReadFolderStructure receives the Aspose client or null, plus
 	// the MailBee instance.
-	ReadFolderStructure(13,null,null,bmx1, "", "", iclientimap, null, imap11);
+	ReadFolderStructure(13,null,null,targetFolder, "", "", iclientimap, null, mailBeeImap);
 	try
 			{
     // connectionState again decides which client is closed, mirroring the choice at setup.
@@ -459,7 +459,7 @@ if (isLoginChecked)
 	}
 	else
 	{
-	bool bDisconnect1 = imap11.Disconnect();
+	bool bDisconnect1 = mailBeeImap.Disconnect();
 	}
 									}
 									 catch
@@ -585,23 +585,23 @@ private void RunPstOperation()
 
 		string strallmessages;
 if(isDirectoryScanned) strallmessages = ResourceKeys.GetString(18199); else strallmessages = ResourceKeys.GetString(18238);
-string strpath7 = pathTextBox.Text.Trim();
+string reportedPath = pathTextBox.Text.Trim();
 // Keeps everything up to and including the last backslash, e.g. "C:\Out\mail.pst" becomes
 // "C:\Out\".
 if(folderMode && dateStampCheckBox.Checked)
 {
-int ideter3;
-  ideter3 = pathTextBox.Text.LastIndexOf('\\');
-  if (ideter3 != -1)
+int pathSlash;
+  pathSlash = pathTextBox.Text.LastIndexOf('\\');
+  if (pathSlash != -1)
 {
-strpath7 = pathTextBox.Text.Substring(0);
-strpath7 = strpath7.Remove(ideter3+1);
+reportedPath = pathTextBox.Text.Substring(0);
+reportedPath = reportedPath.Remove(pathSlash+1);
 }
 }
-strallmessages += ResourceKeys.GetString(18307) + strpath7;
+strallmessages += ResourceKeys.GetString(18307) + reportedPath;
  try
  {
- string currcreatedf = "CHECKPOINT: CREATED FOLDER: " + strpath7;
+ string currcreatedf = "CHECKPOINT: CREATED FOLDER: " + reportedPath;
  WriteLogLine(currcreatedf);
 	if(isDirectoryScanned)
 		{string[] args = new string[1];
@@ -617,11 +617,11 @@ WriteLogLine(string.Concat(args));}
 	 }
 string strfolder = string.Empty;
 // strfolder stays empty when the path has no backslash, so Directory.Exists below is false.
-int ideter4 = pathTextBox.Text.LastIndexOf('\\');
-if (ideter4 != -1)
+int folderSlash = pathTextBox.Text.LastIndexOf('\\');
+if (folderSlash != -1)
 {
 strfolder = pathTextBox.Text.Substring(0);
-strfolder = strfolder.Remove(ideter4+1);
+strfolder = strfolder.Remove(folderSlash+1);
 }
 ResetForm();
  	TopMostMessageBox.Show(strallmessages, dialogTitle);
