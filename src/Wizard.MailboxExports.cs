@@ -43,9 +43,9 @@ else
 // so they hold this run's target while it runs.
 exchangeFolderPath = strmf;
 
-IEWSClient getmbf = Client;
-string roothere = exchangeMailbox.RootUri;
-if(!deleteCheckBox.Checked) exchangeFolder = getmbf.CreateFolder(roothere, strmf);
+IEWSClient exchangeClient = Client;
+string rootUri = exchangeMailbox.RootUri;
+if(!deleteCheckBox.Checked) exchangeFolder = exchangeClient.CreateFolder(rootUri, strmf);
 // Called in delete mode too, with exchangeFolder left as it was.
 ReadFolderStructure(11,null,null,"", "", "", null, null, null);
 string strnewmessage ;
@@ -94,7 +94,7 @@ ResetForm();
 	string filepath1 = outputFolder + "\\estmsc.txt";
 if( File.Exists(filepath1) ) 
 {
-   System.Diagnostics.Process p = System.Diagnostics.Process.Start("notepad.exe", filepath1);
+   System.Diagnostics.Process notepadProcess = System.Diagnostics.Process.Start("notepad.exe", filepath1);
 }
 
 		}
@@ -126,10 +126,10 @@ strmf = pathTextBox.Text.ToString()+"\\" + firstInputValue;
 else  strmf = string.Empty;
 exchangeFolderPath = strmf;
 
-IEWSClient getmbf = Client;
-string roothere = exchangeMailbox.RootUri;
+IEWSClient exchangeClient = Client;
+string rootUri = exchangeMailbox.RootUri;
 if(!deleteCheckBox.Checked)
-	exchangeFolder = getmbf.CreateFolder(roothere, strmf);
+	exchangeFolder = exchangeClient.CreateFolder(rootUri, strmf);
 ReadFolderStructure(23,null,null,"", "", "", null, null, null);
 string strnewmessage ;
 if (isDirectoryScanned)
@@ -168,7 +168,7 @@ ResetForm();
 	string filepath1 = outputFolder + "\\estmsc.txt";
 if( File.Exists(filepath1) ) 
 {
-   System.Diagnostics.Process p = System.Diagnostics.Process.Start("notepad.exe", filepath1);
+   System.Diagnostics.Process notepadProcess = System.Diagnostics.Process.Start("notepad.exe", filepath1);
 }
 
 		}
@@ -526,7 +526,7 @@ WriteLogLine(string.Concat(args));}
 	string filepath1 = outputFolder + "\\estmsc.txt";
 if( File.Exists(filepath1) ) 
 {
-   System.Diagnostics.Process p = System.Diagnostics.Process.Start("notepad.exe", filepath1);
+   System.Diagnostics.Process notepadProcess = System.Diagnostics.Process.Start("notepad.exe", filepath1);
 }
  	DialogResult dr1 = TopMostMessageBox.Show(strnewmessage, dialogTitle);
 	if(isIncludeAttachments)
@@ -633,11 +633,11 @@ ResetForm();
 	string filepath1 = outputFolder + "\\estmsc.txt";
 if( File.Exists(filepath1) ) 
 {
-   System.Diagnostics.Process p = System.Diagnostics.Process.Start("notepad.exe", filepath1);
+   System.Diagnostics.Process notepadProcess = System.Diagnostics.Process.Start("notepad.exe", filepath1);
 }
 if( Directory.Exists(strfolder) ) 
 {
-   System.Diagnostics.Process p2 = System.Diagnostics.Process.Start("explorer.exe", strfolder);
+   System.Diagnostics.Process explorerProcess = System.Diagnostics.Process.Start("explorer.exe", strfolder);
 }
 		}
 		catch( Exception ex)
