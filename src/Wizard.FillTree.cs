@@ -60,32 +60,32 @@ namespace QuadeRio
                     // of the account the client signed in as is read.
                     if (confirmCheck.Checked)
                     {
-                        IEWSClient OlClient1;
+                        IEWSClient client;
                         // The client is created outside the per-mailbox try. A failure here skips
                         // the whole loop and lands in the outer catch, which shows
                         // OPENSTOREFAILMSG and resets the form.
-                        OlClient1 = EWSClient.GetEWSClient(userName, firstInputValue, exchangeUrl, password2);
+                        client = EWSClient.GetEWSClient(userName, firstInputValue, exchangeUrl, password2);
                         // Control.Invoke runs Add1 synchronously on the UI thread, and the next
                         // line reads currentTreeNode to get the node that call left there. The two
                         // lines must stay together and in this order.
                         folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
-                        TreeNode rootFolder1 = currentTreeNode;
-                        TreeNode nppf1;
+                        TreeNode rootFolder = currentTreeNode;
+                        TreeNode mailboxNode;
                         for (int i = 0; i < pendingFiles.Count; i++)
                         {
                             try
                             {
                                 // Adds one child node per address under the machine-name root; the
                                 // node's label and Tag are both the address itself.
-                                folderTree.Invoke(new Add(Add1), new object[] { rootFolder1, pendingFiles[i], 25, 25 });
-                                nppf1 = currentTreeNode;
-                                nppf1.Tag = pendingFiles[i];
+                                folderTree.Invoke(new Add(Add1), new object[] { rootFolder, pendingFiles[i], 25, 25 });
+                                mailboxNode = currentTreeNode;
+                                mailboxNode.Tag = pendingFiles[i];
                                 // A failed impersonation, like a failed GetMailboxInfo on the
                                 // next lines, goes to the catch at the end of the iteration, which
                                 // reports the address, and the loop moves on to the next one.
-                                OlClient1.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
-                                ExchangeMailboxInfo mboxU1;
-                                mboxU1 = OlClient1.GetMailboxInfo(pendingFiles[i]);
+                                client.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
+                                ExchangeMailboxInfo mbox;
+                                mbox = client.GetMailboxInfo(pendingFiles[i]);
 
                                 // The calendar, contacts and tasks listings go into shared fields,
                                 // not into the tree. Each mailbox overwrites them, so after the
@@ -93,35 +93,35 @@ namespace QuadeRio
                                 // failed call leaves the earlier value in place.
                                 try
                                 {
-                                    mailboxNames = OlClient1.ListItems(mboxU1.CalendarUri);
+                                    mailboxNames = client.ListItems(mbox.CalendarUri);
                                 }
                                 catch
                                 {
                                 }
                                 try
                                 {
-                                    folderNames = OlClient1.ListItems(mboxU1.ContactsUri);
+                                    folderNames = client.ListItems(mbox.ContactsUri);
                                 }
                                 catch
                                 {
                                 }
                                 try
                                 {
-                                    selectedFiles = OlClient1.ListItems(mboxU1.TasksUri);
+                                    selectedFiles = client.ListItems(mbox.TasksUri);
                                 }
                                 catch
                                 {
                                 }
-                                String root1;
-                                root1 = mboxU1.RootUri;
+                                String root;
+                                root = mbox.RootUri;
                                 try
                                 {
                                     // First pass: the mailbox's own top-level folders, found under
                                     // its RootUri.
-                                    ExchangeFolderInfo rt1 = OlClient1.GetFolderInfo(root1);
-                                    ExchangeFolderInfoCollection fiLevel21 = OlClient1.ListSubFolders(rt1);
+                                    ExchangeFolderInfo rt = client.GetFolderInfo(root);
+                                    ExchangeFolderInfoCollection topFolders = client.ListSubFolders(rt);
 
-                                    foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                    foreach (ExchangeFolderInfo folderInfo in topFolders)
                                     {
                                         try
                                         {
@@ -132,22 +132,22 @@ namespace QuadeRio
                                             // folder.
                                             if (cancelRequested)
                                                 break;
-                                            int prg1 = 0;
+                                            int level = 0;
                                             // Label example: DisplayName "Inbox" with TotalCount
                                             // 42 gives "Inbox (42)".
-                                            string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                            // nppf1 is passed by ref, so BuildFolderPath may move
+                                            string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                            // mailboxNode is passed by ref, so BuildFolderPath may move
                                             // it, and the next folder in this loop starts from
-                                            // whatever node it left there. prg1 starts at 0 again
+                                            // whatever node it left there. level starts at 0 again
                                             // for every folder.
-                                            BuildFolderPath(txt1, ref nppf1, ref prg1, fi1.Uri);
+                                            BuildFolderPath(label, ref mailboxNode, ref level, folderInfo.Uri);
                                             // The subfolders are fetched here and passed to
                                             // AddFolderNodes with the EWS client, under the node
                                             // now held in currentTreeNode. The name argument is
                                             // empty and the IMAP client argument is null in the
                                             // EWS case.
-                                            ExchangeFolderInfoCollection fiLevel2 = OlClient1.ListSubFolders(fi1);
-                                            AddFolderNodes(String.Empty, currentTreeNode, null, OlClient1, fiLevel2);
+                                            ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                         }
                                         catch
                                         {
@@ -159,31 +159,31 @@ namespace QuadeRio
                                 }
                                 // Second pass reads the public folders root, "PublicFoldersRoot",
                                 // and shows its children under a node labelled "Public Folders".
-                                root1 = "PublicFoldersRoot";
+                                root = "PublicFoldersRoot";
                                 try
                                 {
-                                    ExchangeFolderInfo rt1 = OlClient1.GetFolderInfo(root1);
-                                    ExchangeFolderInfoCollection fiLevel21 = OlClient1.ListSubFolders(rt1);
+                                    ExchangeFolderInfo rt = client.GetFolderInfo(root);
+                                    ExchangeFolderInfoCollection publicFolders = client.ListSubFolders(rt);
                                     
                                     // The "Public Folders" node is added only after GetFolderInfo
                                     // and ListSubFolders succeed, so a failure there leaves no
-                                    // empty node. It hangs under whatever node nppf1 refers to
+                                    // empty node. It hangs under whatever node mailboxNode refers to
                                     // after the first pass.
-                                    folderTree.Invoke(new Add(Add1), new object[] { nppf1, "Public Folders", 6, 6 });
-                                    nppf1 = currentTreeNode;
-                                    nppf1.Tag = "Public Folders";
+                                    folderTree.Invoke(new Add(Add1), new object[] { mailboxNode, "Public Folders", 6, 6 });
+                                    mailboxNode = currentTreeNode;
+                                    mailboxNode.Tag = "Public Folders";
                                     
-                                    foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                    foreach (ExchangeFolderInfo folderInfo in publicFolders)
                                     {
                                         try
                                         {
                                             if (cancelRequested)
                                                 break;
-                                            int prg1 = 0;
-                                            string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                            BuildFolderPath(txt1, ref nppf1, ref prg1, fi1.Uri);
-                                            ExchangeFolderInfoCollection fiLevel2 = OlClient1.ListSubFolders(fi1);
-                                            AddFolderNodes(String.Empty, currentTreeNode, null, OlClient1, fiLevel2);
+                                            int level = 0;
+                                            string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                            BuildFolderPath(label, ref mailboxNode, ref level, folderInfo.Uri);
+                                            ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                         }
                                         catch
                                         {
@@ -199,13 +199,13 @@ namespace QuadeRio
                                 // Per-mailbox failure: the message is CONNERRBEFORELOGIN, then the
                                 // address, then CONNERRBEFORELOGIN2. After it, the for loop
                                 // continues with the next entry.
-                                MessageBoxButtons buttons1;
+                                MessageBoxButtons buttons;
 
-                                buttons1 = MessageBoxButtons.OK;
-                                string message1;
+                                buttons = MessageBoxButtons.OK;
+                                string message;
 
-                                message1 = Strings.CONNERRBEFORELOGIN + pendingFiles[i] + Strings.CONNERRBEFORELOGIN2;
-                                DialogResult result1 = MessageBox.Show(message1, dialogTitle, buttons1, MessageBoxIcon.Exclamation);
+                                message = Strings.CONNERRBEFORELOGIN + pendingFiles[i] + Strings.CONNERRBEFORELOGIN2;
+                                DialogResult result = MessageBox.Show(message, dialogTitle, buttons, MessageBoxIcon.Exclamation);
 
                             }
                         }
@@ -215,7 +215,7 @@ namespace QuadeRio
                         // does not reach the outer catch and its OPENSTOREFAILMSG box.
                         try
                         {
-                            OlClient1.Dispose();
+                            client.Dispose();
                         }
                         catch
                         {
@@ -268,19 +268,19 @@ namespace QuadeRio
                                 // folders attach under rootFolder, which BuildFolderPath may
                                 // advance through its ref parameter.
                                 ExchangeFolderInfo rt = OlClient.GetFolderInfo(root);
-                                ExchangeFolderInfoCollection fiLevel2 = OlClient.ListSubFolders(rt);
+                                ExchangeFolderInfoCollection topFolders = OlClient.ListSubFolders(rt);
 
-                                foreach (ExchangeFolderInfo fi in fiLevel2)
+                                foreach (ExchangeFolderInfo folderInfo in topFolders)
                                 {
                                     try
                                     {
                                         if (cancelRequested)
                                             break;
-                                        int prg = 0;
-                                        string txt = fi.DisplayName + " (" + fi.TotalCount + ")";
-                                        BuildFolderPath(txt, ref rootFolder, ref prg, fi.Uri);
-                                        ExchangeFolderInfoCollection fiLevel1 = OlClient.ListSubFolders(fi);
-                                        AddFolderNodes(String.Empty, currentTreeNode, null, OlClient, fiLevel1);
+                                        int level = 0;
+                                        string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                        BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                        ExchangeFolderInfoCollection subFolders = OlClient.ListSubFolders(folderInfo);
+                                        AddFolderNodes(String.Empty, currentTreeNode, null, OlClient, subFolders);
                                     }
                                     catch
                                     {
@@ -294,7 +294,7 @@ namespace QuadeRio
                             try
                             {
                                 ExchangeFolderInfo rt = OlClient.GetFolderInfo(root);
-                                ExchangeFolderInfoCollection fiLevel21 = OlClient.ListSubFolders(rt);
+                                ExchangeFolderInfoCollection publicFolders = OlClient.ListSubFolders(rt);
 
                                 // rootFolder is reassigned to the new "Public Folders" node, so
                                 // every folder in this pass is built beneath it and not beside it.
@@ -302,17 +302,17 @@ namespace QuadeRio
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = "Public Folders";
 
-                                foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                foreach (ExchangeFolderInfo folderInfo in publicFolders)
                                 {
                                     try
                                     {
                                         if (cancelRequested)
                                             break;
-                                        int prg1 = 0;
-                                        string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                        BuildFolderPath(txt1, ref rootFolder, ref prg1, fi1.Uri);
-                                        ExchangeFolderInfoCollection fiLevel2 = OlClient.ListSubFolders(fi1);
-                                        AddFolderNodes(String.Empty, currentTreeNode, null, OlClient, fiLevel2);
+                                        int level = 0;
+                                        string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                        BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                        ExchangeFolderInfoCollection subFolders = OlClient.ListSubFolders(folderInfo);
+                                        AddFolderNodes(String.Empty, currentTreeNode, null, OlClient, subFolders);
                                     }
                                     catch
                                     {
@@ -374,7 +374,7 @@ namespace QuadeRio
                             client = EWSClient.GetEWSClient(defaultHost, firstInputValue, exchangeUrl);
                             folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
                             TreeNode rootFolder = currentTreeNode;
-                            TreeNode nppf;
+                            TreeNode mailboxNode;
                             for (int i = 0; i < pendingFiles.Count; i++)
                             {
                                 try
@@ -383,58 +383,58 @@ namespace QuadeRio
                                     // that address, so it stays in the tree even when the address
                                     // later fails and only the message is shown.
                                     folderTree.Invoke(new Add(Add1), new object[] { rootFolder, pendingFiles[i], 25, 25 });
-                                    nppf = currentTreeNode;
-                                    nppf.Tag = pendingFiles[i];
+                                    mailboxNode = currentTreeNode;
+                                    mailboxNode.Tag = pendingFiles[i];
                                     client.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
-                                    ExchangeMailboxInfo mboxU;
+                                    ExchangeMailboxInfo mbox;
                                     // An exception from this call or the impersonation above skips
                                     // the lists and both folder passes for this address and goes
                                     // straight to the catch that names it.
-                                    mboxU = client.GetMailboxInfo(pendingFiles[i]);
+                                    mbox = client.GetMailboxInfo(pendingFiles[i]);
 
                                     try
                                     {
-                                        mailboxNames = client.ListItems(mboxU.CalendarUri);
+                                        mailboxNames = client.ListItems(mbox.CalendarUri);
                                     }
                                     catch
                                     {
                                     }
                                     try
                                     {
-                                        folderNames = client.ListItems(mboxU.ContactsUri);
+                                        folderNames = client.ListItems(mbox.ContactsUri);
                                     }
                                     catch
                                     {
                                     }
                                     try
                                     {
-                                        selectedFiles = client.ListItems(mboxU.TasksUri);
+                                        selectedFiles = client.ListItems(mbox.TasksUri);
                                     }
                                     catch
                                     {
                                     }
                                     String root;
-                                    root = mboxU.RootUri;
+                                    root = mbox.RootUri;
                                     try
                                     {
                                         ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                        ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(rt);
+                                        ExchangeFolderInfoCollection topFolders = client.ListSubFolders(rt);
 
                                         // Each top-level folder yields one labelled node plus its
                                         // subtree. An error in one folder is swallowed and the
                                         // loop goes on with the next folder.
-                                        foreach (ExchangeFolderInfo fi in fiLevel2)
+                                        foreach (ExchangeFolderInfo folderInfo in topFolders)
                                         {
                                             try
                                             {
 
                                                 if (cancelRequested)
                                                     break;
-                                                int prg = 0;
-                                                string txt = fi.DisplayName + " (" + fi.TotalCount + ")";
-                                                BuildFolderPath(txt, ref nppf, ref prg, fi.Uri);
-                                                ExchangeFolderInfoCollection fiLevel1 = client.ListSubFolders(fi);
-                                                AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel1);
+                                                int level = 0;
+                                                string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                                BuildFolderPath(label, ref mailboxNode, ref level, folderInfo.Uri);
+                                                ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                                AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                             }
                                             catch
                                             {
@@ -448,26 +448,26 @@ namespace QuadeRio
                                     try
                                     {
                                         ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                        ExchangeFolderInfoCollection fiLevel21 = client.ListSubFolders(rt);
+                                        ExchangeFolderInfoCollection publicFolders = client.ListSubFolders(rt);
 
-                                        // nppf is reassigned to the "Public Folders" node, which
-                                        // only this pass uses; the next iteration sets nppf afresh
+                                        // mailboxNode is reassigned to the "Public Folders" node, which
+                                        // only this pass uses; the next iteration sets mailboxNode afresh
                                         // from the new address node.
-                                        folderTree.Invoke(new Add(Add1), new object[] { nppf, "Public Folders", 6, 6 });
-                                        nppf = currentTreeNode;
-                                        nppf.Tag = "Public Folders";
+                                        folderTree.Invoke(new Add(Add1), new object[] { mailboxNode, "Public Folders", 6, 6 });
+                                        mailboxNode = currentTreeNode;
+                                        mailboxNode.Tag = "Public Folders";
 
-                                        foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                        foreach (ExchangeFolderInfo folderInfo in publicFolders)
                                         {
                                             try
                                             {
                                                 if (cancelRequested)
                                                     break;
-                                                int prg1 = 0;
-                                                string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                                BuildFolderPath(txt1, ref nppf, ref prg1, fi1.Uri);
-                                                ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(fi1);
-                                                AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel2);
+                                                int level = 0;
+                                                string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                                BuildFolderPath(label, ref mailboxNode, ref level, folderInfo.Uri);
+                                                ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                                AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                             }
                                             catch
                                             {
@@ -562,19 +562,19 @@ namespace QuadeRio
                                 try
                                 {
                                     ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                    ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(rt);
+                                    ExchangeFolderInfoCollection topFolders = client.ListSubFolders(rt);
 
-                                    foreach (ExchangeFolderInfo fi in fiLevel2)
+                                    foreach (ExchangeFolderInfo folderInfo in topFolders)
                                     {
                                         try
                                         {
                                             if (cancelRequested)
                                                 break;
-                                            int prg = 0;
-                                            string txt = fi.DisplayName + " (" + fi.TotalCount + ")";
-                                            BuildFolderPath(txt, ref rootFolder, ref prg, fi.Uri);
-                                            ExchangeFolderInfoCollection fiLevel1 = client.ListSubFolders(fi);
-                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel1);
+                                            int level = 0;
+                                            string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                            BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                            ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                         }
                                         catch
                                         {
@@ -588,7 +588,7 @@ namespace QuadeRio
                                 try
                                 {
                                     ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                    ExchangeFolderInfoCollection fiLevel21 = client.ListSubFolders(rt);
+                                    ExchangeFolderInfoCollection publicFolders = client.ListSubFolders(rt);
 
                                     // The "Public Folders" node attaches to wherever rootFolder
                                     // points after the first pass, which may be deeper than the
@@ -597,17 +597,17 @@ namespace QuadeRio
                                     rootFolder = currentTreeNode;
                                     rootFolder.Tag = "Public Folders";
 
-                                    foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                    foreach (ExchangeFolderInfo folderInfo in publicFolders)
                                     {
                                         try
                                         {
                                             if (cancelRequested)
                                                 break;
-                                            int prg1 = 0;
-                                            string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                            BuildFolderPath(txt1, ref rootFolder, ref prg1, fi1.Uri);
-                                            ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(fi1);
-                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel2);
+                                            int level = 0;
+                                            string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                            BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                            ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                            AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                         }
                                         catch
                                         {
@@ -691,9 +691,9 @@ namespace QuadeRio
                             try
                             {
                                 ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(rt);
+                                ExchangeFolderInfoCollection topFolders = client.ListSubFolders(rt);
 
-                                foreach (ExchangeFolderInfo fi in fiLevel2)
+                                foreach (ExchangeFolderInfo folderInfo in topFolders)
                                 {
                                     try
                                     {
@@ -701,11 +701,11 @@ namespace QuadeRio
                                         // below still begins and stops at its own check.
                                         if (cancelRequested)
                                             break;
-                                        int prg = 0;
-                                        string txt = fi.DisplayName + " (" + fi.TotalCount + ")";
-                                        BuildFolderPath(txt, ref rootFolder, ref prg, fi.Uri);
-                                        ExchangeFolderInfoCollection fiLevel1 = client.ListSubFolders(fi);
-                                        AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel1);
+                                        int level = 0;
+                                        string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                        BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                        ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                        AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                     }
                                     catch
                                     {
@@ -719,23 +719,23 @@ namespace QuadeRio
                             try
                             {
                                 ExchangeFolderInfo rt = client.GetFolderInfo(root);
-                                ExchangeFolderInfoCollection fiLevel21 = client.ListSubFolders(rt);
+                                ExchangeFolderInfoCollection publicFolders = client.ListSubFolders(rt);
 
                                 folderTree.Invoke(new Add(Add1), new object[] { rootFolder, "Public Folders", 6, 6 });
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = "Public Folders";
 
-                                foreach (ExchangeFolderInfo fi1 in fiLevel21)
+                                foreach (ExchangeFolderInfo folderInfo in publicFolders)
                                 {
                                     try
                                     {
                                         if (cancelRequested)
                                             break;
-                                        int prg1 = 0;
-                                        string txt1 = fi1.DisplayName + " (" + fi1.TotalCount + ")";
-                                        BuildFolderPath(txt1, ref rootFolder, ref prg1, fi1.Uri);
-                                        ExchangeFolderInfoCollection fiLevel2 = client.ListSubFolders(fi1);
-                                        AddFolderNodes(String.Empty, currentTreeNode, null, client, fiLevel2);
+                                        int level = 0;
+                                        string label = folderInfo.DisplayName + " (" + folderInfo.TotalCount + ")";
+                                        BuildFolderPath(label, ref rootFolder, ref level, folderInfo.Uri);
+                                        ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo);
+                                        AddFolderNodes(String.Empty, currentTreeNode, null, client, subFolders);
                                     }
                                     catch
                                     {
