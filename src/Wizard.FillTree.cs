@@ -791,14 +791,14 @@ namespace QuadeRio
                 // for example by Connect, ends the method with no message and no ResetForm.
                 try
                 {
-                    // log1 starts as true, so when Connect fails, Login is skipped and the !con1
-                    // test alone triggers the message. For example, con1 false and log1 true make
+                    // loggedIn starts as true, so when Connect fails, Login is skipped and the !connected
+                    // test alone triggers the message. For example, connected false and loggedIn true make
                     // the condition true and the method stops.
-                    bool con1 = imapClient.Connect(selectedPath);
-                    bool log1 = true;
-                    if (con1)
-                        log1 = imapClient.Login(firstInputValue, exchangeUrl);
-                    if (!con1 || !log1)
+                    bool connected = imapClient.Connect(selectedPath);
+                    bool loggedIn = true;
+                    if (connected)
+                        loggedIn = imapClient.Login(firstInputValue, exchangeUrl);
+                    if (!connected || !loggedIn)
                     {
                         MessageBoxButtons bts;
                         bts = MessageBoxButtons.OK;
@@ -829,7 +829,7 @@ namespace QuadeRio
                         Chilkat.Mailboxes mboxes = imapClient.ListMailboxes("", "*");
                         // Every character of the server's separator string becomes a split
                         // character.
-                        char[] ch1 = imapClient.SeparatorChar.ToCharArray();
+                        char[] separators = imapClient.SeparatorChar.ToCharArray();
                         for (int i = 0; i < mboxes.Count; i++)
                         {
                             try
@@ -839,7 +839,7 @@ namespace QuadeRio
                                 // Hierarchy separators are rewritten as "/". With separator "."
                                 // the name "INBOX.Sent" becomes "INBOX/Sent", and a name without a
                                 // separator comes back unchanged.
-                                string[] allword = mboxes.GetName(i).Split(ch1);
+                                string[] allword = mboxes.GetName(i).Split(separators);
                                 string folder = allword[0];
                                 for (int h = 1; h < allword.Length; h++)
                                     folder = folder + "/" + allword[h];
@@ -847,20 +847,20 @@ namespace QuadeRio
                                 // adds nothing and raises no message.
                                 if (imapClient.SelectMailbox(folder))
                                 {
-                                    int num1;
+                                    int messageCount;
                                     // NumMessages refers to the mailbox just selected, so the
                                     // select must come first. "INBOX/Sent" with 12 messages gives
                                     // "INBOX/Sent (12)", which is passed both as the label and as
                                     // the last argument.
-                                    num1 = imapClient.NumMessages;
-                                    string txt1 = folder + " (" + num1 + ")";
-                                    int prg1;
-                                    prg1 = 0;
+                                    messageCount = imapClient.NumMessages;
+                                    string label = folder + " (" + messageCount + ")";
+                                    int level;
+                                    level = 0;
 
                                     // rootFolder is shared by ref across all mailboxes, so each
                                     // one starts from the node BuildFolderPath left for the
                                     // previous one. No AddFolderNodes call follows in this branch.
-                                    BuildFolderPath(txt1, ref rootFolder, ref prg1, txt1);
+                                    BuildFolderPath(label, ref rootFolder, ref level, label);
 
                                 }
                             }
