@@ -65,13 +65,13 @@ namespace QuadeRio
 									}
 									int icon = 0;
 									ImapFolderInfo folderInfo = imap.GetFolderInfo(item2.Name);
-									string text2 = folderInfo.Name + " (" + folderInfo.TotalMessageCount + ")";
-									string text3 = text2;
+									string label = folderInfo.Name + " (" + folderInfo.TotalMessageCount + ")";
+									string fullLabel = label;
 									// A count of -1 is dropped only from the shown label: "Drafts
-									// (-1)" shows as "Drafts", while text3 still passes "Drafts
+									// (-1)" shows as "Drafts", while fullLabel still passes "Drafts
 									// (-1)".
-									text2 = text2.Replace(" (-1)", "");
-									BuildFolderPath(text2, ref nodeParent, ref icon, text3);
+									label = label.Replace(" (-1)", "");
+									BuildFolderPath(label, ref nodeParent, ref icon, fullLabel);
 									// The folder's full name becomes sOwner, so the next level
 									// lists only this folder's children.
 									AddFolderNodes(item2.Name, nodeParent, imap, ewsClient, null);
@@ -131,20 +131,20 @@ namespace QuadeRio
 									break;
 								}
 								int icon = 0;
-								int num2 = 0;
+								int messageCount = 0;
 								// A folder that cannot be selected keeps a count of 0 and is still
 								// added.
 								try
 								{
 									if (imap.SelectFolder(folder.Name))
 									{
-										num2 = imap.MessageCount;
+										messageCount = imap.MessageCount;
 									}
 								}
 								catch
 								{
 								}
-								string text = folder.Name + " (" + num2 + ")";
+								string text = folder.Name + " (" + messageCount + ")";
 								string text2 = text;
 								text = text.Replace(" (-1)", "");
 								BuildFolderPath(text, ref node, ref icon, text2);
