@@ -35,8 +35,8 @@ namespace QuadeRio
                 folderTree.Nodes.Clear(); 
                 // The TabPages indexer throws ArgumentOutOfRangeException unless the control has
                 // at least two pages.
-                TabPage g10 = this.mainTabs.TabPages[ 1 ];
-                g10.Enabled = false;
+                TabPage secondTab = this.mainTabs.TabPages[ 1 ];
+                secondTab.Enabled = false;
              }
 
         }
