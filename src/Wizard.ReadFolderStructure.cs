@@ -2252,17 +2252,17 @@ namespace QuadeRio
                                                                 // The rendered HTML is read back as bytes so it can
                                                                 // be placed after the header block and the whole
                                                                 // text written again as UTF-8.
-                                                                byte[] fileUtf8_55 = File.ReadAllBytes(htmlBodyStart);
+                                                                byte[] htmlBytes = File.ReadAllBytes(htmlBodyStart);
 
-                                                                MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                                MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
-                                                                string AttachmentList55 = string.Empty;
+                                                                string attachmentNameList = string.Empty;
 
                                                                 // Each attachment contributes its LongFileName, else
                                                                 // its DisplayName, else its FileName, followed by
                                                                 // resource 17946. An attachment with none of these
                                                                 // adds nothing.
-                                                                foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                                foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                                 {
                                                                     string attachmentFullname = string.Empty;
 
@@ -2277,8 +2277,8 @@ namespace QuadeRio
 
                                                                     if (attachmentFullname.Length > 0)
                                                                     {
-                                                                        AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                        AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                        attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                        attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                     }
                                                                 }
 
@@ -2306,17 +2306,17 @@ namespace QuadeRio
                                                                     // date part of the MAPI delivery time is shown
                                                                     // instead. Each header field sits in its own try, so
                                                                     // a failing field only drops its own line.
-                                                                    DateTime dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString().Length > 0)
+                                                                    DateTime headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString().Length > 0)
                                                                     {
-                                                                        dateTime55 = objMail55.Date;
-                                                                        if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                        headerDate = objMail55.Date;
+                                                                        if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                             subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                         else
                                                                         {
-                                                                            dateTime55 = mapiMessage44.DeliveryTime;
-                                                                            dateTime55 = dateTime55.Date;
-                                                                            subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                            headerDate = mapiMessage44.DeliveryTime;
+                                                                            headerDate = headerDate.Date;
+                                                                            subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                         }
                                                                     }
                                                                 }
@@ -2374,15 +2374,15 @@ namespace QuadeRio
                                                                 {
                                                                 }
 
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
 
                                                                 // The header is followed by resource 28514, the
                                                                 // original HTML decoded as UTF-8 and resource 30270.
                                                                 // The combined text overwrites the HTML file.
                                                                 subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                                subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                                subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                                 subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -2497,16 +2497,16 @@ namespace QuadeRio
                                                             // The rendered HTML bytes are read before the header
                                                             // is built, so the header can be put in front of
                                                             // them.
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
                                                             // A Unicode MAPI copy of the reloaded message
                                                             // supplies the attachment list and, later, the
                                                             // attachments to embed.
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2521,8 +2521,8 @@ namespace QuadeRio
 
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -2542,17 +2542,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -2602,12 +2602,12 @@ namespace QuadeRio
                                                             {
                                                             }
 
-                                                            if (AttachmentList55.Length > 0)
-                                                                subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                            if (attachmentNameList.Length > 0)
+                                                                subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -2653,7 +2653,7 @@ namespace QuadeRio
                                                             // folder, and a stamped copy with the attachments
                                                             // takes the final name later. Without attachments,
                                                             // the PDF is written straight to the final path.
-                                                            if (mapiMessage55.Attachments.Count > 0)
+                                                            if (convertedMapiMessage.Attachments.Count > 0)
                                                                 pdfPath = folderPath + ResourceKeys.GetString(4630) + ResourceKeys.GetString(30311) + ResourceKeys.GetString(30302);
 
                                                             // The NReco converter reads the HTML file. A thrown
@@ -2702,7 +2702,7 @@ namespace QuadeRio
                                                             // FileEmbedded, and the loose copy is deleted. A
                                                             // failure for one attachment is skipped and the
                                                             // others are still embedded.
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2766,7 +2766,7 @@ namespace QuadeRio
                                                             // attachments, the stamped copy is discarded and the
                                                             // direct PDF stays.
                                                             pdfStamper.Close();
-                                                            if (File.Exists(stampedPdfPath) && mapiMessage55.Attachments.Count > 0)
+                                                            if (File.Exists(stampedPdfPath) && convertedMapiMessage.Attachments.Count > 0)
                                                             {
                                                                 if (File.Exists(pdfPath))
                                                                     File.Delete(pdfPath);
@@ -2810,14 +2810,14 @@ namespace QuadeRio
                                                             if (File.Exists(tempFNname))
                                                                 File.Delete(tempFNname);
 
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
                                                             #region Write Attachments
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2856,8 +2856,8 @@ namespace QuadeRio
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
                                                                     objMapiModified_Att.Save(attachmentPath);
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -2880,17 +2880,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -2941,8 +2941,8 @@ namespace QuadeRio
                                                             }
                                                             try
                                                             {
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
                                                             }
                                                             catch
                                                             {
@@ -2951,7 +2951,7 @@ namespace QuadeRio
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -3031,14 +3031,14 @@ namespace QuadeRio
                                                             if (File.Exists(tempFNname))
                                                                 File.Delete(tempFNname);
 
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
                                                             #region Write Attachments
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -3066,8 +3066,8 @@ namespace QuadeRio
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
                                                                     objMapiModified_Att.Save(attachmentPath);
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -3090,17 +3090,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -3151,8 +3151,8 @@ namespace QuadeRio
                                                             }
                                                             try
                                                             {
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
                                                             }
                                                             catch
                                                             {
@@ -3161,7 +3161,7 @@ namespace QuadeRio
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
