@@ -3347,9 +3347,9 @@ namespace QuadeRio
                                                                     // A new document is created in newDatabase. Its body
                                                                     // is written as a MIME entity fed from a Notes
                                                                     // stream created by notesSession.
-                                                                    Domino.NotesDocument twoDoc44 = newDatabase.CreateDocument();
+                                                                    Domino.NotesDocument notesDocument = newDatabase.CreateDocument();
 
-                                                                    Domino.NotesStream memoryStream44 = notesSession.CreateStream();
+                                                                    Domino.NotesStream bodyStream = notesSession.CreateStream();
 
                                                                     // The body is the MAPI HTML body when it has text;
                                                                     // an empty one falls back to the rendered HTML file
@@ -3357,29 +3357,29 @@ namespace QuadeRio
                                                                     if (mapiMessage44.BodyHtml.Length == 0)
                                                                     {
                                                                         byte[] fileUtf8 = File.ReadAllBytes(textHTML_target);
-                                                                        string strBuffer4_44 = Encoding.UTF8.GetString(fileUtf8);
+                                                                        string htmlText = Encoding.UTF8.GetString(fileUtf8);
 
-                                                                        int iAo44 = memoryStream44.WriteText(strBuffer4_44, Domino.EOL_TYPE.EOL_NONE);
+                                                                        int bytesWritten = bodyStream.WriteText(htmlText, Domino.EOL_TYPE.EOL_NONE);
                                                                     }
                                                                     else
                                                                     {
-                                                                        int iAo44 = memoryStream44.WriteText(mapiMessage44.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
+                                                                        int bytesWritten = bodyStream.WriteText(mapiMessage44.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
                                                                     }
                                                                     // The MIME entity is created under item name
                                                                     // resource 28828 and filled with content type
                                                                     // resource 33272 using 8-bit identity encoding.
-                                                                    Domino.NotesMIMEEntity mimeEntity44 = twoDoc44.CreateMIMEEntity(ResourceKeys.GetString(28828));
-                                                                    mimeEntity44.SetContentFromText(memoryStream44, ResourceKeys.GetString(33272), Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
+                                                                    Domino.NotesMIMEEntity bodyEntity = notesDocument.CreateMIMEEntity(ResourceKeys.GetString(28828));
+                                                                    bodyEntity.SetContentFromText(bodyStream, ResourceKeys.GetString(33272), Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
 
                                                                     // Item resource 28572 is set to resource 33319. The
                                                                     // header items below are each written in their own
                                                                     // try, so a failing value only drops that one item.
-                                                                    Domino.NotesItem replyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(28572), ResourceKeys.GetString(33319));
+                                                                    Domino.NotesItem replyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(28572), ResourceKeys.GetString(33319));
 
                                                                     //subject
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemSubject44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(14078), mapiMessage44.Subject);
+                                                                        Domino.NotesItem subjectItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(14078), mapiMessage44.Subject);
                                                                     }
                                                                     catch
                                                                     {
@@ -3388,7 +3388,7 @@ namespace QuadeRio
                                                                     //Received by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem Received_by44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33328), mapiMessage44.DisplayTo);
+                                                                        Domino.NotesItem toItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33328), mapiMessage44.DisplayTo);
                                                                     }
                                                                     catch
                                                                     {
@@ -3397,7 +3397,7 @@ namespace QuadeRio
                                                                     //Received copy by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemCopyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33341), mapiMessage44.DisplayCc);
+                                                                        Domino.NotesItem copyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33341), mapiMessage44.DisplayCc);
                                                                     }
                                                                     catch
                                                                     {
@@ -3406,7 +3406,7 @@ namespace QuadeRio
                                                                     //hidden copy received by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemBlindCopyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33354), mapiMessage44.DisplayBcc);
+                                                                        Domino.NotesItem blindCopyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33354), mapiMessage44.DisplayBcc);
                                                                     }
                                                                     catch
                                                                     {
@@ -3418,7 +3418,7 @@ namespace QuadeRio
                                                                         // The sender item takes its text from the reloaded
                                                                         // MailMessage, while the subject and recipient items
                                                                         // come from the MAPI display fields.
-                                                                        Domino.NotesItem notesitemFrom44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(13829), objMail55.From.ToString());
+                                                                        Domino.NotesItem fromItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(13829), objMail55.From.ToString());
                                                                     }
                                                                     catch
                                                                     {
@@ -3432,11 +3432,11 @@ namespace QuadeRio
                                                                         // delivery time's date is stored.
                                                                         if (objMail44.Date.ToString() != ResourceKeys.GetString(29869))
                                                                         {
-                                                                            Domino.NotesItem notesitemPostedDate44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33377), objMail44.Date);
+                                                                            Domino.NotesItem postedDateItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33377), objMail44.Date);
                                                                         }
                                                                         else
                                                                         {
-                                                                            Domino.NotesItem notesitemPostedDate44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33377), mapiMessage44.DeliveryTime.Date);
+                                                                            Domino.NotesItem postedDateItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33377), mapiMessage44.DeliveryTime.Date);
                                                                         }
                                                                     }
                                                                     catch
@@ -3444,7 +3444,7 @@ namespace QuadeRio
                                                                     }
 
                                                                     //attachments for notes
-                                                                    Domino.NotesRichTextItem notesembedded44 = twoDoc44.CreateRichTextItem(ResourceKeys.GetString(33398));
+                                                                    Domino.NotesRichTextItem attachmentItem = notesDocument.CreateRichTextItem(ResourceKeys.GetString(33398));
                                                                     // Linked resources are embedded first into the rich
                                                                     // text item named by resource 33398. The list is
                                                                     // then cleared and reused to collect the saved
@@ -3453,7 +3453,7 @@ namespace QuadeRio
                                                                     {
                                                                         try
                                                                         {
-                                                                            notesembedded44.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", attfn, ResourceKeys.GetString(33398));
+                                                                            attachmentItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", attfn, ResourceKeys.GetString(33398));
                                                                         }
                                                                         catch
                                                                         {
@@ -3465,15 +3465,15 @@ namespace QuadeRio
                                                                     // the same temp subfolder and embedded into the same
                                                                     // rich text item. Failures are skipped per
                                                                     // attachment.
-                                                                    foreach (Attachment att44 in objMail44.Attachments)
+                                                                    foreach (Attachment attachment in objMail44.Attachments)
                                                                     {
                                                                         try
                                                                         {
-                                                                            string bufferFN = d + AttachmentFileName(att44.Name);
-                                                                            att44.Save(bufferFN);
+                                                                            string bufferFN = d + AttachmentFileName(attachment.Name);
+                                                                            attachment.Save(bufferFN);
                                                                             resources.Add(bufferFN);
 
-                                                                            Domino.NotesEmbeddedObject notesembeddedObject44 = notesembedded44.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", bufferFN, ResourceKeys.GetString(33398));
+                                                                            Domino.NotesEmbeddedObject embeddedObject = attachmentItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", bufferFN, ResourceKeys.GetString(33398));
                                                                         }
                                                                         catch
                                                                         {
@@ -3481,12 +3481,12 @@ namespace QuadeRio
                                                                     }
 
                                                                     //save, otherwise attachments are not inserted
-                                                                    bool status780 = twoDoc44.Save(true, true, false);
+                                                                    bool saved = notesDocument.Save(true, true, false);
 
                                                                     // The saved document is filed into strCurrentFolder,
                                                                     // the selected path without its first segment, with
                                                                     // true as PutInFolder's second argument.
-                                                                    twoDoc44.PutInFolder(strCurrentFolder, true);
+                                                                    notesDocument.PutInFolder(strCurrentFolder, true);
                                                                     countMessagesValid++;
 
                                                                     // Only the attachment files are deleted one by one,
