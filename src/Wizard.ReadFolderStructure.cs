@@ -3272,10 +3272,10 @@ namespace QuadeRio
                                                             // date part of the delivery time is used for the
                                                             // timestamp instead. A failure to set it leaves the
                                                             // file's own time.
-                                                            System.DateTime emailTime55 = objMail44.Date;
-                                                            DateTime objDateTime55 = emailTime55.Date;
-                                                            if (objDateTime55.ToString() != ResourceKeys.GetString(29869))
-                                                                File.SetLastWriteTime(pathTempMailMessages77, emailTime55);
+                                                            System.DateTime mailDate = objMail44.Date;
+                                                            DateTime mailDay = mailDate.Date;
+                                                            if (mailDay.ToString() != ResourceKeys.GetString(29869))
+                                                                File.SetLastWriteTime(pathTempMailMessages77, mailDate);
                                                             else
                                                                 File.SetLastWriteTime(pathTempMailMessages77, mapiMessage44.DeliveryTime.Date);
                                                         }
@@ -3571,7 +3571,7 @@ namespace QuadeRio
                                                         if (appendCheckBox.Checked)
                                                         {
                                                             //write buffer file .eml
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             // Chilkat upload: the message is saved as a temp EML
                                                             // named with resource 33256 and irow7. That file
                                                             // serves both for the size check and as the source
@@ -3584,16 +3584,16 @@ namespace QuadeRio
                                                                 objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                 // For exportMode 17 or 24, only an EML under
                                                                 // 26214400 bytes is uploaded. For other modes,
-                                                                // result45 turns true once the EML is saved, and an
+                                                                // uploadAllowed turns true once the EML is saved, and an
                                                                 // exception while saving leaves it false.
                                                                 if (exportMode == 17 || exportMode == 24)
                                                                 {
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3608,21 +3608,21 @@ namespace QuadeRio
                                                             // message.
                                                             while (true)
                                                             {
-                                                                bool bResult45 = true;
+                                                                bool uploadOk = true;
                                                                 try
                                                                 {
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
                                                                         Chilkat.Email chilkatmessage = new Chilkat.Email();
                                                                         // AppendMail uploads into folderPath, the mailbox
                                                                         // the folder walk ended on.
-                                                                        bResult45 = chilkatmessage.LoadEml(pathTempMailMessages_45) && clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
+                                                                        uploadOk = chilkatmessage.LoadEml(pathTempMailMessages_45) && clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
                                                                     }
 
-                                                                    if (bResult45)
+                                                                    if (uploadOk)
                                                                     {
                                                                         // A message too large to upload is skipped, not counted.
-                                                                        if (result45)
+                                                                        if (uploadAllowed)
                                                                             countMessagesValid++;
                                                                         File.Delete(pathTempMailMessages_45);
                                                                         break;
@@ -3630,9 +3630,9 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    bResult45 = false;
+                                                                    uploadOk = false;
                                                                 }
-                                                                if (!bResult45)
+                                                                if (!uploadOk)
                                                                 {
                                                                     string strMessageBoxText = ResourceKeys.GetString(33426);
                                                                     MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
@@ -3685,7 +3685,7 @@ namespace QuadeRio
                                                             // only for exportMode 17 or 24, to measure the
                                                             // message, and is deleted at once. The upload itself
                                                             // sends the MailMessage object to folderPath.
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             string pathTempMailMessages_45 = string.Empty;
                                                             try
                                                             {
@@ -3696,11 +3696,11 @@ namespace QuadeRio
                                                                     objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                     File.Delete(pathTempMailMessages_45);
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3714,11 +3714,11 @@ namespace QuadeRio
                                                                 try
                                                                 {
                                                                     //target
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
                                                                         // AppendMessage uploads the MailMessage into
                                                                         // folderPath, the mailbox the folder walk ended on.
-                                                                        string migrateResult44 = clientImapTarget.AppendMessage(folderPath, objMail44);
+                                                                        string appendResult = clientImapTarget.AppendMessage(folderPath, objMail44);
                                                                         countMessagesValid++;
                                                                     }
                                                                     break;
@@ -3780,7 +3780,7 @@ namespace QuadeRio
                                                             // the buffer EML written right after the fetch, and
                                                             // sends it with the Seen flag and the message's own
                                                             // date.
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             string pathTempMailMessages_45 = string.Empty;
                                                             try
                                                             {
@@ -3791,11 +3791,11 @@ namespace QuadeRio
                                                                     objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                     File.Delete(pathTempMailMessages_45);
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3803,22 +3803,22 @@ namespace QuadeRio
 
                                                             while (true)
                                                             {
-                                                                bool bResult45 = true;
+                                                                bool uploadOk = true;
 
                                                                 try
                                                                 {
                                                                     //target
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
-                                                                        MailBee.Mime.MailMessage mailBee199 = new MailBee.Mime.MailMessage();
+                                                                        MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();
                                                                         // LoadMessage reads pathTempFile into a MailBee
                                                                         // message. The upload stores it with the system Seen
-                                                                        // flag set and mailBee199.Date as its date.
-                                                                        if (mailBee199.LoadMessage(pathTempFile))
-                                                                            bResult45 = clientImapTargetX.UploadMessage(mailBee199, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBee199.Date);
+                                                                        // flag set and mailBeeMessage.Date as its date.
+                                                                        if (mailBeeMessage.LoadMessage(pathTempFile))
+                                                                            uploadOk = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBeeMessage.Date);
                                                                     }
 
-                                                                    if (bResult45)
+                                                                    if (uploadOk)
                                                                     {
                                                                         countMessagesValid++;
                                                                         break;
@@ -3826,7 +3826,7 @@ namespace QuadeRio
                                                                 }
                                                                 catch (Exception exc)
                                                                 {
-                                                                    bResult45 = false;
+                                                                    uploadOk = false;
                                                                     // An error whose text contains resource 33551,
                                                                     // compared case-insensitively, triggers a quiet
                                                                     // reconnect when the client has dropped. The code
@@ -3855,7 +3855,7 @@ namespace QuadeRio
                                                                 // logs in and reselects folderPath before the next
                                                                 // attempt. Ignore only reconnects if the link has
                                                                 // dropped and moves on.
-                                                                if (!bResult45)
+                                                                if (!uploadOk)
                                                                 {
                                                                     string strMessageBoxText = ResourceKeys.GetString(33426);
                                                                     MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
@@ -3936,8 +3936,8 @@ namespace QuadeRio
                                                             sourcefilename = folderPath + ResourceKeys.GetString(4630) + ResourceKeys.GetString(33600) + ResourceKeys.GetString(28910);
                                                             if (!File.Exists(sourcefilename))
                                                             {
-                                                                string StringBuffer6_2 = ResourceKeys.GetString(33617);
-                                                                File.WriteAllText(sourcefilename, StringBuffer6_2, Encoding.UTF8);
+                                                                string headerText = ResourceKeys.GetString(33617);
+                                                                File.WriteAllText(sourcefilename, headerText, Encoding.UTF8);
                                                             }
 
                                                             string LDIF_entry = string.Empty;
