@@ -853,18 +853,18 @@ namespace QuadeRio
                                         j = temp.IndexOf('\\');
                                         if (j != -1)
                                         {
-                                            string substr2 = temp.Substring(0, j);
+                                            string segment = temp.Substring(0, j);
                                             // Everything from the first '!' in a segment is cut
                                             // off before the marker strip. Example: Inbox!x
                                             // becomes Inbox.
-                                            int j3 = substr2.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                substr2 = substr2.Remove(j3, substr2.Length - j3);
+                                            int bangIndex = segment.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                segment = segment.Remove(bangIndex, segment.Length - bangIndex);
                                             try
                                             {
                                                 // LastIndexOf makes this strip remove only the last
                                                 // marker and what follows it.
-                                                substr2 = substr2.Substring(0, substr2.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
@@ -872,26 +872,26 @@ namespace QuadeRio
                                             // The segment is trimmed and, with isLoginChecked set,
                                             // '.' is turned into '_', before the optional
                                             // ReplaceNameLotus swap.
-                                            substr2 = substr2.Trim();
+                                            segment = segment.Trim();
                                             if (isLoginChecked)
-                                                substr2 = substr2.Replace('.', '_');
+                                                segment = segment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref substr2);
+                                                mailboxName = ReplaceNameLotus(ref segment);
                                             if (mailboxName.Length > 0)
-                                                substr2 = mailboxName;
+                                                segment = mailboxName;
 
                                             // Separator before the new level: none when folderPath
                                             // is empty (first level), resource 18772 with
                                             // isLoginChecked, resource 4630 when exportMode is 25,
                                             // and resource 19474 otherwise.
                                             string strBuffer_ExFolder = string.Empty;
-                                            if (folderPath.Length == 0) strBuffer_ExFolder = substr2;
+                                            if (folderPath.Length == 0) strBuffer_ExFolder = segment;
                                             else
-                                                if (isLoginChecked) strBuffer_ExFolder = ResourceKeys.GetString(18772) + substr2;
+                                                if (isLoginChecked) strBuffer_ExFolder = ResourceKeys.GetString(18772) + segment;
                                                 else
-                                                    if (exportMode == 25) strBuffer_ExFolder = ResourceKeys.GetString(4630) + substr2;
-                                                    else strBuffer_ExFolder = ResourceKeys.GetString(19474) + substr2;
+                                                    if (exportMode == 25) strBuffer_ExFolder = ResourceKeys.GetString(4630) + segment;
+                                                    else strBuffer_ExFolder = ResourceKeys.GetString(19474) + segment;
                                             try
                                             {
                                                 // Existence check: ListMailboxes is asked for the
@@ -970,9 +970,9 @@ namespace QuadeRio
                                                                 folderPath = tbname_temp;
 
                                                                 if (isLoginChecked)
-                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + substr2;
+                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + segment;
                                                                 else
-                                                                    folderPath = folderPath + '_' + substr2;
+                                                                    folderPath = folderPath + '_' + segment;
 
                                                                 folderPath = folderPath.Trim();
                                                                 // The fallback name is checked the same way before
@@ -1047,37 +1047,37 @@ namespace QuadeRio
                                             // cut, marker strip, trim, dot replacement,
                                             // substitution and separator choice as the
                                             // intermediate levels.
-                                            int j3 = temp.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                temp = temp.Remove(j3, temp.Length - j3);
-                                            string folderPath_temp1 = temp;
+                                            int bangIndex = temp.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                temp = temp.Remove(bangIndex, temp.Length - bangIndex);
+                                            string lastSegment = temp;
                                             try
                                             {
-                                                folderPath_temp1 = folderPath_temp1.Substring(0, folderPath_temp1.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
                                             }
-                                            folderPath_temp1 = folderPath_temp1.Trim();
+                                            lastSegment = lastSegment.Trim();
                                             if (isLoginChecked)
-                                                folderPath_temp1 = folderPath_temp1.Replace('.', '_');
+                                                lastSegment = lastSegment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref folderPath_temp1);
+                                                mailboxName = ReplaceNameLotus(ref lastSegment);
                                             if (mailboxName.Length > 0)
-                                                folderPath_temp1 = mailboxName;
+                                                lastSegment = mailboxName;
 
                                             string strBuffer_MailboxName = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_MailboxName = folderPath_temp1;
+                                                strBuffer_MailboxName = lastSegment;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + folderPath_temp1;
+                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + lastSegment;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + folderPath_temp1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + lastSegment;
                                                     else
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + folderPath_temp1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + lastSegment;
 
                                             try
                                             {
@@ -1136,9 +1136,9 @@ namespace QuadeRio
                                                                 // with resource 27208 or '_', like the intermediate
                                                                 // fallback.
                                                                 if (isLoginChecked)
-                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + folderPath_temp1;
+                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + lastSegment;
                                                                 else
-                                                                    folderPath = string.Concat(folderPath, '_', folderPath_temp1);
+                                                                    folderPath = string.Concat(folderPath, '_', lastSegment);
 
                                                                 folderPath = folderPath.Trim();
                                                                 chilkatMailbox = clientImapTargetChilkat.ListMailboxes(folderPath, ResourceKeys.GetString(26660));
@@ -1295,9 +1295,9 @@ namespace QuadeRio
                                             string substr = temp.Substring(0, j);
                                             // As in the Chilkat branch, text from the first '!'
                                             // onward is cut from the segment.
-                                            int j3 = substr.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                substr = substr.Remove(j3, substr.Length - j3);
+                                            int bangIndex = substr.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                substr = substr.Remove(bangIndex, substr.Length - bangIndex);
                                             try
                                             {
                                                 substr = substr.Substring(0, substr.LastIndexOf(ResourceKeys.GetString(4880)));
@@ -1317,17 +1317,17 @@ namespace QuadeRio
                                             // Same separator rules as the Chilkat branch: none at
                                             // the first level, resource 18772 with isLoginChecked,
                                             // 4630 for exportMode 25, else 19474.
-                                            string strBuffer_ExFolder2 = string.Empty;
+                                            string folderLevel = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_ExFolder2 = substr;
+                                                folderLevel = substr;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_ExFolder2 = ResourceKeys.GetString(18772) + substr;
+                                                    folderLevel = ResourceKeys.GetString(18772) + substr;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_ExFolder2 = ResourceKeys.GetString(4630) + substr;
+                                                        folderLevel = ResourceKeys.GetString(4630) + substr;
                                                     else
-                                                        strBuffer_ExFolder2 = ResourceKeys.GetString(19474) + substr;
+                                                        folderLevel = ResourceKeys.GetString(19474) + substr;
 
                                             try
                                             {
@@ -1337,9 +1337,9 @@ namespace QuadeRio
                                                     // folderPath is extended before CreateFolder. Even a
                                                     // failed create therefore leaves folderPath at the
                                                     // intended level for the next segment.
-                                                    if (!clientImapTarget.ExistFolder(folderPath + strBuffer_ExFolder2))
+                                                    if (!clientImapTarget.ExistFolder(folderPath + folderLevel))
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                         try
                                                         {
                                                             folderPath = folderPath.Trim();
@@ -1373,7 +1373,7 @@ namespace QuadeRio
                                                     {
                                                         // An existing folder is reused: folderPath simply
                                                         // moves into it.
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                     }
                                                 }
                                                 else
@@ -1381,10 +1381,10 @@ namespace QuadeRio
                                                     // MailBee is asked for folders matching the full
                                                     // candidate name through DownloadFolders; an empty
                                                     // collection is taken to mean the folder is missing.
-                                                    MailBee.ImapMail.FolderCollection folders = clientImapTargetX.DownloadFolders(false, null, folderPath + strBuffer_ExFolder2);
+                                                    MailBee.ImapMail.FolderCollection folders = clientImapTargetX.DownloadFolders(false, null, folderPath + folderLevel);
                                                     if (folders.Count == 0)
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                         try
                                                         {
                                                             folderPath = folderPath.Trim();
@@ -1435,7 +1435,7 @@ namespace QuadeRio
                                                     }
                                                     else
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                     }
                                                 }
                                             }
@@ -1444,7 +1444,7 @@ namespace QuadeRio
                                                 // If the existence check itself throws, folderPath
                                                 // is extended anyway so the remaining segments stay
                                                 // nested.
-                                                folderPath = folderPath + strBuffer_ExFolder2;
+                                                folderPath = folderPath + folderLevel;
                                             }
                                             // Moves past the consumed segment and its backslash.
                                             temp = temp.Remove(0, j + 1);
@@ -1454,37 +1454,37 @@ namespace QuadeRio
                                             // Final segment of the non-append branch: the same '!'
                                             // cut, marker strip, trim, dot replacement and
                                             // substitution as the intermediate levels.
-                                            int j3 = temp.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                temp = temp.Remove(j3, temp.Length - j3);
-                                            string strBuffer1 = temp;
+                                            int bangIndex = temp.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                temp = temp.Remove(bangIndex, temp.Length - bangIndex);
+                                            string lastSegment = temp;
                                             try
                                             {
-                                                strBuffer1 = strBuffer1.Substring(0, strBuffer1.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
                                             }
-                                            strBuffer1 = strBuffer1.Trim();
+                                            lastSegment = lastSegment.Trim();
                                             if (isLoginChecked)
-                                                strBuffer1 = strBuffer1.Replace('.', '_');
+                                                lastSegment = lastSegment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref strBuffer1);
+                                                mailboxName = ReplaceNameLotus(ref lastSegment);
                                             if (mailboxName.Length > 0)
-                                                strBuffer1 = mailboxName;
+                                                lastSegment = mailboxName;
 
                                             string strBuffer_MailboxName = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_MailboxName = strBuffer1;
+                                                strBuffer_MailboxName = lastSegment;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + strBuffer1;
+                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + lastSegment;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + strBuffer1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + lastSegment;
                                                     else
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + strBuffer1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + lastSegment;
 
                                             try
                                             {
@@ -1742,15 +1742,15 @@ namespace QuadeRio
                                         // Each mbox level takes the text before the next
                                         // backslash, with its trailing marker removed and spaces
                                         // trimmed.
-                                        string substr2 = temp.Substring(0, j);
+                                        string segment = temp.Substring(0, j);
                                         try
                                         {
-                                            substr2 = substr2.Substring(0, substr2.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        substr2 = substr2.Trim();
+                                        segment = segment.Trim();
 
                                         // For a level with no directory of that name, the mbox
                                         // file path is built from the parent folderPath, resource
@@ -1758,10 +1758,10 @@ namespace QuadeRio
                                         // directory named segment plus resource 27690. Each
                                         // level's mbox file therefore lies next to the directory
                                         // that holds its children.
-                                        if (!Directory.Exists(folderPath + '\\' + substr2))
+                                        if (!Directory.Exists(folderPath + '\\' + segment))
                                         {
-                                            string newPath = folderPath + ResourceKeys.GetString(4630) + substr2;
-                                            folderPath = folderPath + '\\' + substr2 + ResourceKeys.GetString(27690);
+                                            string newPath = folderPath + ResourceKeys.GetString(4630) + segment;
+                                            folderPath = folderPath + '\\' + segment + ResourceKeys.GetString(27690);
 
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
 
@@ -1781,28 +1781,28 @@ namespace QuadeRio
                                             }
                                         }
                                         else
-                                            folderPath = folderPath + '\\' + substr2;
+                                            folderPath = folderPath + '\\' + segment;
 
                                         // Moves on to the next segment.
                                         temp = temp.Remove(0, j + 1);
                                     }
                                     else
                                     {
-                                        string strBuffer13 = temp;
+                                        string lastSegment = temp;
                                         try
                                         {
-                                            strBuffer13 = strBuffer13.Substring(0, strBuffer13.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer13 = strBuffer13.Trim();
+                                        lastSegment = lastSegment.Trim();
                                         // Final level: the mbox path and directory are built the
                                         // same way. An existing mbox file, e.g. from an earlier
                                         // run, is opened for appending, while a missing one gets
                                         // a fresh MboxrdStorageWriter.
-                                        string newPath = folderPath + ResourceKeys.GetString(4630) + strBuffer13;
-                                        folderPath = folderPath + '\\' + strBuffer13 + ResourceKeys.GetString(27690);
+                                        string newPath = folderPath + ResourceKeys.GetString(4630) + lastSegment;
+                                        folderPath = folderPath + '\\' + lastSegment + ResourceKeys.GetString(27690);
                                         DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                         searchText = newPath;
                                         if (mboxWriter != null)
@@ -1825,46 +1825,46 @@ namespace QuadeRio
                                     j = temp.IndexOf('\\');
                                     if (j != -1)
                                     {
-                                        string strBuffer = temp.Substring(0, j);
+                                        string segment = temp.Substring(0, j);
                                         try
                                         {
-                                            strBuffer = strBuffer.Substring(0, strBuffer.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer = strBuffer.Trim();
+                                        segment = segment.Trim();
                                         // Both branches extend folderPath the same way; only a
                                         // missing directory is created first.
-                                        if (!Directory.Exists(folderPath + '\\' + strBuffer))
+                                        if (!Directory.Exists(folderPath + '\\' + segment))
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', segment);
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                         }
                                         else
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', segment);
                                         temp = temp.Remove(0, j + 1);
                                     }
                                     else
                                     {
-                                        string strBuffer = temp;
+                                        string lastSegment = temp;
                                         try
                                         {
-                                            strBuffer = strBuffer.Substring(0, strBuffer.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer = strBuffer.Trim();
-                                        if (!Directory.Exists(folderPath + '\\' + strBuffer))
+                                        lastSegment = lastSegment.Trim();
+                                        if (!Directory.Exists(folderPath + '\\' + lastSegment))
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', lastSegment);
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                             break;
                                         }
                                         else
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', lastSegment);
                                             break;
                                         }
                                     }
