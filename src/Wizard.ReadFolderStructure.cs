@@ -1958,8 +1958,8 @@ namespace QuadeRio
                                 int countMessagesValid = 0;
                                 int irow7 = 0;
 
-                                string StringBuffer5 = string.Empty;
-                                string strBuffer4 = string.Empty;
+                                string messageNumberText = string.Empty;
+                                string messageSummary = string.Empty;
 
                                 // Sequence numbers run from 1 to NumMessages inclusive. With
                                 // isIncludeAttachments set, the loop stops once irow7 reaches 25,
@@ -1996,17 +1996,17 @@ namespace QuadeRio
                                             UpdateProgressStatus(countMessages);
                                             try
                                             {
-                                                // StringBuffer5 and strBuffer4 hold the message
+                                                // messageNumberText and messageSummary hold the message
                                                 // number and a subject, sender and date summary
                                                 // joined by resource 25734. Only the error log in
                                                 // the catch below uses them.
-                                                StringBuffer5 = countMessages.ToString();
+                                                messageNumberText = countMessages.ToString();
                                                 string[] temp2 =
                                                     {
                                                         gImapParsedMessageFetched.Subject, ResourceKeys.GetString(25734), gImapParsedMessageFetched.From, ResourceKeys.GetString(25734),
                                                         gImapParsedMessageFetched.EmailDate.ToString()
                                                     };
-                                                strBuffer4 = string.Concat(temp2);
+                                                messageSummary = string.Concat(temp2);
                                             }
                                             catch
                                             {
@@ -4002,17 +4002,17 @@ namespace QuadeRio
                                             // message.
                                             try
                                             {
-                                                string strBuffer7 = ResourceKeys.GetString(33704) + countMessages.ToString();
-                                                WriteLogLine(strBuffer7);
-                                                if (strBuffer4.Length > 0)
+                                                string logLine = ResourceKeys.GetString(33704) + countMessages.ToString();
+                                                WriteLogLine(logLine);
+                                                if (messageSummary.Length > 0)
                                                 {
                                                     string[] temp2 =
                                                         {
-                                                            ResourceKeys.GetString(33761), StringBuffer5.ToString(), ResourceKeys.GetString(33874),
-                                                            strBuffer4, ResourceKeys.GetString(4885)
+                                                            ResourceKeys.GetString(33761), messageNumberText.ToString(), ResourceKeys.GetString(33874),
+                                                            messageSummary, ResourceKeys.GetString(4885)
                                                         };
-                                                    strBuffer7 = string.Concat(temp2);
-                                                    WriteLogLine(strBuffer7);
+                                                    logLine = string.Concat(temp2);
+                                                    WriteLogLine(logLine);
                                                 }
                                             }
                                             catch
@@ -4028,8 +4028,8 @@ namespace QuadeRio
                                 try
                                 {
                                     string[] tempArr = { ResourceKeys.GetString(33877), ResourceKeys.GetString(5060), countMessagesValid.ToString(), ResourceKeys.GetString(19474), chilkatImap.NumMessages.ToString() };
-                                    string strBuffer1 = string.Concat(tempArr);
-                                    WriteLogLine(strBuffer1);
+                                    string summaryLine = string.Concat(tempArr);
+                                    WriteLogLine(summaryLine);
                                 }
                                 catch
                                 {
