@@ -88,19 +88,19 @@ namespace QuadeRio
                     // Ssl is always switched on for the source connection. The port comes from
                     // imapPort, and Connect receives selectedPath as its host argument.
                     chilkatImap.Port = imapPort;
-                    bool success1 = chilkatImap.Connect(selectedPath);
-                    // success2 starts as true so that the test below reports a failed Connect
-                    // through success1 alone; Login is never attempted without a connection.
-                    bool success2 = true;
-                    if (success1)
+                    bool connected = chilkatImap.Connect(selectedPath);
+                    // loggedIn starts as true so that the test below reports a failed Connect
+                    // through connected alone; Login is never attempted without a connection.
+                    bool loggedIn = true;
+                    if (connected)
                     {
                         // Login receives firstInputValue and exchangeUrl as its two credential
                         // arguments and only runs after Connect returned true.
-                        success2 = chilkatImap.Login(firstInputValue, exchangeUrl);
+                        loggedIn = chilkatImap.Login(firstInputValue, exchangeUrl);
                     }
                     // A failed connect or login shows message 33991, closes whatever was opened
                     // and returns, so no target folder is created and no message is read.
-                    if ((!success1) || (!success2))
+                    if ((!connected) || (!loggedIn))
                     {
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
                         DialogResult result;
@@ -242,8 +242,8 @@ namespace QuadeRio
                                             // exchangeMailbox field because the Exchange folder
                                             // step creates missing folders under
                                             // exchangeMailbox.RootUri.
-                                            ExchangeMailboxInfo mailbox1 = Client.GetMailboxInfo(user_);
-                                            exchangeMailbox = mailbox1;
+                                            ExchangeMailboxInfo mailboxInfo = Client.GetMailboxInfo(user_);
+                                            exchangeMailbox = mailboxInfo;
                                             string temp2 = user_;
                                             // Logging happens only when the user differs from the
                                             // previous path's user and is not empty. user_prev is
@@ -255,18 +255,18 @@ namespace QuadeRio
                                                 {
                                                     try
                                                     {
-                                                        string readySt2 = string.Empty;
+                                                        string logLine = string.Empty;
                                                         // The first line logs resources 26956 and 5060 with
                                                         // endding. The second uses resource 26989 for
                                                         // iSavingType 11 or 27030 for 23, followed by the
                                                         // user. Logging failures are swallowed.
-                                                        readySt2 = ResourceKeys.GetString(26956) + ResourceKeys.GetString(5060) + endding;
-                                                        WriteLogLine(readySt2);
+                                                        logLine = ResourceKeys.GetString(26956) + ResourceKeys.GetString(5060) + endding;
+                                                        WriteLogLine(logLine);
                                                         if (iSavingType == 11)
-                                                            readySt2 = ResourceKeys.GetString(26989) + ResourceKeys.GetString(5060) + temp2;
+                                                            logLine = ResourceKeys.GetString(26989) + ResourceKeys.GetString(5060) + temp2;
                                                         else
-                                                            readySt2 = ResourceKeys.GetString(27030) + ResourceKeys.GetString(5060) + temp2;
-                                                        WriteLogLine(readySt2);
+                                                            logLine = ResourceKeys.GetString(27030) + ResourceKeys.GetString(5060) + temp2;
+                                                        WriteLogLine(logLine);
                                                     }
                                                     catch
                                                     {
@@ -295,7 +295,7 @@ namespace QuadeRio
                         try
                         {
                             int j;
-                            int j1;
+                            int closeIndex;
                             // Starts from the selected path and removes everything from the last
                             // occurrence of resource 4880 onward. When the marker is missing,
                             // LastIndexOf returns -1, Substring throws and the catch leaves the
@@ -309,7 +309,7 @@ namespace QuadeRio
                             catch
                             {
                             }
-                            string strCurrentFolder_temp1 = strCurrentFolder_temp;
+                            string strippedPath = strCurrentFolder_temp;
                             // Restores the base target location so this path's folder walk starts
                             // at the same root as every other path, instead of below the previous
                             // path's deepest folder.
@@ -318,10 +318,10 @@ namespace QuadeRio
                             // strCurrentFolder is replaced per path by the stripped selected path.
                             // After its first segment is removed, it feeds the Notes PutInFolder
                             // call and the Exchange folder path.
-                            strCurrentFolder = strCurrentFolder_temp1;
-                            // strCurrentFolder_temp2 is a copy used only for the status text, so
+                            strCurrentFolder = strippedPath;
+                            // statusText is a copy used only for the status text, so
                             // the marker removal below does not change the path used for folders.
-                            string strCurrentFolder_temp2 = strCurrentFolder;
+                            string statusText = strCurrentFolder;
                             try
                             {
                                 // Deletes every span that starts at an occurrence of resource 4880
@@ -330,18 +330,18 @@ namespace QuadeRio
                                 // from looping forever.
                                 while (true)
                                 {
-                                    // j is the position of the next marker, and j1 is the first
+                                    // j is the position of the next marker, and closeIndex is the first
                                     // ')' at or after it.
-                                    j = strCurrentFolder_temp2.IndexOf(ResourceKeys.GetString(4880), 0);
+                                    j = statusText.IndexOf(ResourceKeys.GetString(4880), 0);
                                     if (j == -1)
                                     {
                                         break;
                                     }
-                                    j1 = strCurrentFolder_temp2.IndexOf(')', j);
-                                    // Remove(j, j1 - j + 1) includes the closing ')'. Example: a
+                                    closeIndex = statusText.IndexOf(')', j);
+                                    // Remove(j, closeIndex - j + 1) includes the closing ')'. Example: a
                                     // marker at index 6 and ')' at index 10 removes five
                                     // characters, 6 through 10.
-                                    if (j1 != -1) strCurrentFolder_temp2 = strCurrentFolder_temp2.Remove(j, j1 - j + 1);
+                                    if (closeIndex != -1) statusText = statusText.Remove(j, closeIndex - j + 1);
                                     else break;
                                 }
                             }
@@ -351,14 +351,14 @@ namespace QuadeRio
                             // Status texts longer than 40 characters keep their last 40, prefixed
                             // with resource 4888. Example: a 55-character text loses its first 15
                             // characters.
-                            if (strCurrentFolder_temp2.Length > 40)
+                            if (statusText.Length > 40)
                             {
-                                strCurrentFolder_temp2 = strCurrentFolder_temp2.Remove(0, strCurrentFolder_temp2.Length - 40);
-                                strCurrentFolder_temp2 = ResourceKeys.GetString(4888) + strCurrentFolder_temp2;
+                                statusText = statusText.Remove(0, statusText.Length - 40);
+                                statusText = ResourceKeys.GetString(4888) + statusText;
                             }
                             // The shortened text is stored in the lastStatusText field; nothing
                             // else in this method reads it.
-                            lastStatusText = strCurrentFolder_temp2;
+                            lastStatusText = statusText;
                             string temp = strCurrentFolder_temp;
                             // The first segment, up to and including the first backslash, is
                             // dropped, so the target tree starts with the second segment. Example:
@@ -426,12 +426,12 @@ namespace QuadeRio
                                         // Looking up an existing child first means that selected
                                         // paths sharing a prefix reuse the same PST folders, and
                                         // only missing levels are created.
-                                        FolderInfo fi2 = folderInfo_Write.GetSubFolder(substr, true);
+                                        FolderInfo existingFolder = folderInfo_Write.GetSubFolder(substr, true);
                                         // The suffix tests run in this fixed order and the first
                                         // match wins, so a name ending in more than one tested
                                         // string gets the class of the earliest test. A name
                                         // matching none is added with no explicit container class.
-                                        if (fi2 == null)
+                                        if (existingFolder == null)
                                             if (temp_substr.ToLower().EndsWith(ResourceKeys.GetString(1106)))
                                             {
                                                 // Suffix resource 1106 gives a plain subfolder with
@@ -561,7 +561,7 @@ namespace QuadeRio
                                             else
                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(substr);
                                         else
-                                            folderInfo_Write = fi2;
+                                            folderInfo_Write = existingFolder;
 
                                         // Drops the consumed segment and its backslash, so the
                                         // next round sees the following segment at the front of
@@ -595,8 +595,8 @@ namespace QuadeRio
                                         // An existing folder with this name is reused as the
                                         // destination, so running the same path twice adds the
                                         // messages to the folder already there.
-                                        FolderInfo fi2 = folderInfo_Write.GetSubFolder(temp, true);
-                                        if (fi2 == null)
+                                        FolderInfo existingFolder = folderInfo_Write.GetSubFolder(temp, true);
+                                        if (existingFolder == null)
                                         {
                                             if (temp_substr.ToLower().EndsWith(ResourceKeys.GetString(1106)))
                                             {
@@ -740,7 +740,7 @@ namespace QuadeRio
                                         {
                                             // An existing final folder becomes the destination
                                             // without any class check.
-                                            folderInfo_Write = fi2;
+                                            folderInfo_Write = existingFolder;
                                             break;
                                         }
                                     }
@@ -990,15 +990,15 @@ namespace QuadeRio
                                                                             try
                                                                             {
                                                                                 string[] mailboxTbName = chilkatMailbox.GetName(ss).Split(sSeparator);
-                                                                                string tbname0 = mailboxTbName[0];
-                                                                                for (int ss1 = 1; ss1 < mailboxTbName.Length; ss1++)
+                                                                                string joinedName = mailboxTbName[0];
+                                                                                for (int partIndex = 1; partIndex < mailboxTbName.Length; partIndex++)
                                                                                     if (isLoginChecked)
-                                                                                        tbname0 = tbname0 + ResourceKeys.GetString(18772) + mailboxTbName[ss1];
+                                                                                        joinedName = joinedName + ResourceKeys.GetString(18772) + mailboxTbName[partIndex];
                                                                                     else
-                                                                                        tbname0 = tbname0 + ResourceKeys.GetString(19474) + mailboxTbName[ss1];
+                                                                                        joinedName = joinedName + ResourceKeys.GetString(19474) + mailboxTbName[partIndex];
                                                                                 // Comparison against the fallback name, again
                                                                                 // ignoring case.
-                                                                                if (string.Compare(tbname0, folderPath, true) == 0)
+                                                                                if (string.Compare(joinedName, folderPath, true) == 0)
                                                                                 {
                                                                                     bFound = true;
                                                                                     break;
@@ -1118,7 +1118,7 @@ namespace QuadeRio
                                                 }
                                                 if (!bFound)
                                                 {
-                                                    string tbname_temp2 = folderPath;
+                                                    string parentPath = folderPath;
                                                     folderPath = folderPath + strBuffer_MailboxName;
                                                     try
                                                     {
@@ -1130,7 +1130,7 @@ namespace QuadeRio
                                                         {
                                                             try
                                                             {
-                                                                folderPath = tbname_temp2;
+                                                                folderPath = parentPath;
 
                                                                 // The fallback joins the final name to the parent
                                                                 // with resource 27208 or '_', like the intermediate
@@ -1880,13 +1880,13 @@ namespace QuadeRio
                         // folderPath + resource 4630 + Work + resource 27699.
                         if (iSavingType == 4)
                         {
-                            string pathTempMailMessages2 = string.Empty;
+                            string mboxBaseName = string.Empty;
                             // Without any backslash in folderPath, the component stays empty and
                             // the file name is built from the resources alone.
-                            int index1 = folderPath.LastIndexOf('\\');
-                            if (index1 != -1) pathTempMailMessages2 = folderPath.Substring(index1 + 1);
+                            int lastSlash = folderPath.LastIndexOf('\\');
+                            if (lastSlash != -1) mboxBaseName = folderPath.Substring(lastSlash + 1);
 
-                            string mboxFileName = folderPath + ResourceKeys.GetString(4630) + pathTempMailMessages2 + ResourceKeys.GetString(27699);
+                            string mboxFileName = folderPath + ResourceKeys.GetString(4630) + mboxBaseName + ResourceKeys.GetString(27699);
 
                             // A new writer is created after the previous one is disposed; an
                             // existing file is opened for appending.
@@ -2016,9 +2016,9 @@ namespace QuadeRio
                                             // MatchesFilter decides, and a rejected message is
                                             // neither written to the buffer file nor counted in
                                             // irow7.
-                                            bool result5 = true;
+                                            bool accepted = true;
                                             if (advancedCheck.Checked)
-                                                result5 = MatchesFilter(gImapParsedMessageFetched);
+                                                accepted = MatchesFilter(gImapParsedMessageFetched);
 
                                             //write buffer file .eml
                                             string pathTempFile = Path.GetTempPath();
@@ -2030,7 +2030,7 @@ namespace QuadeRio
                                             pathTempFile = pathTempFile + irow7.ToString() + ResourceKeys.GetString(28519);
                                             try
                                             {
-                                                if (result5)
+                                                if (accepted)
                                                 {
                                                     // SaveEml writes the Chilkat message to the buffer
                                                     // file. The Aspose objects below are loaded from it,
@@ -2038,16 +2038,16 @@ namespace QuadeRio
                                                     // the two libraries.
                                                     bool success2 = gImapParsedMessageFetched.SaveEml(pathTempFile);
                                                     // For exportMode 17 or 24, a saved EML of 26214400
-                                                    // bytes or more sets result5 to false, so no target
+                                                    // bytes or more sets accepted to false, so no target
                                                     // branch runs for that message.
                                                     if (exportMode == 17 || exportMode == 24)
                                                         if (success2)
                                                         {
                                                             FileInfo fInfo = new FileInfo(pathTempFile);
                                                             if (fInfo.Length < 26214400)
-                                                                result5 = true;
+                                                                accepted = true;
                                                             else
-                                                                result5 = false;
+                                                                accepted = false;
                                                         }
                                                 }
                                             }
@@ -2058,7 +2058,7 @@ namespace QuadeRio
                                             // into an Aspose MailMessage and converted to a
                                             // MapiMessage. Each branch uses whichever of the two
                                             // its output needs.
-                                            if (result5)
+                                            if (accepted)
                                                 if (File.Exists(pathTempFile))
                                                 {
                                                     MailMessage objMail44 = MailMessage.Load(pathTempFile);
@@ -2131,9 +2131,9 @@ namespace QuadeRio
                                                         // Saved as a Unicode Outlook message with
                                                         // PreserveOriginalDates set, so the MSG keeps the
                                                         // message's own dates.
-                                                        SaveOptions saveOptions1 = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode);
-                                                        (saveOptions1 as MsgSaveOptions).PreserveOriginalDates = true;
-                                                        MsgSaveOptions objMsgSaveOptions = saveOptions1 as MsgSaveOptions;
+                                                        SaveOptions saveOptions = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode);
+                                                        (saveOptions as MsgSaveOptions).PreserveOriginalDates = true;
+                                                        MsgSaveOptions objMsgSaveOptions = saveOptions as MsgSaveOptions;
 
                                                         // The save goes to the probed path, or to the irow7
                                                         // fallback when the probe failed.
@@ -2743,10 +2743,10 @@ namespace QuadeRio
                                                             // the font given by resources 34347 and 34376.
                                                             if (isIncludeAttachments)
                                                             {
-                                                                for (int j10 = 1; j10 <= pdfReader.NumberOfPages; j10++)
+                                                                for (int pageNumber = 1; pageNumber <= pdfReader.NumberOfPages; pageNumber++)
                                                                 {
-                                                                    iTextSharp.text.Rectangle rect = pdfReader.GetPageSizeWithRotation(j10);
-                                                                    iTextSharp.text.pdf.PdfContentByte cb = pdfStamper.GetUnderContent(j10);
+                                                                    iTextSharp.text.Rectangle rect = pdfReader.GetPageSizeWithRotation(pageNumber);
+                                                                    iTextSharp.text.pdf.PdfContentByte cb = pdfStamper.GetUnderContent(pageNumber);
                                                                     cb.SetFontAndSize(iTextSharp.text.pdf.BaseFont.CreateFont(ResourceKeys.GetString(34347), ResourceKeys.GetString(34376), false), 25f);
                                                                     iTextSharp.text.pdf.PdfGState gs = new iTextSharp.text.pdf.PdfGState();
                                                                     gs.FillOpacity = 0.4f;
@@ -3337,7 +3337,7 @@ namespace QuadeRio
                                                                             // Name, cleaned by AttachmentFileName.
                                                                             string resourceFN = d + AttachmentFileName(res.ContentType.Name);
                                                                             res.Save(resourceFN);
-                                                                            int iAoo = resources.Add(resourceFN);
+                                                                            int resourceIndex = resources.Add(resourceFN);
                                                                         }
                                                                         catch
                                                                         {
@@ -3532,7 +3532,7 @@ namespace QuadeRio
                                                     else if (iSavingType == 11)
                                                     {
                                                         //OWA upload
-                                                        bool result6 = true;
+                                                        bool uploadAllowed = true;
 
                                                         // Exchange upload: the message is appended to
                                                         // exchangeFolder.Uri, and the returned item id is
@@ -3541,7 +3541,7 @@ namespace QuadeRio
                                                         // without counting it.
                                                         try
                                                         {
-                                                            if (result6)
+                                                            if (uploadAllowed)
                                                             {
                                                                 string OWAmessageUploadResult = Client.AppendMessage(exchangeFolder.Uri, objMail44);
                                                                 countMessagesValid++;
@@ -3958,11 +3958,11 @@ namespace QuadeRio
                                                     {
                                                         // Same Exchange upload as iSavingType 11, into the
                                                         // folder resolved for this selected path.
-                                                        bool result6 = true;
+                                                        bool uploadAllowed = true;
 
                                                         try
                                                         {
-                                                            if (result6)
+                                                            if (uploadAllowed)
                                                             {
                                                                 string OWAmessageUploadResult = Client.AppendMessage(exchangeFolder.Uri, objMail44);
                                                                 countMessagesValid++;
