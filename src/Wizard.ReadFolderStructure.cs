@@ -1590,16 +1590,16 @@ namespace QuadeRio
                                 // holds every segment after the first.
                                 try
                                 {
-                                    string path1 = string.Empty;
+                                    string relativePath = string.Empty;
                                     // When resource 27365 occurs in the path, the text is taken
                                     // from the character 12 positions after where its last
                                     // occurrence starts. Without it, the whole remaining path is
                                     // used.
                                     int index1 = strCurrentFolder.LastIndexOf(ResourceKeys.GetString(27365));
                                     if (index1 != -1)
-                                        path1 = strCurrentFolder.Substring(index1 + 12);
+                                        relativePath = strCurrentFolder.Substring(index1 + 12);
                                     else
-                                        path1 = strCurrentFolder;
+                                        relativePath = strCurrentFolder;
 
                                     // Removes every span from resource 4880 through the next ')'
                                     // and trims after each removal; an unmatched marker ends the
@@ -1608,16 +1608,16 @@ namespace QuadeRio
                                     {
                                         while (true)
                                         {
-                                            index1 = path1.IndexOf(ResourceKeys.GetString(4880), 0);
+                                            index1 = relativePath.IndexOf(ResourceKeys.GetString(4880), 0);
                                             if (index1 == -1)
                                             {
                                                 break;
                                             }
-                                            int index2 = path1.IndexOf(')', index1);
+                                            int index2 = relativePath.IndexOf(')', index1);
                                             if (index2 != -1)
                                             {
-                                                path1 = path1.Remove(index1, index2 - index1 + 1);
-                                                path1 = path1.Trim();
+                                                relativePath = relativePath.Remove(index1, index2 - index1 + 1);
+                                                relativePath = relativePath.Trim();
                                             }
                                             else
                                                 break;
@@ -1633,8 +1633,8 @@ namespace QuadeRio
                                     // A\R.
                                     if (rememberCheckBox.Checked)
                                     {
-                                        string path11 = path1;
-                                        string newPath1 = string.Empty;
+                                        string remainingPath = relativePath;
+                                        string rebuiltPath = string.Empty;
                                         int index3 = 1;
                                         while (index3 != -1)
                                         {
@@ -1642,53 +1642,53 @@ namespace QuadeRio
                                             // The round that finds none takes the rest, and index3
                                             // being -1 then ends the loop without an explicit
                                             // break.
-                                            index3 = path11.IndexOf('\\');
+                                            index3 = remainingPath.IndexOf('\\');
                                             if (index3 != -1)
                                             {
-                                                string mailboxNameNew = path11.Substring(0, index3);
+                                                string mailboxNameNew = remainingPath.Substring(0, index3);
                                                 string mailboxName = string.Empty;
                                                 if (rememberCheckBox.Checked)
                                                     mailboxName = ReplaceNameLotus(ref mailboxNameNew);
                                                 if (mailboxName.Length > 0)
                                                     mailboxNameNew = mailboxName;
-                                                // The first name opens newPath1; later names are
+                                                // The first name opens rebuiltPath; later names are
                                                 // joined with a backslash.
-                                                if (newPath1.Length == 0)
-                                                    newPath1 = newPath1 + mailboxNameNew;
+                                                if (rebuiltPath.Length == 0)
+                                                    rebuiltPath = rebuiltPath + mailboxNameNew;
                                                 else
-                                                    newPath1 = newPath1 + '\\' + mailboxNameNew;
+                                                    rebuiltPath = rebuiltPath + '\\' + mailboxNameNew;
 
-                                                path11 = path11.Remove(0, index3 + 1);
+                                                remainingPath = remainingPath.Remove(0, index3 + 1);
                                             }
                                             else
                                             {
-                                                string mailboxNameNew = path11;
+                                                string mailboxNameNew = remainingPath;
                                                 string mailboxName = string.Empty;
                                                 if (rememberCheckBox.Checked)
                                                     mailboxName = ReplaceNameLotus(ref mailboxNameNew);
                                                 if (mailboxName.Length > 0)
                                                     mailboxNameNew = mailboxName;
 
-                                                if (newPath1.Length == 0)
-                                                    newPath1 = newPath1 + mailboxNameNew;
+                                                if (rebuiltPath.Length == 0)
+                                                    rebuiltPath = rebuiltPath + mailboxNameNew;
                                                 else
-                                                    newPath1 = newPath1 + '\\' + mailboxNameNew;
+                                                    rebuiltPath = rebuiltPath + '\\' + mailboxNameNew;
                                             }
                                         }
-                                        // A non-empty rebuilt path replaces path1; an empty one
+                                        // A non-empty rebuilt path replaces relativePath; an empty one
                                         // leaves it unchanged.
-                                        if (newPath1.Length > 0)
-                                            path1 = newPath1;
+                                        if (rebuiltPath.Length > 0)
+                                            relativePath = rebuiltPath;
                                     }
                                     // Resource 4630 becomes resource 19474 throughout. A non-empty
                                     // exchangeFolderPath is put in front with 19474 between them,
                                     // so the Exchange folder sits under that configured base.
-                                    path1 = path1.Replace(ResourceKeys.GetString(4630), ResourceKeys.GetString(19474));
+                                    relativePath = relativePath.Replace(ResourceKeys.GetString(4630), ResourceKeys.GetString(19474));
                                     string path = string.Empty;
                                     if (exchangeFolderPath.Length > 0)
-                                        path = exchangeFolderPath + ResourceKeys.GetString(19474) + path1;
+                                        path = exchangeFolderPath + ResourceKeys.GetString(19474) + relativePath;
                                     else
-                                        path = path1;
+                                        path = relativePath;
 
                                     // Trimmed so that leading or trailing spaces do not become
                                     // part of the Exchange folder name.
