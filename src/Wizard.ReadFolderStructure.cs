@@ -1595,9 +1595,9 @@ namespace QuadeRio
                                     // from the character 12 positions after where its last
                                     // occurrence starts. Without it, the whole remaining path is
                                     // used.
-                                    int index1 = strCurrentFolder.LastIndexOf(ResourceKeys.GetString(27365));
-                                    if (index1 != -1)
-                                        relativePath = strCurrentFolder.Substring(index1 + 12);
+                                    int markerIndex = strCurrentFolder.LastIndexOf(ResourceKeys.GetString(27365));
+                                    if (markerIndex != -1)
+                                        relativePath = strCurrentFolder.Substring(markerIndex + 12);
                                     else
                                         relativePath = strCurrentFolder;
 
@@ -1608,15 +1608,15 @@ namespace QuadeRio
                                     {
                                         while (true)
                                         {
-                                            index1 = relativePath.IndexOf(ResourceKeys.GetString(4880), 0);
-                                            if (index1 == -1)
+                                            markerIndex = relativePath.IndexOf(ResourceKeys.GetString(4880), 0);
+                                            if (markerIndex == -1)
                                             {
                                                 break;
                                             }
-                                            int index2 = relativePath.IndexOf(')', index1);
-                                            if (index2 != -1)
+                                            int parenIndex = relativePath.IndexOf(')', markerIndex);
+                                            if (parenIndex != -1)
                                             {
-                                                relativePath = relativePath.Remove(index1, index2 - index1 + 1);
+                                                relativePath = relativePath.Remove(markerIndex, parenIndex - markerIndex + 1);
                                                 relativePath = relativePath.Trim();
                                             }
                                             else
@@ -1635,17 +1635,17 @@ namespace QuadeRio
                                     {
                                         string remainingPath = relativePath;
                                         string rebuiltPath = string.Empty;
-                                        int index3 = 1;
-                                        while (index3 != -1)
+                                        int slashIndex = 1;
+                                        while (slashIndex != -1)
                                         {
                                             // Each round takes the text before the next backslash.
-                                            // The round that finds none takes the rest, and index3
+                                            // The round that finds none takes the rest, and slashIndex
                                             // being -1 then ends the loop without an explicit
                                             // break.
-                                            index3 = remainingPath.IndexOf('\\');
-                                            if (index3 != -1)
+                                            slashIndex = remainingPath.IndexOf('\\');
+                                            if (slashIndex != -1)
                                             {
-                                                string mailboxNameNew = remainingPath.Substring(0, index3);
+                                                string mailboxNameNew = remainingPath.Substring(0, slashIndex);
                                                 string mailboxName = string.Empty;
                                                 if (rememberCheckBox.Checked)
                                                     mailboxName = ReplaceNameLotus(ref mailboxNameNew);
@@ -1658,7 +1658,7 @@ namespace QuadeRio
                                                 else
                                                     rebuiltPath = rebuiltPath + '\\' + mailboxNameNew;
 
-                                                remainingPath = remainingPath.Remove(0, index3 + 1);
+                                                remainingPath = remainingPath.Remove(0, slashIndex + 1);
                                             }
                                             else
                                             {
