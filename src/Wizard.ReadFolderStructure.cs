@@ -88,19 +88,19 @@ namespace QuadeRio
                     // Ssl is always switched on for the source connection. The port comes from
                     // imapPort, and Connect receives selectedPath as its host argument.
                     chilkatImap.Port = imapPort;
-                    bool success1 = chilkatImap.Connect(selectedPath);
-                    // success2 starts as true so that the test below reports a failed Connect
-                    // through success1 alone; Login is never attempted without a connection.
-                    bool success2 = true;
-                    if (success1)
+                    bool connected = chilkatImap.Connect(selectedPath);
+                    // loggedIn starts as true so that the test below reports a failed Connect
+                    // through connected alone; Login is never attempted without a connection.
+                    bool loggedIn = true;
+                    if (connected)
                     {
                         // Login receives firstInputValue and exchangeUrl as its two credential
                         // arguments and only runs after Connect returned true.
-                        success2 = chilkatImap.Login(firstInputValue, exchangeUrl);
+                        loggedIn = chilkatImap.Login(firstInputValue, exchangeUrl);
                     }
                     // A failed connect or login shows message 33991, closes whatever was opened
                     // and returns, so no target folder is created and no message is read.
-                    if ((!success1) || (!success2))
+                    if ((!connected) || (!loggedIn))
                     {
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
                         DialogResult result;
@@ -242,8 +242,8 @@ namespace QuadeRio
                                             // exchangeMailbox field because the Exchange folder
                                             // step creates missing folders under
                                             // exchangeMailbox.RootUri.
-                                            ExchangeMailboxInfo mailbox1 = Client.GetMailboxInfo(user_);
-                                            exchangeMailbox = mailbox1;
+                                            ExchangeMailboxInfo mailboxInfo = Client.GetMailboxInfo(user_);
+                                            exchangeMailbox = mailboxInfo;
                                             string temp2 = user_;
                                             // Logging happens only when the user differs from the
                                             // previous path's user and is not empty. user_prev is
@@ -255,18 +255,18 @@ namespace QuadeRio
                                                 {
                                                     try
                                                     {
-                                                        string readySt2 = string.Empty;
+                                                        string logLine = string.Empty;
                                                         // The first line logs resources 26956 and 5060 with
                                                         // endding. The second uses resource 26989 for
                                                         // iSavingType 11 or 27030 for 23, followed by the
                                                         // user. Logging failures are swallowed.
-                                                        readySt2 = ResourceKeys.GetString(26956) + ResourceKeys.GetString(5060) + endding;
-                                                        WriteLogLine(readySt2);
+                                                        logLine = ResourceKeys.GetString(26956) + ResourceKeys.GetString(5060) + endding;
+                                                        WriteLogLine(logLine);
                                                         if (iSavingType == 11)
-                                                            readySt2 = ResourceKeys.GetString(26989) + ResourceKeys.GetString(5060) + temp2;
+                                                            logLine = ResourceKeys.GetString(26989) + ResourceKeys.GetString(5060) + temp2;
                                                         else
-                                                            readySt2 = ResourceKeys.GetString(27030) + ResourceKeys.GetString(5060) + temp2;
-                                                        WriteLogLine(readySt2);
+                                                            logLine = ResourceKeys.GetString(27030) + ResourceKeys.GetString(5060) + temp2;
+                                                        WriteLogLine(logLine);
                                                     }
                                                     catch
                                                     {
@@ -295,7 +295,7 @@ namespace QuadeRio
                         try
                         {
                             int j;
-                            int j1;
+                            int closeIndex;
                             // Starts from the selected path and removes everything from the last
                             // occurrence of resource 4880 onward. When the marker is missing,
                             // LastIndexOf returns -1, Substring throws and the catch leaves the
@@ -309,7 +309,7 @@ namespace QuadeRio
                             catch
                             {
                             }
-                            string strCurrentFolder_temp1 = strCurrentFolder_temp;
+                            string strippedPath = strCurrentFolder_temp;
                             // Restores the base target location so this path's folder walk starts
                             // at the same root as every other path, instead of below the previous
                             // path's deepest folder.
@@ -318,10 +318,10 @@ namespace QuadeRio
                             // strCurrentFolder is replaced per path by the stripped selected path.
                             // After its first segment is removed, it feeds the Notes PutInFolder
                             // call and the Exchange folder path.
-                            strCurrentFolder = strCurrentFolder_temp1;
-                            // strCurrentFolder_temp2 is a copy used only for the status text, so
+                            strCurrentFolder = strippedPath;
+                            // statusText is a copy used only for the status text, so
                             // the marker removal below does not change the path used for folders.
-                            string strCurrentFolder_temp2 = strCurrentFolder;
+                            string statusText = strCurrentFolder;
                             try
                             {
                                 // Deletes every span that starts at an occurrence of resource 4880
@@ -330,18 +330,18 @@ namespace QuadeRio
                                 // from looping forever.
                                 while (true)
                                 {
-                                    // j is the position of the next marker, and j1 is the first
+                                    // j is the position of the next marker, and closeIndex is the first
                                     // ')' at or after it.
-                                    j = strCurrentFolder_temp2.IndexOf(ResourceKeys.GetString(4880), 0);
+                                    j = statusText.IndexOf(ResourceKeys.GetString(4880), 0);
                                     if (j == -1)
                                     {
                                         break;
                                     }
-                                    j1 = strCurrentFolder_temp2.IndexOf(')', j);
-                                    // Remove(j, j1 - j + 1) includes the closing ')'. Example: a
+                                    closeIndex = statusText.IndexOf(')', j);
+                                    // Remove(j, closeIndex - j + 1) includes the closing ')'. Example: a
                                     // marker at index 6 and ')' at index 10 removes five
                                     // characters, 6 through 10.
-                                    if (j1 != -1) strCurrentFolder_temp2 = strCurrentFolder_temp2.Remove(j, j1 - j + 1);
+                                    if (closeIndex != -1) statusText = statusText.Remove(j, closeIndex - j + 1);
                                     else break;
                                 }
                             }
@@ -351,14 +351,14 @@ namespace QuadeRio
                             // Status texts longer than 40 characters keep their last 40, prefixed
                             // with resource 4888. Example: a 55-character text loses its first 15
                             // characters.
-                            if (strCurrentFolder_temp2.Length > 40)
+                            if (statusText.Length > 40)
                             {
-                                strCurrentFolder_temp2 = strCurrentFolder_temp2.Remove(0, strCurrentFolder_temp2.Length - 40);
-                                strCurrentFolder_temp2 = ResourceKeys.GetString(4888) + strCurrentFolder_temp2;
+                                statusText = statusText.Remove(0, statusText.Length - 40);
+                                statusText = ResourceKeys.GetString(4888) + statusText;
                             }
                             // The shortened text is stored in the lastStatusText field; nothing
                             // else in this method reads it.
-                            lastStatusText = strCurrentFolder_temp2;
+                            lastStatusText = statusText;
                             string temp = strCurrentFolder_temp;
                             // The first segment, up to and including the first backslash, is
                             // dropped, so the target tree starts with the second segment. Example:
@@ -426,12 +426,12 @@ namespace QuadeRio
                                         // Looking up an existing child first means that selected
                                         // paths sharing a prefix reuse the same PST folders, and
                                         // only missing levels are created.
-                                        FolderInfo fi2 = folderInfo_Write.GetSubFolder(substr, true);
+                                        FolderInfo existingFolder = folderInfo_Write.GetSubFolder(substr, true);
                                         // The suffix tests run in this fixed order and the first
                                         // match wins, so a name ending in more than one tested
                                         // string gets the class of the earliest test. A name
                                         // matching none is added with no explicit container class.
-                                        if (fi2 == null)
+                                        if (existingFolder == null)
                                             if (temp_substr.ToLower().EndsWith(ResourceKeys.GetString(1106)))
                                             {
                                                 // Suffix resource 1106 gives a plain subfolder with
@@ -561,7 +561,7 @@ namespace QuadeRio
                                             else
                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(substr);
                                         else
-                                            folderInfo_Write = fi2;
+                                            folderInfo_Write = existingFolder;
 
                                         // Drops the consumed segment and its backslash, so the
                                         // next round sees the following segment at the front of
@@ -595,8 +595,8 @@ namespace QuadeRio
                                         // An existing folder with this name is reused as the
                                         // destination, so running the same path twice adds the
                                         // messages to the folder already there.
-                                        FolderInfo fi2 = folderInfo_Write.GetSubFolder(temp, true);
-                                        if (fi2 == null)
+                                        FolderInfo existingFolder = folderInfo_Write.GetSubFolder(temp, true);
+                                        if (existingFolder == null)
                                         {
                                             if (temp_substr.ToLower().EndsWith(ResourceKeys.GetString(1106)))
                                             {
@@ -740,7 +740,7 @@ namespace QuadeRio
                                         {
                                             // An existing final folder becomes the destination
                                             // without any class check.
-                                            folderInfo_Write = fi2;
+                                            folderInfo_Write = existingFolder;
                                             break;
                                         }
                                     }
@@ -853,18 +853,18 @@ namespace QuadeRio
                                         j = temp.IndexOf('\\');
                                         if (j != -1)
                                         {
-                                            string substr2 = temp.Substring(0, j);
+                                            string segment = temp.Substring(0, j);
                                             // Everything from the first '!' in a segment is cut
                                             // off before the marker strip. Example: Inbox!x
                                             // becomes Inbox.
-                                            int j3 = substr2.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                substr2 = substr2.Remove(j3, substr2.Length - j3);
+                                            int bangIndex = segment.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                segment = segment.Remove(bangIndex, segment.Length - bangIndex);
                                             try
                                             {
                                                 // LastIndexOf makes this strip remove only the last
                                                 // marker and what follows it.
-                                                substr2 = substr2.Substring(0, substr2.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
@@ -872,26 +872,26 @@ namespace QuadeRio
                                             // The segment is trimmed and, with isLoginChecked set,
                                             // '.' is turned into '_', before the optional
                                             // ReplaceNameLotus swap.
-                                            substr2 = substr2.Trim();
+                                            segment = segment.Trim();
                                             if (isLoginChecked)
-                                                substr2 = substr2.Replace('.', '_');
+                                                segment = segment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref substr2);
+                                                mailboxName = ReplaceNameLotus(ref segment);
                                             if (mailboxName.Length > 0)
-                                                substr2 = mailboxName;
+                                                segment = mailboxName;
 
                                             // Separator before the new level: none when folderPath
                                             // is empty (first level), resource 18772 with
                                             // isLoginChecked, resource 4630 when exportMode is 25,
                                             // and resource 19474 otherwise.
                                             string strBuffer_ExFolder = string.Empty;
-                                            if (folderPath.Length == 0) strBuffer_ExFolder = substr2;
+                                            if (folderPath.Length == 0) strBuffer_ExFolder = segment;
                                             else
-                                                if (isLoginChecked) strBuffer_ExFolder = ResourceKeys.GetString(18772) + substr2;
+                                                if (isLoginChecked) strBuffer_ExFolder = ResourceKeys.GetString(18772) + segment;
                                                 else
-                                                    if (exportMode == 25) strBuffer_ExFolder = ResourceKeys.GetString(4630) + substr2;
-                                                    else strBuffer_ExFolder = ResourceKeys.GetString(19474) + substr2;
+                                                    if (exportMode == 25) strBuffer_ExFolder = ResourceKeys.GetString(4630) + segment;
+                                                    else strBuffer_ExFolder = ResourceKeys.GetString(19474) + segment;
                                             try
                                             {
                                                 // Existence check: ListMailboxes is asked for the
@@ -970,9 +970,9 @@ namespace QuadeRio
                                                                 folderPath = tbname_temp;
 
                                                                 if (isLoginChecked)
-                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + substr2;
+                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + segment;
                                                                 else
-                                                                    folderPath = folderPath + '_' + substr2;
+                                                                    folderPath = folderPath + '_' + segment;
 
                                                                 folderPath = folderPath.Trim();
                                                                 // The fallback name is checked the same way before
@@ -990,15 +990,15 @@ namespace QuadeRio
                                                                             try
                                                                             {
                                                                                 string[] mailboxTbName = chilkatMailbox.GetName(ss).Split(sSeparator);
-                                                                                string tbname0 = mailboxTbName[0];
-                                                                                for (int ss1 = 1; ss1 < mailboxTbName.Length; ss1++)
+                                                                                string joinedName = mailboxTbName[0];
+                                                                                for (int partIndex = 1; partIndex < mailboxTbName.Length; partIndex++)
                                                                                     if (isLoginChecked)
-                                                                                        tbname0 = tbname0 + ResourceKeys.GetString(18772) + mailboxTbName[ss1];
+                                                                                        joinedName = joinedName + ResourceKeys.GetString(18772) + mailboxTbName[partIndex];
                                                                                     else
-                                                                                        tbname0 = tbname0 + ResourceKeys.GetString(19474) + mailboxTbName[ss1];
+                                                                                        joinedName = joinedName + ResourceKeys.GetString(19474) + mailboxTbName[partIndex];
                                                                                 // Comparison against the fallback name, again
                                                                                 // ignoring case.
-                                                                                if (string.Compare(tbname0, folderPath, true) == 0)
+                                                                                if (string.Compare(joinedName, folderPath, true) == 0)
                                                                                 {
                                                                                     bFound = true;
                                                                                     break;
@@ -1047,37 +1047,37 @@ namespace QuadeRio
                                             // cut, marker strip, trim, dot replacement,
                                             // substitution and separator choice as the
                                             // intermediate levels.
-                                            int j3 = temp.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                temp = temp.Remove(j3, temp.Length - j3);
-                                            string folderPath_temp1 = temp;
+                                            int bangIndex = temp.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                temp = temp.Remove(bangIndex, temp.Length - bangIndex);
+                                            string lastSegment = temp;
                                             try
                                             {
-                                                folderPath_temp1 = folderPath_temp1.Substring(0, folderPath_temp1.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
                                             }
-                                            folderPath_temp1 = folderPath_temp1.Trim();
+                                            lastSegment = lastSegment.Trim();
                                             if (isLoginChecked)
-                                                folderPath_temp1 = folderPath_temp1.Replace('.', '_');
+                                                lastSegment = lastSegment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref folderPath_temp1);
+                                                mailboxName = ReplaceNameLotus(ref lastSegment);
                                             if (mailboxName.Length > 0)
-                                                folderPath_temp1 = mailboxName;
+                                                lastSegment = mailboxName;
 
                                             string strBuffer_MailboxName = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_MailboxName = folderPath_temp1;
+                                                strBuffer_MailboxName = lastSegment;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + folderPath_temp1;
+                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + lastSegment;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + folderPath_temp1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + lastSegment;
                                                     else
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + folderPath_temp1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + lastSegment;
 
                                             try
                                             {
@@ -1118,7 +1118,7 @@ namespace QuadeRio
                                                 }
                                                 if (!bFound)
                                                 {
-                                                    string tbname_temp2 = folderPath;
+                                                    string parentPath = folderPath;
                                                     folderPath = folderPath + strBuffer_MailboxName;
                                                     try
                                                     {
@@ -1130,15 +1130,15 @@ namespace QuadeRio
                                                         {
                                                             try
                                                             {
-                                                                folderPath = tbname_temp2;
+                                                                folderPath = parentPath;
 
                                                                 // The fallback joins the final name to the parent
                                                                 // with resource 27208 or '_', like the intermediate
                                                                 // fallback.
                                                                 if (isLoginChecked)
-                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + folderPath_temp1;
+                                                                    folderPath = folderPath + ResourceKeys.GetString(27208) + lastSegment;
                                                                 else
-                                                                    folderPath = string.Concat(folderPath, '_', folderPath_temp1);
+                                                                    folderPath = string.Concat(folderPath, '_', lastSegment);
 
                                                                 folderPath = folderPath.Trim();
                                                                 chilkatMailbox = clientImapTargetChilkat.ListMailboxes(folderPath, ResourceKeys.GetString(26660));
@@ -1295,9 +1295,9 @@ namespace QuadeRio
                                             string substr = temp.Substring(0, j);
                                             // As in the Chilkat branch, text from the first '!'
                                             // onward is cut from the segment.
-                                            int j3 = substr.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                substr = substr.Remove(j3, substr.Length - j3);
+                                            int bangIndex = substr.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                substr = substr.Remove(bangIndex, substr.Length - bangIndex);
                                             try
                                             {
                                                 substr = substr.Substring(0, substr.LastIndexOf(ResourceKeys.GetString(4880)));
@@ -1317,17 +1317,17 @@ namespace QuadeRio
                                             // Same separator rules as the Chilkat branch: none at
                                             // the first level, resource 18772 with isLoginChecked,
                                             // 4630 for exportMode 25, else 19474.
-                                            string strBuffer_ExFolder2 = string.Empty;
+                                            string folderLevel = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_ExFolder2 = substr;
+                                                folderLevel = substr;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_ExFolder2 = ResourceKeys.GetString(18772) + substr;
+                                                    folderLevel = ResourceKeys.GetString(18772) + substr;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_ExFolder2 = ResourceKeys.GetString(4630) + substr;
+                                                        folderLevel = ResourceKeys.GetString(4630) + substr;
                                                     else
-                                                        strBuffer_ExFolder2 = ResourceKeys.GetString(19474) + substr;
+                                                        folderLevel = ResourceKeys.GetString(19474) + substr;
 
                                             try
                                             {
@@ -1337,9 +1337,9 @@ namespace QuadeRio
                                                     // folderPath is extended before CreateFolder. Even a
                                                     // failed create therefore leaves folderPath at the
                                                     // intended level for the next segment.
-                                                    if (!clientImapTarget.ExistFolder(folderPath + strBuffer_ExFolder2))
+                                                    if (!clientImapTarget.ExistFolder(folderPath + folderLevel))
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                         try
                                                         {
                                                             folderPath = folderPath.Trim();
@@ -1373,7 +1373,7 @@ namespace QuadeRio
                                                     {
                                                         // An existing folder is reused: folderPath simply
                                                         // moves into it.
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                     }
                                                 }
                                                 else
@@ -1381,10 +1381,10 @@ namespace QuadeRio
                                                     // MailBee is asked for folders matching the full
                                                     // candidate name through DownloadFolders; an empty
                                                     // collection is taken to mean the folder is missing.
-                                                    MailBee.ImapMail.FolderCollection folders = clientImapTargetX.DownloadFolders(false, null, folderPath + strBuffer_ExFolder2);
+                                                    MailBee.ImapMail.FolderCollection folders = clientImapTargetX.DownloadFolders(false, null, folderPath + folderLevel);
                                                     if (folders.Count == 0)
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                         try
                                                         {
                                                             folderPath = folderPath.Trim();
@@ -1435,7 +1435,7 @@ namespace QuadeRio
                                                     }
                                                     else
                                                     {
-                                                        folderPath = folderPath + strBuffer_ExFolder2;
+                                                        folderPath = folderPath + folderLevel;
                                                     }
                                                 }
                                             }
@@ -1444,7 +1444,7 @@ namespace QuadeRio
                                                 // If the existence check itself throws, folderPath
                                                 // is extended anyway so the remaining segments stay
                                                 // nested.
-                                                folderPath = folderPath + strBuffer_ExFolder2;
+                                                folderPath = folderPath + folderLevel;
                                             }
                                             // Moves past the consumed segment and its backslash.
                                             temp = temp.Remove(0, j + 1);
@@ -1454,37 +1454,37 @@ namespace QuadeRio
                                             // Final segment of the non-append branch: the same '!'
                                             // cut, marker strip, trim, dot replacement and
                                             // substitution as the intermediate levels.
-                                            int j3 = temp.IndexOf('!', 0);
-                                            if (j3 != -1)
-                                                temp = temp.Remove(j3, temp.Length - j3);
-                                            string strBuffer1 = temp;
+                                            int bangIndex = temp.IndexOf('!', 0);
+                                            if (bangIndex != -1)
+                                                temp = temp.Remove(bangIndex, temp.Length - bangIndex);
+                                            string lastSegment = temp;
                                             try
                                             {
-                                                strBuffer1 = strBuffer1.Substring(0, strBuffer1.LastIndexOf(ResourceKeys.GetString(4880)));
+                                                lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                             }
                                             catch
                                             {
                                             }
-                                            strBuffer1 = strBuffer1.Trim();
+                                            lastSegment = lastSegment.Trim();
                                             if (isLoginChecked)
-                                                strBuffer1 = strBuffer1.Replace('.', '_');
+                                                lastSegment = lastSegment.Replace('.', '_');
                                             string mailboxName = string.Empty;
                                             if (rememberCheckBox.Checked)
-                                                mailboxName = ReplaceNameLotus(ref strBuffer1);
+                                                mailboxName = ReplaceNameLotus(ref lastSegment);
                                             if (mailboxName.Length > 0)
-                                                strBuffer1 = mailboxName;
+                                                lastSegment = mailboxName;
 
                                             string strBuffer_MailboxName = string.Empty;
                                             if (folderPath.Length == 0)
-                                                strBuffer_MailboxName = strBuffer1;
+                                                strBuffer_MailboxName = lastSegment;
                                             else
                                                 if (isLoginChecked)
-                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + strBuffer1;
+                                                    strBuffer_MailboxName = ResourceKeys.GetString(18772) + lastSegment;
                                                 else
                                                     if (exportMode == 25)
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + strBuffer1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(4630) + lastSegment;
                                                     else
-                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + strBuffer1;
+                                                        strBuffer_MailboxName = ResourceKeys.GetString(19474) + lastSegment;
 
                                             try
                                             {
@@ -1590,16 +1590,16 @@ namespace QuadeRio
                                 // holds every segment after the first.
                                 try
                                 {
-                                    string path1 = string.Empty;
+                                    string relativePath = string.Empty;
                                     // When resource 27365 occurs in the path, the text is taken
                                     // from the character 12 positions after where its last
                                     // occurrence starts. Without it, the whole remaining path is
                                     // used.
-                                    int index1 = strCurrentFolder.LastIndexOf(ResourceKeys.GetString(27365));
-                                    if (index1 != -1)
-                                        path1 = strCurrentFolder.Substring(index1 + 12);
+                                    int markerIndex = strCurrentFolder.LastIndexOf(ResourceKeys.GetString(27365));
+                                    if (markerIndex != -1)
+                                        relativePath = strCurrentFolder.Substring(markerIndex + 12);
                                     else
-                                        path1 = strCurrentFolder;
+                                        relativePath = strCurrentFolder;
 
                                     // Removes every span from resource 4880 through the next ')'
                                     // and trims after each removal; an unmatched marker ends the
@@ -1608,16 +1608,16 @@ namespace QuadeRio
                                     {
                                         while (true)
                                         {
-                                            index1 = path1.IndexOf(ResourceKeys.GetString(4880), 0);
-                                            if (index1 == -1)
+                                            markerIndex = relativePath.IndexOf(ResourceKeys.GetString(4880), 0);
+                                            if (markerIndex == -1)
                                             {
                                                 break;
                                             }
-                                            int index2 = path1.IndexOf(')', index1);
-                                            if (index2 != -1)
+                                            int parenIndex = relativePath.IndexOf(')', markerIndex);
+                                            if (parenIndex != -1)
                                             {
-                                                path1 = path1.Remove(index1, index2 - index1 + 1);
-                                                path1 = path1.Trim();
+                                                relativePath = relativePath.Remove(markerIndex, parenIndex - markerIndex + 1);
+                                                relativePath = relativePath.Trim();
                                             }
                                             else
                                                 break;
@@ -1633,62 +1633,62 @@ namespace QuadeRio
                                     // A\R.
                                     if (rememberCheckBox.Checked)
                                     {
-                                        string path11 = path1;
-                                        string newPath1 = string.Empty;
-                                        int index3 = 1;
-                                        while (index3 != -1)
+                                        string remainingPath = relativePath;
+                                        string rebuiltPath = string.Empty;
+                                        int slashIndex = 1;
+                                        while (slashIndex != -1)
                                         {
                                             // Each round takes the text before the next backslash.
-                                            // The round that finds none takes the rest, and index3
+                                            // The round that finds none takes the rest, and slashIndex
                                             // being -1 then ends the loop without an explicit
                                             // break.
-                                            index3 = path11.IndexOf('\\');
-                                            if (index3 != -1)
+                                            slashIndex = remainingPath.IndexOf('\\');
+                                            if (slashIndex != -1)
                                             {
-                                                string mailboxNameNew = path11.Substring(0, index3);
+                                                string mailboxNameNew = remainingPath.Substring(0, slashIndex);
                                                 string mailboxName = string.Empty;
                                                 if (rememberCheckBox.Checked)
                                                     mailboxName = ReplaceNameLotus(ref mailboxNameNew);
                                                 if (mailboxName.Length > 0)
                                                     mailboxNameNew = mailboxName;
-                                                // The first name opens newPath1; later names are
+                                                // The first name opens rebuiltPath; later names are
                                                 // joined with a backslash.
-                                                if (newPath1.Length == 0)
-                                                    newPath1 = newPath1 + mailboxNameNew;
+                                                if (rebuiltPath.Length == 0)
+                                                    rebuiltPath = rebuiltPath + mailboxNameNew;
                                                 else
-                                                    newPath1 = newPath1 + '\\' + mailboxNameNew;
+                                                    rebuiltPath = rebuiltPath + '\\' + mailboxNameNew;
 
-                                                path11 = path11.Remove(0, index3 + 1);
+                                                remainingPath = remainingPath.Remove(0, slashIndex + 1);
                                             }
                                             else
                                             {
-                                                string mailboxNameNew = path11;
+                                                string mailboxNameNew = remainingPath;
                                                 string mailboxName = string.Empty;
                                                 if (rememberCheckBox.Checked)
                                                     mailboxName = ReplaceNameLotus(ref mailboxNameNew);
                                                 if (mailboxName.Length > 0)
                                                     mailboxNameNew = mailboxName;
 
-                                                if (newPath1.Length == 0)
-                                                    newPath1 = newPath1 + mailboxNameNew;
+                                                if (rebuiltPath.Length == 0)
+                                                    rebuiltPath = rebuiltPath + mailboxNameNew;
                                                 else
-                                                    newPath1 = newPath1 + '\\' + mailboxNameNew;
+                                                    rebuiltPath = rebuiltPath + '\\' + mailboxNameNew;
                                             }
                                         }
-                                        // A non-empty rebuilt path replaces path1; an empty one
+                                        // A non-empty rebuilt path replaces relativePath; an empty one
                                         // leaves it unchanged.
-                                        if (newPath1.Length > 0)
-                                            path1 = newPath1;
+                                        if (rebuiltPath.Length > 0)
+                                            relativePath = rebuiltPath;
                                     }
                                     // Resource 4630 becomes resource 19474 throughout. A non-empty
                                     // exchangeFolderPath is put in front with 19474 between them,
                                     // so the Exchange folder sits under that configured base.
-                                    path1 = path1.Replace(ResourceKeys.GetString(4630), ResourceKeys.GetString(19474));
+                                    relativePath = relativePath.Replace(ResourceKeys.GetString(4630), ResourceKeys.GetString(19474));
                                     string path = string.Empty;
                                     if (exchangeFolderPath.Length > 0)
-                                        path = exchangeFolderPath + ResourceKeys.GetString(19474) + path1;
+                                        path = exchangeFolderPath + ResourceKeys.GetString(19474) + relativePath;
                                     else
-                                        path = path1;
+                                        path = relativePath;
 
                                     // Trimmed so that leading or trailing spaces do not become
                                     // part of the Exchange folder name.
@@ -1742,15 +1742,15 @@ namespace QuadeRio
                                         // Each mbox level takes the text before the next
                                         // backslash, with its trailing marker removed and spaces
                                         // trimmed.
-                                        string substr2 = temp.Substring(0, j);
+                                        string segment = temp.Substring(0, j);
                                         try
                                         {
-                                            substr2 = substr2.Substring(0, substr2.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        substr2 = substr2.Trim();
+                                        segment = segment.Trim();
 
                                         // For a level with no directory of that name, the mbox
                                         // file path is built from the parent folderPath, resource
@@ -1758,10 +1758,10 @@ namespace QuadeRio
                                         // directory named segment plus resource 27690. Each
                                         // level's mbox file therefore lies next to the directory
                                         // that holds its children.
-                                        if (!Directory.Exists(folderPath + '\\' + substr2))
+                                        if (!Directory.Exists(folderPath + '\\' + segment))
                                         {
-                                            string newPath = folderPath + ResourceKeys.GetString(4630) + substr2;
-                                            folderPath = folderPath + '\\' + substr2 + ResourceKeys.GetString(27690);
+                                            string newPath = folderPath + ResourceKeys.GetString(4630) + segment;
+                                            folderPath = folderPath + '\\' + segment + ResourceKeys.GetString(27690);
 
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
 
@@ -1781,28 +1781,28 @@ namespace QuadeRio
                                             }
                                         }
                                         else
-                                            folderPath = folderPath + '\\' + substr2;
+                                            folderPath = folderPath + '\\' + segment;
 
                                         // Moves on to the next segment.
                                         temp = temp.Remove(0, j + 1);
                                     }
                                     else
                                     {
-                                        string strBuffer13 = temp;
+                                        string lastSegment = temp;
                                         try
                                         {
-                                            strBuffer13 = strBuffer13.Substring(0, strBuffer13.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer13 = strBuffer13.Trim();
+                                        lastSegment = lastSegment.Trim();
                                         // Final level: the mbox path and directory are built the
                                         // same way. An existing mbox file, e.g. from an earlier
                                         // run, is opened for appending, while a missing one gets
                                         // a fresh MboxrdStorageWriter.
-                                        string newPath = folderPath + ResourceKeys.GetString(4630) + strBuffer13;
-                                        folderPath = folderPath + '\\' + strBuffer13 + ResourceKeys.GetString(27690);
+                                        string newPath = folderPath + ResourceKeys.GetString(4630) + lastSegment;
+                                        folderPath = folderPath + '\\' + lastSegment + ResourceKeys.GetString(27690);
                                         DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                         searchText = newPath;
                                         if (mboxWriter != null)
@@ -1825,46 +1825,46 @@ namespace QuadeRio
                                     j = temp.IndexOf('\\');
                                     if (j != -1)
                                     {
-                                        string strBuffer = temp.Substring(0, j);
+                                        string segment = temp.Substring(0, j);
                                         try
                                         {
-                                            strBuffer = strBuffer.Substring(0, strBuffer.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            segment = segment.Substring(0, segment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer = strBuffer.Trim();
+                                        segment = segment.Trim();
                                         // Both branches extend folderPath the same way; only a
                                         // missing directory is created first.
-                                        if (!Directory.Exists(folderPath + '\\' + strBuffer))
+                                        if (!Directory.Exists(folderPath + '\\' + segment))
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', segment);
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                         }
                                         else
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', segment);
                                         temp = temp.Remove(0, j + 1);
                                     }
                                     else
                                     {
-                                        string strBuffer = temp;
+                                        string lastSegment = temp;
                                         try
                                         {
-                                            strBuffer = strBuffer.Substring(0, strBuffer.LastIndexOf(ResourceKeys.GetString(4880)));
+                                            lastSegment = lastSegment.Substring(0, lastSegment.LastIndexOf(ResourceKeys.GetString(4880)));
                                         }
                                         catch
                                         {
                                         }
-                                        strBuffer = strBuffer.Trim();
-                                        if (!Directory.Exists(folderPath + '\\' + strBuffer))
+                                        lastSegment = lastSegment.Trim();
+                                        if (!Directory.Exists(folderPath + '\\' + lastSegment))
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', lastSegment);
                                             DirectoryInfo di = Directory.CreateDirectory(folderPath);
                                             break;
                                         }
                                         else
                                         {
-                                            folderPath = string.Concat(folderPath, '\\', strBuffer);
+                                            folderPath = string.Concat(folderPath, '\\', lastSegment);
                                             break;
                                         }
                                     }
@@ -1880,13 +1880,13 @@ namespace QuadeRio
                         // folderPath + resource 4630 + Work + resource 27699.
                         if (iSavingType == 4)
                         {
-                            string pathTempMailMessages2 = string.Empty;
+                            string mboxBaseName = string.Empty;
                             // Without any backslash in folderPath, the component stays empty and
                             // the file name is built from the resources alone.
-                            int index1 = folderPath.LastIndexOf('\\');
-                            if (index1 != -1) pathTempMailMessages2 = folderPath.Substring(index1 + 1);
+                            int lastSlash = folderPath.LastIndexOf('\\');
+                            if (lastSlash != -1) mboxBaseName = folderPath.Substring(lastSlash + 1);
 
-                            string mboxFileName = folderPath + ResourceKeys.GetString(4630) + pathTempMailMessages2 + ResourceKeys.GetString(27699);
+                            string mboxFileName = folderPath + ResourceKeys.GetString(4630) + mboxBaseName + ResourceKeys.GetString(27699);
 
                             // A new writer is created after the previous one is disposed; an
                             // existing file is opened for appending.
@@ -1958,8 +1958,8 @@ namespace QuadeRio
                                 int countMessagesValid = 0;
                                 int irow7 = 0;
 
-                                string StringBuffer5 = string.Empty;
-                                string strBuffer4 = string.Empty;
+                                string messageNumberText = string.Empty;
+                                string messageSummary = string.Empty;
 
                                 // Sequence numbers run from 1 to NumMessages inclusive. With
                                 // isIncludeAttachments set, the loop stops once irow7 reaches 25,
@@ -1996,17 +1996,17 @@ namespace QuadeRio
                                             UpdateProgressStatus(countMessages);
                                             try
                                             {
-                                                // StringBuffer5 and strBuffer4 hold the message
+                                                // messageNumberText and messageSummary hold the message
                                                 // number and a subject, sender and date summary
                                                 // joined by resource 25734. Only the error log in
                                                 // the catch below uses them.
-                                                StringBuffer5 = countMessages.ToString();
+                                                messageNumberText = countMessages.ToString();
                                                 string[] temp2 =
                                                     {
                                                         gImapParsedMessageFetched.Subject, ResourceKeys.GetString(25734), gImapParsedMessageFetched.From, ResourceKeys.GetString(25734),
                                                         gImapParsedMessageFetched.EmailDate.ToString()
                                                     };
-                                                strBuffer4 = string.Concat(temp2);
+                                                messageSummary = string.Concat(temp2);
                                             }
                                             catch
                                             {
@@ -2016,9 +2016,9 @@ namespace QuadeRio
                                             // MatchesFilter decides, and a rejected message is
                                             // neither written to the buffer file nor counted in
                                             // irow7.
-                                            bool result5 = true;
+                                            bool accepted = true;
                                             if (advancedCheck.Checked)
-                                                result5 = MatchesFilter(gImapParsedMessageFetched);
+                                                accepted = MatchesFilter(gImapParsedMessageFetched);
 
                                             //write buffer file .eml
                                             string pathTempFile = Path.GetTempPath();
@@ -2030,7 +2030,7 @@ namespace QuadeRio
                                             pathTempFile = pathTempFile + irow7.ToString() + ResourceKeys.GetString(28519);
                                             try
                                             {
-                                                if (result5)
+                                                if (accepted)
                                                 {
                                                     // SaveEml writes the Chilkat message to the buffer
                                                     // file. The Aspose objects below are loaded from it,
@@ -2038,16 +2038,16 @@ namespace QuadeRio
                                                     // the two libraries.
                                                     bool success2 = gImapParsedMessageFetched.SaveEml(pathTempFile);
                                                     // For exportMode 17 or 24, a saved EML of 26214400
-                                                    // bytes or more sets result5 to false, so no target
+                                                    // bytes or more sets accepted to false, so no target
                                                     // branch runs for that message.
                                                     if (exportMode == 17 || exportMode == 24)
                                                         if (success2)
                                                         {
                                                             FileInfo fInfo = new FileInfo(pathTempFile);
                                                             if (fInfo.Length < 26214400)
-                                                                result5 = true;
+                                                                accepted = true;
                                                             else
-                                                                result5 = false;
+                                                                accepted = false;
                                                         }
                                                 }
                                             }
@@ -2058,7 +2058,7 @@ namespace QuadeRio
                                             // into an Aspose MailMessage and converted to a
                                             // MapiMessage. Each branch uses whichever of the two
                                             // its output needs.
-                                            if (result5)
+                                            if (accepted)
                                                 if (File.Exists(pathTempFile))
                                                 {
                                                     MailMessage objMail44 = MailMessage.Load(pathTempFile);
@@ -2131,9 +2131,9 @@ namespace QuadeRio
                                                         // Saved as a Unicode Outlook message with
                                                         // PreserveOriginalDates set, so the MSG keeps the
                                                         // message's own dates.
-                                                        SaveOptions saveOptions1 = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode);
-                                                        (saveOptions1 as MsgSaveOptions).PreserveOriginalDates = true;
-                                                        MsgSaveOptions objMsgSaveOptions = saveOptions1 as MsgSaveOptions;
+                                                        SaveOptions saveOptions = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode);
+                                                        (saveOptions as MsgSaveOptions).PreserveOriginalDates = true;
+                                                        MsgSaveOptions objMsgSaveOptions = saveOptions as MsgSaveOptions;
 
                                                         // The save goes to the probed path, or to the irow7
                                                         // fallback when the probe failed.
@@ -2252,17 +2252,17 @@ namespace QuadeRio
                                                                 // The rendered HTML is read back as bytes so it can
                                                                 // be placed after the header block and the whole
                                                                 // text written again as UTF-8.
-                                                                byte[] fileUtf8_55 = File.ReadAllBytes(htmlBodyStart);
+                                                                byte[] htmlBytes = File.ReadAllBytes(htmlBodyStart);
 
-                                                                MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                                MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
-                                                                string AttachmentList55 = string.Empty;
+                                                                string attachmentNameList = string.Empty;
 
                                                                 // Each attachment contributes its LongFileName, else
                                                                 // its DisplayName, else its FileName, followed by
                                                                 // resource 17946. An attachment with none of these
                                                                 // adds nothing.
-                                                                foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                                foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                                 {
                                                                     string attachmentFullname = string.Empty;
 
@@ -2277,8 +2277,8 @@ namespace QuadeRio
 
                                                                     if (attachmentFullname.Length > 0)
                                                                     {
-                                                                        AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                        AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                        attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                        attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                     }
                                                                 }
 
@@ -2306,17 +2306,17 @@ namespace QuadeRio
                                                                     // date part of the MAPI delivery time is shown
                                                                     // instead. Each header field sits in its own try, so
                                                                     // a failing field only drops its own line.
-                                                                    DateTime dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString().Length > 0)
+                                                                    DateTime headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString().Length > 0)
                                                                     {
-                                                                        dateTime55 = objMail55.Date;
-                                                                        if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                        headerDate = objMail55.Date;
+                                                                        if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                             subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                         else
                                                                         {
-                                                                            dateTime55 = mapiMessage44.DeliveryTime;
-                                                                            dateTime55 = dateTime55.Date;
-                                                                            subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                            headerDate = mapiMessage44.DeliveryTime;
+                                                                            headerDate = headerDate.Date;
+                                                                            subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                         }
                                                                     }
                                                                 }
@@ -2374,15 +2374,15 @@ namespace QuadeRio
                                                                 {
                                                                 }
 
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
 
                                                                 // The header is followed by resource 28514, the
                                                                 // original HTML decoded as UTF-8 and resource 30270.
                                                                 // The combined text overwrites the HTML file.
                                                                 subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                                subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                                subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                                 subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -2497,16 +2497,16 @@ namespace QuadeRio
                                                             // The rendered HTML bytes are read before the header
                                                             // is built, so the header can be put in front of
                                                             // them.
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
                                                             // A Unicode MAPI copy of the reloaded message
                                                             // supplies the attachment list and, later, the
                                                             // attachments to embed.
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2521,8 +2521,8 @@ namespace QuadeRio
 
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -2542,17 +2542,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -2602,12 +2602,12 @@ namespace QuadeRio
                                                             {
                                                             }
 
-                                                            if (AttachmentList55.Length > 0)
-                                                                subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                            if (attachmentNameList.Length > 0)
+                                                                subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -2653,7 +2653,7 @@ namespace QuadeRio
                                                             // folder, and a stamped copy with the attachments
                                                             // takes the final name later. Without attachments,
                                                             // the PDF is written straight to the final path.
-                                                            if (mapiMessage55.Attachments.Count > 0)
+                                                            if (convertedMapiMessage.Attachments.Count > 0)
                                                                 pdfPath = folderPath + ResourceKeys.GetString(4630) + ResourceKeys.GetString(30311) + ResourceKeys.GetString(30302);
 
                                                             // The NReco converter reads the HTML file. A thrown
@@ -2702,7 +2702,7 @@ namespace QuadeRio
                                                             // FileEmbedded, and the loose copy is deleted. A
                                                             // failure for one attachment is skipped and the
                                                             // others are still embedded.
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2743,10 +2743,10 @@ namespace QuadeRio
                                                             // the font given by resources 34347 and 34376.
                                                             if (isIncludeAttachments)
                                                             {
-                                                                for (int j10 = 1; j10 <= pdfReader.NumberOfPages; j10++)
+                                                                for (int pageNumber = 1; pageNumber <= pdfReader.NumberOfPages; pageNumber++)
                                                                 {
-                                                                    iTextSharp.text.Rectangle rect = pdfReader.GetPageSizeWithRotation(j10);
-                                                                    iTextSharp.text.pdf.PdfContentByte cb = pdfStamper.GetUnderContent(j10);
+                                                                    iTextSharp.text.Rectangle rect = pdfReader.GetPageSizeWithRotation(pageNumber);
+                                                                    iTextSharp.text.pdf.PdfContentByte cb = pdfStamper.GetUnderContent(pageNumber);
                                                                     cb.SetFontAndSize(iTextSharp.text.pdf.BaseFont.CreateFont(ResourceKeys.GetString(34347), ResourceKeys.GetString(34376), false), 25f);
                                                                     iTextSharp.text.pdf.PdfGState gs = new iTextSharp.text.pdf.PdfGState();
                                                                     gs.FillOpacity = 0.4f;
@@ -2766,7 +2766,7 @@ namespace QuadeRio
                                                             // attachments, the stamped copy is discarded and the
                                                             // direct PDF stays.
                                                             pdfStamper.Close();
-                                                            if (File.Exists(stampedPdfPath) && mapiMessage55.Attachments.Count > 0)
+                                                            if (File.Exists(stampedPdfPath) && convertedMapiMessage.Attachments.Count > 0)
                                                             {
                                                                 if (File.Exists(pdfPath))
                                                                     File.Delete(pdfPath);
@@ -2810,14 +2810,14 @@ namespace QuadeRio
                                                             if (File.Exists(tempFNname))
                                                                 File.Delete(tempFNname);
 
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
                                                             #region Write Attachments
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -2856,8 +2856,8 @@ namespace QuadeRio
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
                                                                     objMapiModified_Att.Save(attachmentPath);
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -2880,17 +2880,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -2941,8 +2941,8 @@ namespace QuadeRio
                                                             }
                                                             try
                                                             {
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
                                                             }
                                                             catch
                                                             {
@@ -2951,7 +2951,7 @@ namespace QuadeRio
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -3031,14 +3031,14 @@ namespace QuadeRio
                                                             if (File.Exists(tempFNname))
                                                                 File.Delete(tempFNname);
 
-                                                            byte[] fileUtf8_55 = File.ReadAllBytes(textHTML_target);
+                                                            byte[] htmlBytes = File.ReadAllBytes(textHTML_target);
 
-                                                            MapiMessage mapiMessage55 = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
+                                                            MapiMessage convertedMapiMessage = MapiMessage.FromMailMessage(objMail55, MapiConversionOptions.UnicodeFormat);
 
                                                             #region Write Attachments
-                                                            string AttachmentList55 = string.Empty;
+                                                            string attachmentNameList = string.Empty;
 
-                                                            foreach (MapiAttachment objMapiModified_Att in mapiMessage55.Attachments)
+                                                            foreach (MapiAttachment objMapiModified_Att in convertedMapiMessage.Attachments)
                                                             {
                                                                 string attachmentFullname = string.Empty;
 
@@ -3066,8 +3066,8 @@ namespace QuadeRio
                                                                 if (attachmentFullname.Length > 0)
                                                                 {
                                                                     objMapiModified_Att.Save(attachmentPath);
-                                                                    AttachmentList55 = AttachmentList55 + attachmentFullname;
-                                                                    AttachmentList55 = AttachmentList55 + ResourceKeys.GetString(17946);
+                                                                    attachmentNameList = attachmentNameList + attachmentFullname;
+                                                                    attachmentNameList = attachmentNameList + ResourceKeys.GetString(17946);
                                                                 }
                                                             }
 
@@ -3090,17 +3090,17 @@ namespace QuadeRio
 
                                                             try
                                                             {
-                                                                DateTime dateTime55 = objMail55.Date;
-                                                                if (dateTime55.ToString().Length > 0)
+                                                                DateTime headerDate = objMail55.Date;
+                                                                if (headerDate.ToString().Length > 0)
                                                                 {
-                                                                    dateTime55 = objMail55.Date;
-                                                                    if (dateTime55.ToString() != ResourceKeys.GetString(29869))
+                                                                    headerDate = objMail55.Date;
+                                                                    if (headerDate.ToString() != ResourceKeys.GetString(29869))
                                                                         subjectText = subjectText + ResourceKeys.GetString(30094) + objMail55.Date.ToString() + ResourceKeys.GetString(30115);
                                                                     else
                                                                     {
-                                                                        dateTime55 = mapiMessage44.DeliveryTime;
-                                                                        dateTime55 = dateTime55.Date;
-                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + dateTime55.ToString() + ResourceKeys.GetString(30115);
+                                                                        headerDate = mapiMessage44.DeliveryTime;
+                                                                        headerDate = headerDate.Date;
+                                                                        subjectText = subjectText + ResourceKeys.GetString(30094) + headerDate.ToString() + ResourceKeys.GetString(30115);
                                                                     }
                                                                 }
                                                             }
@@ -3151,8 +3151,8 @@ namespace QuadeRio
                                                             }
                                                             try
                                                             {
-                                                                if (AttachmentList55.Length > 0)
-                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + AttachmentList55.ToString() + ResourceKeys.GetString(30115);
+                                                                if (attachmentNameList.Length > 0)
+                                                                    subjectText = subjectText + ResourceKeys.GetString(30237) + attachmentNameList.ToString() + ResourceKeys.GetString(30115);
                                                             }
                                                             catch
                                                             {
@@ -3161,7 +3161,7 @@ namespace QuadeRio
 
                                                             subjectText = subjectText + ResourceKeys.GetString(28514);
 
-                                                            subjectText = subjectText + Encoding.UTF8.GetString(fileUtf8_55);
+                                                            subjectText = subjectText + Encoding.UTF8.GetString(htmlBytes);
 
                                                             subjectText = subjectText + ResourceKeys.GetString(30270);
 
@@ -3272,10 +3272,10 @@ namespace QuadeRio
                                                             // date part of the delivery time is used for the
                                                             // timestamp instead. A failure to set it leaves the
                                                             // file's own time.
-                                                            System.DateTime emailTime55 = objMail44.Date;
-                                                            DateTime objDateTime55 = emailTime55.Date;
-                                                            if (objDateTime55.ToString() != ResourceKeys.GetString(29869))
-                                                                File.SetLastWriteTime(pathTempMailMessages77, emailTime55);
+                                                            System.DateTime mailDate = objMail44.Date;
+                                                            DateTime mailDay = mailDate.Date;
+                                                            if (mailDay.ToString() != ResourceKeys.GetString(29869))
+                                                                File.SetLastWriteTime(pathTempMailMessages77, mailDate);
                                                             else
                                                                 File.SetLastWriteTime(pathTempMailMessages77, mapiMessage44.DeliveryTime.Date);
                                                         }
@@ -3337,7 +3337,7 @@ namespace QuadeRio
                                                                             // Name, cleaned by AttachmentFileName.
                                                                             string resourceFN = d + AttachmentFileName(res.ContentType.Name);
                                                                             res.Save(resourceFN);
-                                                                            int iAoo = resources.Add(resourceFN);
+                                                                            int resourceIndex = resources.Add(resourceFN);
                                                                         }
                                                                         catch
                                                                         {
@@ -3347,9 +3347,9 @@ namespace QuadeRio
                                                                     // A new document is created in newDatabase. Its body
                                                                     // is written as a MIME entity fed from a Notes
                                                                     // stream created by notesSession.
-                                                                    Domino.NotesDocument twoDoc44 = newDatabase.CreateDocument();
+                                                                    Domino.NotesDocument notesDocument = newDatabase.CreateDocument();
 
-                                                                    Domino.NotesStream memoryStream44 = notesSession.CreateStream();
+                                                                    Domino.NotesStream bodyStream = notesSession.CreateStream();
 
                                                                     // The body is the MAPI HTML body when it has text;
                                                                     // an empty one falls back to the rendered HTML file
@@ -3357,29 +3357,29 @@ namespace QuadeRio
                                                                     if (mapiMessage44.BodyHtml.Length == 0)
                                                                     {
                                                                         byte[] fileUtf8 = File.ReadAllBytes(textHTML_target);
-                                                                        string strBuffer4_44 = Encoding.UTF8.GetString(fileUtf8);
+                                                                        string htmlText = Encoding.UTF8.GetString(fileUtf8);
 
-                                                                        int iAo44 = memoryStream44.WriteText(strBuffer4_44, Domino.EOL_TYPE.EOL_NONE);
+                                                                        int bytesWritten = bodyStream.WriteText(htmlText, Domino.EOL_TYPE.EOL_NONE);
                                                                     }
                                                                     else
                                                                     {
-                                                                        int iAo44 = memoryStream44.WriteText(mapiMessage44.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
+                                                                        int bytesWritten = bodyStream.WriteText(mapiMessage44.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
                                                                     }
                                                                     // The MIME entity is created under item name
                                                                     // resource 28828 and filled with content type
                                                                     // resource 33272 using 8-bit identity encoding.
-                                                                    Domino.NotesMIMEEntity mimeEntity44 = twoDoc44.CreateMIMEEntity(ResourceKeys.GetString(28828));
-                                                                    mimeEntity44.SetContentFromText(memoryStream44, ResourceKeys.GetString(33272), Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
+                                                                    Domino.NotesMIMEEntity bodyEntity = notesDocument.CreateMIMEEntity(ResourceKeys.GetString(28828));
+                                                                    bodyEntity.SetContentFromText(bodyStream, ResourceKeys.GetString(33272), Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
 
                                                                     // Item resource 28572 is set to resource 33319. The
                                                                     // header items below are each written in their own
                                                                     // try, so a failing value only drops that one item.
-                                                                    Domino.NotesItem replyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(28572), ResourceKeys.GetString(33319));
+                                                                    Domino.NotesItem replyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(28572), ResourceKeys.GetString(33319));
 
                                                                     //subject
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemSubject44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(14078), mapiMessage44.Subject);
+                                                                        Domino.NotesItem subjectItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(14078), mapiMessage44.Subject);
                                                                     }
                                                                     catch
                                                                     {
@@ -3388,7 +3388,7 @@ namespace QuadeRio
                                                                     //Received by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem Received_by44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33328), mapiMessage44.DisplayTo);
+                                                                        Domino.NotesItem toItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33328), mapiMessage44.DisplayTo);
                                                                     }
                                                                     catch
                                                                     {
@@ -3397,7 +3397,7 @@ namespace QuadeRio
                                                                     //Received copy by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemCopyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33341), mapiMessage44.DisplayCc);
+                                                                        Domino.NotesItem copyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33341), mapiMessage44.DisplayCc);
                                                                     }
                                                                     catch
                                                                     {
@@ -3406,7 +3406,7 @@ namespace QuadeRio
                                                                     //hidden copy received by
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem notesitemBlindCopyTo44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33354), mapiMessage44.DisplayBcc);
+                                                                        Domino.NotesItem blindCopyToItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33354), mapiMessage44.DisplayBcc);
                                                                     }
                                                                     catch
                                                                     {
@@ -3418,7 +3418,7 @@ namespace QuadeRio
                                                                         // The sender item takes its text from the reloaded
                                                                         // MailMessage, while the subject and recipient items
                                                                         // come from the MAPI display fields.
-                                                                        Domino.NotesItem notesitemFrom44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(13829), objMail55.From.ToString());
+                                                                        Domino.NotesItem fromItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(13829), objMail55.From.ToString());
                                                                     }
                                                                     catch
                                                                     {
@@ -3432,11 +3432,11 @@ namespace QuadeRio
                                                                         // delivery time's date is stored.
                                                                         if (objMail44.Date.ToString() != ResourceKeys.GetString(29869))
                                                                         {
-                                                                            Domino.NotesItem notesitemPostedDate44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33377), objMail44.Date);
+                                                                            Domino.NotesItem postedDateItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33377), objMail44.Date);
                                                                         }
                                                                         else
                                                                         {
-                                                                            Domino.NotesItem notesitemPostedDate44 = twoDoc44.ReplaceItemValue(ResourceKeys.GetString(33377), mapiMessage44.DeliveryTime.Date);
+                                                                            Domino.NotesItem postedDateItem = notesDocument.ReplaceItemValue(ResourceKeys.GetString(33377), mapiMessage44.DeliveryTime.Date);
                                                                         }
                                                                     }
                                                                     catch
@@ -3444,7 +3444,7 @@ namespace QuadeRio
                                                                     }
 
                                                                     //attachments for notes
-                                                                    Domino.NotesRichTextItem notesembedded44 = twoDoc44.CreateRichTextItem(ResourceKeys.GetString(33398));
+                                                                    Domino.NotesRichTextItem attachmentItem = notesDocument.CreateRichTextItem(ResourceKeys.GetString(33398));
                                                                     // Linked resources are embedded first into the rich
                                                                     // text item named by resource 33398. The list is
                                                                     // then cleared and reused to collect the saved
@@ -3453,7 +3453,7 @@ namespace QuadeRio
                                                                     {
                                                                         try
                                                                         {
-                                                                            notesembedded44.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", attfn, ResourceKeys.GetString(33398));
+                                                                            attachmentItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", attfn, ResourceKeys.GetString(33398));
                                                                         }
                                                                         catch
                                                                         {
@@ -3465,15 +3465,15 @@ namespace QuadeRio
                                                                     // the same temp subfolder and embedded into the same
                                                                     // rich text item. Failures are skipped per
                                                                     // attachment.
-                                                                    foreach (Attachment att44 in objMail44.Attachments)
+                                                                    foreach (Attachment attachment in objMail44.Attachments)
                                                                     {
                                                                         try
                                                                         {
-                                                                            string bufferFN = d + AttachmentFileName(att44.Name);
-                                                                            att44.Save(bufferFN);
+                                                                            string bufferFN = d + AttachmentFileName(attachment.Name);
+                                                                            attachment.Save(bufferFN);
                                                                             resources.Add(bufferFN);
 
-                                                                            Domino.NotesEmbeddedObject notesembeddedObject44 = notesembedded44.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", bufferFN, ResourceKeys.GetString(33398));
+                                                                            Domino.NotesEmbeddedObject embeddedObject = attachmentItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", bufferFN, ResourceKeys.GetString(33398));
                                                                         }
                                                                         catch
                                                                         {
@@ -3481,12 +3481,12 @@ namespace QuadeRio
                                                                     }
 
                                                                     //save, otherwise attachments are not inserted
-                                                                    bool status780 = twoDoc44.Save(true, true, false);
+                                                                    bool saved = notesDocument.Save(true, true, false);
 
                                                                     // The saved document is filed into strCurrentFolder,
                                                                     // the selected path without its first segment, with
                                                                     // true as PutInFolder's second argument.
-                                                                    twoDoc44.PutInFolder(strCurrentFolder, true);
+                                                                    notesDocument.PutInFolder(strCurrentFolder, true);
                                                                     countMessagesValid++;
 
                                                                     // Only the attachment files are deleted one by one,
@@ -3532,7 +3532,7 @@ namespace QuadeRio
                                                     else if (iSavingType == 11)
                                                     {
                                                         //OWA upload
-                                                        bool result6 = true;
+                                                        bool uploadAllowed = true;
 
                                                         // Exchange upload: the message is appended to
                                                         // exchangeFolder.Uri, and the returned item id is
@@ -3541,7 +3541,7 @@ namespace QuadeRio
                                                         // without counting it.
                                                         try
                                                         {
-                                                            if (result6)
+                                                            if (uploadAllowed)
                                                             {
                                                                 string OWAmessageUploadResult = Client.AppendMessage(exchangeFolder.Uri, objMail44);
                                                                 countMessagesValid++;
@@ -3571,7 +3571,7 @@ namespace QuadeRio
                                                         if (appendCheckBox.Checked)
                                                         {
                                                             //write buffer file .eml
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             // Chilkat upload: the message is saved as a temp EML
                                                             // named with resource 33256 and irow7. That file
                                                             // serves both for the size check and as the source
@@ -3584,16 +3584,16 @@ namespace QuadeRio
                                                                 objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                 // For exportMode 17 or 24, only an EML under
                                                                 // 26214400 bytes is uploaded. For other modes,
-                                                                // result45 turns true once the EML is saved, and an
+                                                                // uploadAllowed turns true once the EML is saved, and an
                                                                 // exception while saving leaves it false.
                                                                 if (exportMode == 17 || exportMode == 24)
                                                                 {
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3608,21 +3608,21 @@ namespace QuadeRio
                                                             // message.
                                                             while (true)
                                                             {
-                                                                bool bResult45 = true;
+                                                                bool uploadOk = true;
                                                                 try
                                                                 {
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
                                                                         Chilkat.Email chilkatmessage = new Chilkat.Email();
                                                                         // AppendMail uploads into folderPath, the mailbox
                                                                         // the folder walk ended on.
-                                                                        bResult45 = chilkatmessage.LoadEml(pathTempMailMessages_45) && clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
+                                                                        uploadOk = chilkatmessage.LoadEml(pathTempMailMessages_45) && clientImapTargetChilkat.AppendMail(folderPath, chilkatmessage);
                                                                     }
 
-                                                                    if (bResult45)
+                                                                    if (uploadOk)
                                                                     {
                                                                         // A message too large to upload is skipped, not counted.
-                                                                        if (result45)
+                                                                        if (uploadAllowed)
                                                                             countMessagesValid++;
                                                                         File.Delete(pathTempMailMessages_45);
                                                                         break;
@@ -3630,9 +3630,9 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    bResult45 = false;
+                                                                    uploadOk = false;
                                                                 }
-                                                                if (!bResult45)
+                                                                if (!uploadOk)
                                                                 {
                                                                     string strMessageBoxText = ResourceKeys.GetString(33426);
                                                                     MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
@@ -3685,7 +3685,7 @@ namespace QuadeRio
                                                             // only for exportMode 17 or 24, to measure the
                                                             // message, and is deleted at once. The upload itself
                                                             // sends the MailMessage object to folderPath.
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             string pathTempMailMessages_45 = string.Empty;
                                                             try
                                                             {
@@ -3696,11 +3696,11 @@ namespace QuadeRio
                                                                     objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                     File.Delete(pathTempMailMessages_45);
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3714,11 +3714,11 @@ namespace QuadeRio
                                                                 try
                                                                 {
                                                                     //target
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
                                                                         // AppendMessage uploads the MailMessage into
                                                                         // folderPath, the mailbox the folder walk ended on.
-                                                                        string migrateResult44 = clientImapTarget.AppendMessage(folderPath, objMail44);
+                                                                        string appendResult = clientImapTarget.AppendMessage(folderPath, objMail44);
                                                                         countMessagesValid++;
                                                                     }
                                                                     break;
@@ -3780,7 +3780,7 @@ namespace QuadeRio
                                                             // the buffer EML written right after the fetch, and
                                                             // sends it with the Seen flag and the message's own
                                                             // date.
-                                                            bool result45 = false;
+                                                            bool uploadAllowed = false;
                                                             string pathTempMailMessages_45 = string.Empty;
                                                             try
                                                             {
@@ -3791,11 +3791,11 @@ namespace QuadeRio
                                                                     objMail44.Save(pathTempMailMessages_45, SaveOptions.DefaultEml);
                                                                     FileInfo fInfo = new FileInfo(pathTempMailMessages_45);
                                                                     if (fInfo.Length < 26214400)
-                                                                        result45 = true;
+                                                                        uploadAllowed = true;
                                                                     File.Delete(pathTempMailMessages_45);
                                                                 }
                                                                 else
-                                                                    result45 = true;
+                                                                    uploadAllowed = true;
                                                             }
                                                             catch
                                                             {
@@ -3803,22 +3803,22 @@ namespace QuadeRio
 
                                                             while (true)
                                                             {
-                                                                bool bResult45 = true;
+                                                                bool uploadOk = true;
 
                                                                 try
                                                                 {
                                                                     //target
-                                                                    if (result45)
+                                                                    if (uploadAllowed)
                                                                     {
-                                                                        MailBee.Mime.MailMessage mailBee199 = new MailBee.Mime.MailMessage();
+                                                                        MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();
                                                                         // LoadMessage reads pathTempFile into a MailBee
                                                                         // message. The upload stores it with the system Seen
-                                                                        // flag set and mailBee199.Date as its date.
-                                                                        if (mailBee199.LoadMessage(pathTempFile))
-                                                                            bResult45 = clientImapTargetX.UploadMessage(mailBee199, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBee199.Date);
+                                                                        // flag set and mailBeeMessage.Date as its date.
+                                                                        if (mailBeeMessage.LoadMessage(pathTempFile))
+                                                                            uploadOk = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBeeMessage.Date);
                                                                     }
 
-                                                                    if (bResult45)
+                                                                    if (uploadOk)
                                                                     {
                                                                         countMessagesValid++;
                                                                         break;
@@ -3826,7 +3826,7 @@ namespace QuadeRio
                                                                 }
                                                                 catch (Exception exc)
                                                                 {
-                                                                    bResult45 = false;
+                                                                    uploadOk = false;
                                                                     // An error whose text contains resource 33551,
                                                                     // compared case-insensitively, triggers a quiet
                                                                     // reconnect when the client has dropped. The code
@@ -3855,7 +3855,7 @@ namespace QuadeRio
                                                                 // logs in and reselects folderPath before the next
                                                                 // attempt. Ignore only reconnects if the link has
                                                                 // dropped and moves on.
-                                                                if (!bResult45)
+                                                                if (!uploadOk)
                                                                 {
                                                                     string strMessageBoxText = ResourceKeys.GetString(33426);
                                                                     MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
@@ -3936,8 +3936,8 @@ namespace QuadeRio
                                                             sourcefilename = folderPath + ResourceKeys.GetString(4630) + ResourceKeys.GetString(33600) + ResourceKeys.GetString(28910);
                                                             if (!File.Exists(sourcefilename))
                                                             {
-                                                                string StringBuffer6_2 = ResourceKeys.GetString(33617);
-                                                                File.WriteAllText(sourcefilename, StringBuffer6_2, Encoding.UTF8);
+                                                                string headerText = ResourceKeys.GetString(33617);
+                                                                File.WriteAllText(sourcefilename, headerText, Encoding.UTF8);
                                                             }
 
                                                             string LDIF_entry = string.Empty;
@@ -3958,11 +3958,11 @@ namespace QuadeRio
                                                     {
                                                         // Same Exchange upload as iSavingType 11, into the
                                                         // folder resolved for this selected path.
-                                                        bool result6 = true;
+                                                        bool uploadAllowed = true;
 
                                                         try
                                                         {
-                                                            if (result6)
+                                                            if (uploadAllowed)
                                                             {
                                                                 string OWAmessageUploadResult = Client.AppendMessage(exchangeFolder.Uri, objMail44);
                                                                 countMessagesValid++;
@@ -4002,17 +4002,17 @@ namespace QuadeRio
                                             // message.
                                             try
                                             {
-                                                string strBuffer7 = ResourceKeys.GetString(33704) + countMessages.ToString();
-                                                WriteLogLine(strBuffer7);
-                                                if (strBuffer4.Length > 0)
+                                                string logLine = ResourceKeys.GetString(33704) + countMessages.ToString();
+                                                WriteLogLine(logLine);
+                                                if (messageSummary.Length > 0)
                                                 {
                                                     string[] temp2 =
                                                         {
-                                                            ResourceKeys.GetString(33761), StringBuffer5.ToString(), ResourceKeys.GetString(33874),
-                                                            strBuffer4, ResourceKeys.GetString(4885)
+                                                            ResourceKeys.GetString(33761), messageNumberText.ToString(), ResourceKeys.GetString(33874),
+                                                            messageSummary, ResourceKeys.GetString(4885)
                                                         };
-                                                    strBuffer7 = string.Concat(temp2);
-                                                    WriteLogLine(strBuffer7);
+                                                    logLine = string.Concat(temp2);
+                                                    WriteLogLine(logLine);
                                                 }
                                             }
                                             catch
@@ -4028,8 +4028,8 @@ namespace QuadeRio
                                 try
                                 {
                                     string[] tempArr = { ResourceKeys.GetString(33877), ResourceKeys.GetString(5060), countMessagesValid.ToString(), ResourceKeys.GetString(19474), chilkatImap.NumMessages.ToString() };
-                                    string strBuffer1 = string.Concat(tempArr);
-                                    WriteLogLine(strBuffer1);
+                                    string summaryLine = string.Concat(tempArr);
+                                    WriteLogLine(summaryLine);
                                 }
                                 catch
                                 {
