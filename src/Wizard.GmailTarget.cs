@@ -50,46 +50,46 @@ namespace QuadeRio
             {
 
 
-                string text;
+                string errorMessage;
                 MessageBoxButtons buttons;
                 // A blank email or password, including one of only spaces, stops here, before any
                 // connection is made.
                 if (emailBox.Text.Trim() == string.Empty || passwordBox.Text.Trim() == string.Empty)
                 {
 
-                    text = string.Empty;
-                    // The warning text depends on the mode. A mode not listed here leaves `text`
+                    errorMessage = string.Empty;
+                    // The warning text depends on the mode. A mode not listed here leaves `errorMessage`
                     // empty, so the message box shows no message.
                     if (exportMode == 17)
-                        text = ResourceKeys.GetString(36007);
+                        errorMessage = ResourceKeys.GetString(36007);
                     else if (exportMode == 24)
-                        text = ResourceKeys.GetString(36102);
+                        errorMessage = ResourceKeys.GetString(36102);
                     else if (exportMode == 19)
-                        text = ResourceKeys.GetString(36201);
+                        errorMessage = ResourceKeys.GetString(36201);
                     else if (exportMode == 20)
-                        text = ResourceKeys.GetString(36296);
+                        errorMessage = ResourceKeys.GetString(36296);
                     else if (exportMode == 25)
-                        text = ResourceKeys.GetString(36401);
+                        errorMessage = ResourceKeys.GetString(36401);
                     else if (exportMode == 26)
-                        text = ResourceKeys.GetString(36504);
+                        errorMessage = ResourceKeys.GetString(36504);
                     else if (exportMode == 27)
-                        text = ResourceKeys.GetString(36619);
+                        errorMessage = ResourceKeys.GetString(36619);
                     else if (exportMode == 28)
-                        text = ResourceKeys.GetString(36718);
+                        errorMessage = ResourceKeys.GetString(36718);
                     buttons = MessageBoxButtons.OK;
-                    DialogResult dialogResult = MessageBox.Show(text, dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    DialogResult dialogResult = MessageBox.Show(errorMessage, dialogTitle, buttons, MessageBoxIcon.Exclamation);
                     ResetForm();
                     return;
                 }
 
-                string text2 = pathTextBox.Text;
+                string targetFolder = pathTextBox.Text;
                 // Only for mode 20, each of two resource strings in the destination path is
                 // replaced by a third. Mode 20 also never creates a folder below.
                 if (exportMode == 20)
                 {
-                    text2 = pathTextBox.Text;
-                    text2 = text2.Replace(ResourceKeys.GetString(13857), ResourceKeys.GetString(25734));
-                    text2 = text2.Replace(ResourceKeys.GetString(16748), ResourceKeys.GetString(25734));
+                    targetFolder = pathTextBox.Text;
+                    targetFolder = targetFolder.Replace(ResourceKeys.GetString(13857), ResourceKeys.GetString(25734));
+                    targetFolder = targetFolder.Replace(ResourceKeys.GetString(16748), ResourceKeys.GetString(25734));
                 }
 
                 try
@@ -132,10 +132,10 @@ namespace QuadeRio
                     else if (exportMode == 27)
                     {
                         userDomain = "";
-                        int num = emailBox.Text.IndexOf('@');
-                        if (num != -1)
+                        int atIndex = emailBox.Text.IndexOf('@');
+                        if (atIndex != -1)
                         {
-                            serverHost = emailBox.Text.Substring(num + 1);
+                            serverHost = emailBox.Text.Substring(atIndex + 1);
                         }
                         serverPort = 993;
                     }
@@ -146,17 +146,17 @@ namespace QuadeRio
                         // resets the form.
                         if (accountBox.Text.Trim() == string.Empty || commentTextBox.Text.Trim() == string.Empty)
                         {
-                            text = string.Empty;
+                            errorMessage = string.Empty;
                             if (accountBox.Text.Trim() == string.Empty)
                             {
-                                text = ResourceKeys.GetString(37046);
+                                errorMessage = ResourceKeys.GetString(37046);
                             }
                             else
                             {
-                                text = ResourceKeys.GetString(37103);
+                                errorMessage = ResourceKeys.GetString(37103);
                             }
                             buttons = MessageBoxButtons.OK;
-                            DialogResult dialogResult = MessageBox.Show(text, dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                            DialogResult dialogResult = MessageBox.Show(errorMessage, dialogTitle, buttons, MessageBoxIcon.Exclamation);
                             ResetForm();
                             return;
                         }
@@ -168,16 +168,16 @@ namespace QuadeRio
                     }
                     userName2 = emailBox.Text;
                     password = passwordBox.Text;
-                    string newName = userName2;
+                    string loginName = userName2;
                     // `Contains` of an empty string is always true, so for modes with an empty
                     // `userDomain` the name is used as typed. Otherwise the suffix is appended
                     // only when the name does not already contain it.
                     if (userName2.ToLower().Trim().Contains(userDomain))
-                        imapClient = new ImapClient(serverHost, serverPort, newName, password);
+                        imapClient = new ImapClient(serverHost, serverPort, loginName, password);
                     else
                     {
-                        imapClient = new ImapClient(serverHost, serverPort, newName + userDomain, password);
-                        newName = newName + userDomain;
+                        imapClient = new ImapClient(serverHost, serverPort, loginName + userDomain, password);
+                        loginName = loginName + userDomain;
                     }
                     // Both the operation timeout and the connect timeout are 15000 ms, which
                     // bounds how long each attempt can hang.
@@ -188,20 +188,20 @@ namespace QuadeRio
                     ImapFolderInfo inbox = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
                     if (exportMode != 20)
                     {
-                        if (!imapClient.ExistFolder(text2))
+                        if (!imapClient.ExistFolder(targetFolder))
                         {
                             try
                             {
                                 // If creating the folder fails, it is retried with a resource
                                 // prefix in front of the name. `ShowFolderName` then writes the
                                 // prefixed name back to the path box, and `isLoginChecked` is set.
-                                imapClient.CreateFolder(text2);
+                                imapClient.CreateFolder(targetFolder);
                             }
                             catch
                             {
-                                text2 = ResourceKeys.GetString(27208) + text2;
-                                imapClient.CreateFolder(text2);
-                                ShowFolderName(text2);
+                                targetFolder = ResourceKeys.GetString(27208) + targetFolder;
+                                imapClient.CreateFolder(targetFolder);
+                                ShowFolderName(targetFolder);
                                 isLoginChecked = true;
                             }
                         }
@@ -212,12 +212,12 @@ namespace QuadeRio
                     imapClient.Dispose();
                     // `userName2` gets the suffixed name only on this first, successful attempt.
                     // The fallbacks below use the name as typed.
-                    userName2 = newName;
+                    userName2 = loginName;
                 }
                 catch
                 {
                     // Second attempt after the first fails. Modes 25 and 26 switch to another host
-                    // on port 993, and the other modes retry the same host. `text2` is reset to
+                    // on port 993, and the other modes retry the same host. `targetFolder` is reset to
                     // the raw path box text.
                     if (exportMode == 25)
                     {
@@ -231,25 +231,25 @@ namespace QuadeRio
                     }
                     try
                     {
-                        text2 = pathTextBox.Text;
+                        targetFolder = pathTextBox.Text;
                         imapClient.Dispose();
                         imapClient = new ImapClient(serverHost, serverPort, userName2, password);
                         imapClient.Timeout = 15000;
                         imapClient.ConnectionTimeout = 15000;
-                        ImapFolderInfo inbox2 = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
+                        ImapFolderInfo inbox = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
                         if (exportMode != 20)
                         {
-                            if (!imapClient.ExistFolder(text2))
+                            if (!imapClient.ExistFolder(targetFolder))
                             {
                                 try
                                 {
-                                    imapClient.CreateFolder(text2);
+                                    imapClient.CreateFolder(targetFolder);
                                 }
                                 catch
                                 {
-                                    text2 = ResourceKeys.GetString(27208) + text2;
-                                    imapClient.CreateFolder(text2);
-                                    ShowFolderName(text2);
+                                    targetFolder = ResourceKeys.GetString(27208) + targetFolder;
+                                    imapClient.CreateFolder(targetFolder);
+                                    ShowFolderName(targetFolder);
                                     isLoginChecked = true;
                                 }
                             }
@@ -262,20 +262,20 @@ namespace QuadeRio
                         // mode-specific message. Mode 25 alone goes on to a third host.
                         if (exportMode != 25)
                         {
-                            MessageBoxButtons buttons2 = MessageBoxButtons.OK;
+                            MessageBoxButtons failureButtons = MessageBoxButtons.OK;
                             if (exportMode == 17 || exportMode == 24)
                             {
-                                DialogResult dialogResult2 = MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, buttons2, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             else if (exportMode == 19)
                             {
-                                DialogResult dialogResult3 = MessageBox.Show(ResourceKeys.GetString(37734)
-                                    , dialogTitle, buttons2, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(37734)
+                                    , dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             else if (exportMode == 20 || exportMode == 25 || exportMode == 26 || exportMode == 27 || exportMode == 28)
                             {
-                                DialogResult dialogResult4 = MessageBox.Show(ResourceKeys.GetString(38240)
-                                    , dialogTitle, buttons2, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(38240)
+                                    , dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             if (imapClient != null) imapClient.Dispose();
                             ResetForm();
@@ -291,20 +291,20 @@ namespace QuadeRio
                             imapClient = new ImapClient(serverHost, serverPort, userName2, password);
                             imapClient.Timeout = 15000;
                             imapClient.ConnectionTimeout = 15000;
-                            ImapFolderInfo inbox3 = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
+                            ImapFolderInfo inbox = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
                             if (exportMode != 20)
                             {
-                                if (!imapClient.ExistFolder(text2))
+                                if (!imapClient.ExistFolder(targetFolder))
                                 {
                                     try
                                     {
-                                        imapClient.CreateFolder(text2);
+                                        imapClient.CreateFolder(targetFolder);
                                     }
                                     catch
                                     {
-                                        text2 = ResourceKeys.GetString(27208) + text2;
-                                        imapClient.CreateFolder(text2);
-                                        ShowFolderName(text2);
+                                        targetFolder = ResourceKeys.GetString(27208) + targetFolder;
+                                        imapClient.CreateFolder(targetFolder);
+                                        ShowFolderName(targetFolder);
                                         isLoginChecked = true;
                                     }
                                 }
@@ -313,20 +313,20 @@ namespace QuadeRio
                         }
                         catch
                         {
-                            MessageBoxButtons buttons3 = MessageBoxButtons.OK;
+                            MessageBoxButtons failureButtons = MessageBoxButtons.OK;
                             if (exportMode == 17 || exportMode == 24)
                             {
-                                DialogResult dialogResult5 = MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, buttons3, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             else if (exportMode == 19)
                             {
-                                DialogResult dialogResult6 = MessageBox.Show(ResourceKeys.GetString(37734)
-                                    , dialogTitle, buttons3, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(37734)
+                                    , dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             else if (exportMode == 20 || exportMode == 25 || exportMode == 26 || exportMode == 27 || exportMode == 28)
                             {
-                                DialogResult dialogResult7 = MessageBox.Show(ResourceKeys.GetString(38240)
-                                    , dialogTitle, buttons3, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult = MessageBox.Show(ResourceKeys.GetString(38240)
+                                    , dialogTitle, failureButtons, MessageBoxIcon.Exclamation);
                             }
                             if (imapClient != null) imapClient.Dispose();
                             ResetForm();
@@ -342,9 +342,9 @@ namespace QuadeRio
             {
                 // Catches anything the inner handlers let through, such as a failure inside the
                 // missing-field checks, and shows one general message.
-                string text3 = ResourceKeys.GetString(38610);
-                MessageBoxButtons buttons4 = MessageBoxButtons.OK;
-                DialogResult dialogResult8 = MessageBox.Show(text3, dialogTitle, buttons4, MessageBoxIcon.Exclamation);
+                string errorMessage = ResourceKeys.GetString(38610);
+                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                DialogResult dialogResult = MessageBox.Show(errorMessage, dialogTitle, buttons, MessageBoxIcon.Exclamation);
                 ResetForm();
             }
         }
