@@ -208,15 +208,15 @@ namespace QuadeRio
         {
             if (!(sender is ToolStripItem))
                 return;
-            ToolStripItem milist = (ToolStripItem)sender;
+            ToolStripItem menuItem = (ToolStripItem)sender;
 
             // The "Add Folder" entry clears the cell instead of storing its own caption.
-            if (Convert.ToString(milist.Text) == "Add Folder")
+            if (Convert.ToString(menuItem.Text) == "Add Folder")
             {
                 logGridView.Rows[(int)cellMenu.Tag].Cells[1].Value = "";
                 return;
             }
-            logGridView.Rows[(int)cellMenu.Tag].Cells[1].Value = Convert.ToString(milist.Text);
+            logGridView.Rows[(int)cellMenu.Tag].Cells[1].Value = Convert.ToString(menuItem.Text);
         }
 
         /// <summary>
@@ -261,24 +261,24 @@ namespace QuadeRio
                         (string)passwordBox.Text, "");
 
                     //Get All URLs in list
-                    List<string> lstURLs = new List<string>();
+                    List<string> ewsUrls = new List<string>();
                     // The endpoints are tried in this order.
-                    lstURLs.Add("https://outlook.office365.com/EWS/Exchange.asmx");
-                    lstURLs.Add("https://outlook.office365.com/ews.asmx");
-                    lstURLs.Add("https://outlook.office365.com/exchange.asmx");
-                    lstURLs.Add("https://outlook.office365.com/EWS");
-                    lstURLs.Add("https://outlook.office365.com");
-                    lstURLs.Add("https://outlook.office365.com/ExchangeAutodiscover");
+                    ewsUrls.Add("https://outlook.office365.com/EWS/Exchange.asmx");
+                    ewsUrls.Add("https://outlook.office365.com/ews.asmx");
+                    ewsUrls.Add("https://outlook.office365.com/exchange.asmx");
+                    ewsUrls.Add("https://outlook.office365.com/EWS");
+                    ewsUrls.Add("https://outlook.office365.com");
+                    ewsUrls.Add("https://outlook.office365.com/ExchangeAutodiscover");
 
                     //Iterate Urls and try to make connection
-                    for (int itrator_url = 0; itrator_url < lstURLs.Count; itrator_url++)
+                    for (int urlIndex = 0; urlIndex < ewsUrls.Count; urlIndex++)
                     {
                         try
                         {
                             // The loop keeps the first client whose construction does not throw
                             // and ignores errors from the others. If every attempt throws, Client
                             // keeps whatever value it held before this call.
-                            Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(lstURLs[itrator_url], networkCredential);
+                            Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(ewsUrls[urlIndex], networkCredential);
                             break;
                         }
                         catch
@@ -399,22 +399,22 @@ namespace QuadeRio
                     else
                         UpdateProgressStatus(-1);
 
-                    string str_domain_xml = "https://exchange/EWS/Exchange.asmx";
+                    string ewsUrl = "https://exchange/EWS/Exchange.asmx";
 
-                    str_domain_xml = str_domain_xml.Replace("exchange", accountBox.Text);
-                    int int_check_domain = emailBox.Text.IndexOf(@"\");
-                    String uxStrRemoteDomainName = String.Empty;
-                    String uxStrRemoteUserName = String.Empty;
+                    ewsUrl = ewsUrl.Replace("exchange", accountBox.Text);
+                    int separatorIndex = emailBox.Text.IndexOf(@"\");
+                    String domain = String.Empty;
+                    String login = String.Empty;
 
 
-                    if (int_check_domain != -1)
+                    if (separatorIndex != -1)
                     {
-                        uxStrRemoteDomainName = emailBox.Text.Substring(0, int_check_domain);
-                        uxStrRemoteUserName = emailBox.Text.Substring(int_check_domain + 1);
+                        domain = emailBox.Text.Substring(0, separatorIndex);
+                        login = emailBox.Text.Substring(separatorIndex + 1);
                     }
                     else
-                        uxStrRemoteUserName = emailBox.Text;
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(str_domain_xml, uxStrRemoteUserName, passwordBox.Text, uxStrRemoteDomainName);
+                        login = emailBox.Text;
+                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(ewsUrl, login, passwordBox.Text, domain);
                     Client.UseSlashAsFolderSeparator = true;
 
                     // Unlike the Office 365 path, mailbox info is requested without an address, so
@@ -546,27 +546,27 @@ namespace QuadeRio
             // dialogTitle2 starts at the inbox path; ResetForm switches it to deleted items for
             // modes 17–28.
             dialogTitle2 = "/Inbox";
-            string outputpath;
+            string outputName;
             if (folderMode)
             {
-                DateTime DateAndTime = DateTime.Now;
+                DateTime now = DateTime.Now;
                 // The stamp uses day, full month name in the current culture, year, then HH and
                 // mm. Because HH is the 24-hour clock, 2 AM and 2 PM produce different names,
                 // so runs twelve hours apart do not share a folder.
-                outputpath = DateAndTime.ToString("dd_MMMM_yyyy__HH_mm");
-                saveDialog.FileName = outputpath;
-                pathTextBox.Text = pathTextBox.Text + "\\" + outputpath + "\\MailData";
+                outputName = now.ToString("dd_MMMM_yyyy__HH_mm");
+                saveDialog.FileName = outputName;
+                pathTextBox.Text = pathTextBox.Text + "\\" + outputName + "\\MailData";
 
             }
             else
             {
-                DateTime DateAndTime = DateTime.Now;
-                string tempPath = DateAndTime.ToString("dd_MMMM_yyyy__HH_mm");
+                DateTime now = DateTime.Now;
+                string timeStamp = now.ToString("dd_MMMM_yyyy__HH_mm");
                 // The stamp is appended directly after the closing parenthesis with no separator,
                 // and both branches end in a MailData subfolder.
-                outputpath = "Office365 Export Results (outlook.office365.com)" + tempPath;
-                saveDialog.FileName = outputpath;
-                pathTextBox.Text = pathTextBox.Text + "\\" + outputpath + "\\MailData";
+                outputName = "Office365 Export Results (outlook.office365.com)" + timeStamp;
+                saveDialog.FileName = outputName;
+                pathTextBox.Text = pathTextBox.Text + "\\" + outputName + "\\MailData";
             }
 
             // Each Remove shifts the later items down one position, so removing index 21 eight
