@@ -22,11 +22,11 @@ namespace QuadeRio {
         private string BuildFileName(Aspose.Email.Mapi.MapiMessage msg, Aspose.Email.MailMessage oMail, int messageIndex, string PathSlashed) {
             string fileName = string.Empty;
             string subject = string.Empty;
-            string sendlast = string.Empty;
-            string date = string.Empty;
+            string sender = string.Empty;
+            string day = string.Empty;
             string month = string.Empty;
-            string Year = string.Empty;
-            string Hour = string.Empty;
+            string year = string.Empty;
+            string hour = string.Empty;
             string minute = string.Empty;
             string second = string.Empty;
             try {
@@ -52,18 +52,18 @@ namespace QuadeRio {
             try {
                 // The whole text of From is used, cleaned the same way as the subject.
                 if (oMail.From.ToString().Length > 0) {
-                    sendlast = oMail.From.ToString();
-                    sendlast = sendlast.Replace(':', '_');
-                    sendlast = sendlast.Replace('*', '_');
-                    sendlast = sendlast.Replace('?', '_');
-                    sendlast = sendlast.Replace('>', '_');
-                    sendlast = sendlast.Replace('<', '_');
-                    sendlast = sendlast.Replace('|', '_');
-                    sendlast = sendlast.Replace('"', '_');
-                    sendlast = sendlast.Replace('\\', '_');
-                    sendlast = sendlast.Replace('/', '_');
-                    sendlast = sendlast.Replace('\t', '_');
-                    sendlast = sendlast.Replace('\n', '_');
+                    sender = oMail.From.ToString();
+                    sender = sender.Replace(':', '_');
+                    sender = sender.Replace('*', '_');
+                    sender = sender.Replace('?', '_');
+                    sender = sender.Replace('>', '_');
+                    sender = sender.Replace('<', '_');
+                    sender = sender.Replace('|', '_');
+                    sender = sender.Replace('"', '_');
+                    sender = sender.Replace('\\', '_');
+                    sender = sender.Replace('/', '_');
+                    sender = sender.Replace('\t', '_');
+                    sender = sender.Replace('\n', '_');
                 }
             }
             catch { }
@@ -73,20 +73,20 @@ namespace QuadeRio {
                 if (oMail.Date.ToString() != ResourceKeys.GetString(29869)) {
                     // Parts are not zero-padded: 5 March 2021 at 09:07:03 gives "5", "3", "2021",
                     // "9", "7", "3".
-                    date = oMail.Date.Day.ToString();
+                    day = oMail.Date.Day.ToString();
                     month = oMail.Date.Month.ToString();
-                    Year = oMail.Date.Year.ToString();
-                    Hour = oMail.Date.Hour.ToString();
+                    year = oMail.Date.Year.ToString();
+                    hour = oMail.Date.Hour.ToString();
                     minute = oMail.Date.Minute.ToString();
                     second = oMail.Date.Second.ToString();
                 }
                 else {
                     // The time parts come from DeliveryTime itself, not from its Date, which is
                     // truncated to midnight.
-                    date = msg.DeliveryTime.Date.Day.ToString();
+                    day = msg.DeliveryTime.Date.Day.ToString();
                     month = msg.DeliveryTime.Date.Month.ToString();
-                    Year = msg.DeliveryTime.Date.Year.ToString();
-                    Hour = msg.DeliveryTime.Hour.ToString();
+                    year = msg.DeliveryTime.Date.Year.ToString();
+                    hour = msg.DeliveryTime.Hour.ToString();
                     minute = msg.DeliveryTime.Minute.ToString();
                     second = msg.DeliveryTime.Second.ToString();
                 }
@@ -97,35 +97,35 @@ namespace QuadeRio {
             // 13857. For subject "Hi" on 5 March 2021 that is "Hi", sep 25734, "5", sep 13857,
             // "3", sep 13857, "2021".
             if (filenameFormat == 0) {
-                fileName = subject + ResourceKeys.GetString(25734) + date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year;
+                fileName = subject + ResourceKeys.GetString(25734) + day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year;
             }
             if (filenameFormat == 1) {
-                fileName = sendlast + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date;
+                fileName = sender + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day;
             }
             if (filenameFormat == 2) {
-                fileName = sendlast + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year;
+                fileName = sender + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year;
             }
             if (filenameFormat == 3) {
-                fileName = date + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + Year + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+                fileName = day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
             }
             if (filenameFormat == 4) {
                 // Format 4 is the only layout with seconds; separator 16748 sits between the date
                 // and the hour.
-                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(16748) + Hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(16748) + hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
             }
             if (filenameFormat == 5) {
-                // Formats 5 and 6 join Hour and minute with nothing between, each padded to two
+                // Formats 5 and 6 join hour and minute with nothing between, each padded to two
                 // digits, so 9:05 gives "0905" and 19:05 gives "1905".
-                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
+                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 6) {
-                fileName = sendlast + ResourceKeys.GetString(25734) + Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
+                fileName = sender + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 7) {
-                fileName = month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(13857) + Year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + sendlast;
+                fileName = month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + sender;
             }
             if (filenameFormat == 8) {
-                fileName = Year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + date + ResourceKeys.GetString(25734) + sendlast + ResourceKeys.GetString(25734) + subject;
+                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
             }
             // Format 9 ignores the message content and uses only its position number.
             if (filenameFormat == 9) fileName = messageIndex.ToString();
