@@ -90,7 +90,7 @@ namespace QuadeRio
                 catch
                 {
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                    DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(19387), dialogTitle, messageBoxButtons, MessageBoxIcon.Stop);
+                    DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(19387), dialogTitle, messageBoxButtons, MessageBoxIcon.Stop);
                     return;
                 }
 
@@ -157,11 +157,11 @@ namespace QuadeRio
                         // connect then goes ahead with port 0.
                         bool result = Int32.TryParse(commentTextBox.Text, out serverPort);
                     }
-                    // SNAME holds the login name for the rest of this method, while userName2 and
+                    // loginName holds the login name for the rest of this method, while userName2 and
                     // password stay in fields shared with the rest of the class.
                     userName2 = emailBox.Text;
                     password = passwordBox.Text;
-                    string SNAME = userName2;
+                    string loginName = userName2;
                     imap.Ssl = true;
                     imap.Port = serverPort;
                     bool CONNECT_RESULT = imap.Connect(serverHost);
@@ -170,7 +170,7 @@ namespace QuadeRio
                     bool LOGIN_RESULT = true;
                     if (CONNECT_RESULT)
                     {
-                        LOGIN_RESULT = imap.Login(SNAME, password);
+                        LOGIN_RESULT = imap.Login(loginName, password);
                         if (LOGIN_RESULT)
                         {
                             // From here on, LOGIN_RESULT also carries the folder-creation result,
@@ -193,7 +193,7 @@ namespace QuadeRio
                             }
                             // Disconnect runs only when the login succeeded, and its result is not
                             // used.
-                            bool DISCON_RESULT = imap.Disconnect();
+                            bool disconnected = imap.Disconnect();
                         }
                         // Only mode 26 gets fallback servers, and only after the first connect
                         // succeeded but the login or folder creation failed. A failed first
@@ -208,7 +208,7 @@ namespace QuadeRio
                             LOGIN_RESULT = true;
                             if (CONNECT_RESULT)
                             {
-                                LOGIN_RESULT = imap.Login(SNAME, password);
+                                LOGIN_RESULT = imap.Login(loginName, password);
                                 if (LOGIN_RESULT)
                                 {
                                     // check_custom may already carry the prefix from the first
@@ -225,7 +225,7 @@ namespace QuadeRio
                                             isLoginChecked = true;
                                         }
                                     }
-                                    bool DISCON_RESULT = imap.Disconnect();
+                                    bool disconnected = imap.Disconnect();
                                 }
                                 if (LOGIN_RESULT == false)
                                 {
@@ -237,7 +237,7 @@ namespace QuadeRio
                                     LOGIN_RESULT = true;
                                     if (CONNECT_RESULT)
                                     {
-                                        LOGIN_RESULT = imap.Login(SNAME, password);
+                                        LOGIN_RESULT = imap.Login(loginName, password);
                                         if (LOGIN_RESULT)
                                         {
                                             LOGIN_RESULT = imap.CreateMailbox(check_custom);
@@ -251,7 +251,7 @@ namespace QuadeRio
                                                     isLoginChecked = true;
                                                 }
                                             }
-                                            bool DISCON_RESULT = imap.Disconnect();
+                                            bool disconnected = imap.Disconnect();
                                         }
                                     }
                                 }
@@ -270,18 +270,18 @@ namespace QuadeRio
                             System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         else if (exportMode == 19)
                         {
-                            DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37734), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                            DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37734), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         }
                         else if (exportMode == 20 || exportMode == 25 || exportMode == 26 || exportMode == 27 || exportMode == 28)
                         {
-                            DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(38240), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                            DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(38240), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         }
                         imap.Disconnect();
                         ResetForm();
                         return;
                     }
                     else
-                        userName2 = SNAME;
+                        userName2 = loginName;
                 }
                 catch
                 {
@@ -291,11 +291,11 @@ namespace QuadeRio
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
                     if (exportMode == 17 || exportMode == 24)
                     {
-                        DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37294), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     }
                     else if (exportMode == 19)
                     {
-                        DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37734), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(37734), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     }
                     else if (exportMode == 20 || exportMode == 25 || exportMode == 26 || exportMode == 27 || exportMode == 28)
                         System.Windows.Forms.MessageBox.Show(ResourceKeys.GetString(38240), dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
@@ -310,9 +310,9 @@ namespace QuadeRio
             {
                 // The outer catch covers exceptions outside the connection block, such as in
                 // validation or the unlock handler, with one generic warning.
-                string msg = ResourceKeys.GetString(38610);
+                string message = ResourceKeys.GetString(38610);
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult dr = System.Windows.Forms.MessageBox.Show(msg, dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(message, dialogTitle, messageBoxButtons, MessageBoxIcon.Warning);
                 ResetForm();
             }
         }
@@ -361,10 +361,10 @@ namespace QuadeRio
                 }
                 else
                 {
-                    CallbackDelegate cb = new CallbackDelegate(StartWorker2);
+                    CallbackDelegate callback = new CallbackDelegate(StartWorker2);
                     // The empty argument array matches the parameterless StartWorker2 that the
                     // delegate wraps.
-                    object oj = Invoke(cb, new object[] { });
+                    object invokeResult = Invoke(callback, new object[] { });
                 }
             }
             catch
@@ -493,7 +493,7 @@ namespace QuadeRio
                 }
                 userName2 = emailBox.Text;
                 password = passwordBox.Text;
-                string SNAME = userName2;
+                string loginName = userName2;
                 imap = new MailBee.ImapMail.Imap();
                 // Unlike the Chilkat path, host and port are passed directly to Connect.
                 if (imap.Connect(serverHost, serverPort))
@@ -503,18 +503,18 @@ namespace QuadeRio
                     // still matches its suffix. Otherwise the suffix is appended, so "user"
                     // becomes "user" plus domain.
                     if (userName2.ToLower().Trim().Contains(domain))
-                        Login_RESULT = imap.Login(SNAME, password);
+                        Login_RESULT = imap.Login(loginName, password);
                     else
                     {
-                        Login_RESULT = imap.Login(SNAME + domain, password);
-                        SNAME = SNAME + domain;
+                        Login_RESULT = imap.Login(loginName + domain, password);
+                        loginName = loginName + domain;
                     }
 
                     if (Login_RESULT)
                     {
                         // The inbox is selected before the folder lookup, and the result of the
                         // selection is not used.
-                        bool SELECTINBOX = imap.SelectFolder(ResourceKeys.GetString(38762));
+                        bool inboxSelected = imap.SelectFolder(ResourceKeys.GetString(38762));
                         // Mode 20 skips the folder lookup and creation, so for it a successful
                         // login alone counts as success.
                         if (exportMode != 20)
@@ -545,11 +545,11 @@ namespace QuadeRio
                         // userName2 takes the suffixed name only when this attempt ended without
                         // error.
                         if (Error_flag == false)
-                            userName2 = SNAME;
+                            userName2 = loginName;
                     }
                     else
                         Error_flag = true;
-                    bool DISCON_RESULT = imap.Disconnect();
+                    bool disconnected = imap.Disconnect();
                 }
                 else
                     Error_flag = true;
@@ -594,16 +594,16 @@ namespace QuadeRio
                     // replacements. It logs in with userName2, which still holds the name as typed
                     // because the suffixed name is saved only on success.
                     check_custom = pathTextBox.Text;
-                    String SNAME = userName2;
+                    String loginName = userName2;
                     imap = new MailBee.ImapMail.Imap();
                     if (imap.Connect(serverHost, serverPort))
                     {
                         bool Login_RESULT = false;
-                        Login_RESULT = imap.Login(SNAME, password);
+                        Login_RESULT = imap.Login(loginName, password);
 
                         if (Login_RESULT)
                         {
-                            bool SELECTINBOX = imap.SelectFolder(ResourceKeys.GetString(38762));
+                            bool inboxSelected = imap.SelectFolder(ResourceKeys.GetString(38762));
                             if (exportMode != 20)
                             {
                                 MailBee.ImapMail.FolderCollection imapFolders = imap.DownloadFolders(false, null, check_custom);
@@ -626,7 +626,7 @@ namespace QuadeRio
                         }
                         else
                             Error_flag = true;
-                        bool DISCON_RESULT = imap.Disconnect();
+                        bool disconnected = imap.Disconnect();
                     }
                     else
                         Error_flag = true;
@@ -651,16 +651,16 @@ namespace QuadeRio
                 try
                 {
                     UpdateAuthStatus(0);
-                    String SNAME = userName2;
+                    String loginName = userName2;
                     imap = new MailBee.ImapMail.Imap();
                     if (imap.Connect(serverHost, serverPort))
                     {
                         bool Login_RESULT = false;
-                        Login_RESULT = imap.Login(SNAME, password);
+                        Login_RESULT = imap.Login(loginName, password);
 
                         if (Login_RESULT)
                         {
-                            bool SELECTINBOX = imap.SelectFolder(ResourceKeys.GetString(38762));
+                            bool inboxSelected = imap.SelectFolder(ResourceKeys.GetString(38762));
                             if (exportMode != 20)
                             {
                                 MailBee.ImapMail.FolderCollection imapFolders = imap.DownloadFolders(false, null, check_custom);
@@ -683,7 +683,7 @@ namespace QuadeRio
                         }
                         else
                             Error_flag = true;
-                        bool DISCON_RESULT = imap.Disconnect();
+                        bool disconnected = imap.Disconnect();
                     }
                     else
                         Error_flag = true;
