@@ -164,11 +164,11 @@ namespace QuadeRio
                     string loginName = userName2;
                     imap.Ssl = true;
                     imap.Port = serverPort;
-                    bool CONNECT_RESULT = imap.Connect(serverHost);
+                    bool connected = imap.Connect(serverHost);
                     // LOGIN_RESULT starts true so that, when the connect fails, the failure test
-                    // below is decided by CONNECT_RESULT alone.
+                    // below is decided by connected alone.
                     bool LOGIN_RESULT = true;
-                    if (CONNECT_RESULT)
+                    if (connected)
                     {
                         LOGIN_RESULT = imap.Login(loginName, password);
                         if (LOGIN_RESULT)
@@ -204,9 +204,9 @@ namespace QuadeRio
                             serverPort = 993;
                             // The same Chilkat object is reused, so the Ssl and Port values set
                             // before the first connect still apply.
-                            CONNECT_RESULT = imap.Connect(serverHost);
+                            connected = imap.Connect(serverHost);
                             LOGIN_RESULT = true;
-                            if (CONNECT_RESULT)
+                            if (connected)
                             {
                                 LOGIN_RESULT = imap.Login(loginName, password);
                                 if (LOGIN_RESULT)
@@ -233,9 +233,9 @@ namespace QuadeRio
                                     // but the login or folder creation failed there.
                                     serverHost = ResourceKeys.GetString(37231);
                                     serverPort = 993;
-                                    CONNECT_RESULT = imap.Connect(serverHost);
+                                    connected = imap.Connect(serverHost);
                                     LOGIN_RESULT = true;
-                                    if (CONNECT_RESULT)
+                                    if (connected)
                                     {
                                         LOGIN_RESULT = imap.Login(loginName, password);
                                         if (LOGIN_RESULT)
@@ -263,7 +263,7 @@ namespace QuadeRio
 
                     // Any failed connect, login or folder creation ends here. Modes 17 and 24,
                     // mode 19, and the remaining modes each have their own warning text.
-                    if (!CONNECT_RESULT || !LOGIN_RESULT)
+                    if (!connected || !LOGIN_RESULT)
                     {
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
                         if (exportMode == 17 || exportMode == 24)
