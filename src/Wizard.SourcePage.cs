@@ -22,7 +22,7 @@ namespace QuadeRio {
         private string BuildFileName(Aspose.Email.Mapi.MapiMessage msg, Aspose.Email.MailMessage oMail, int messageIndex, string PathSlashed) {
             string fileName = string.Empty;
             string subject = string.Empty;
-            string sender = string.Empty;
+            string senderText = string.Empty;
             string day = string.Empty;
             string month = string.Empty;
             string year = string.Empty;
@@ -52,18 +52,18 @@ namespace QuadeRio {
             try {
                 // The whole text of From is used, cleaned the same way as the subject.
                 if (oMail.From.ToString().Length > 0) {
-                    sender = oMail.From.ToString();
-                    sender = sender.Replace(':', '_');
-                    sender = sender.Replace('*', '_');
-                    sender = sender.Replace('?', '_');
-                    sender = sender.Replace('>', '_');
-                    sender = sender.Replace('<', '_');
-                    sender = sender.Replace('|', '_');
-                    sender = sender.Replace('"', '_');
-                    sender = sender.Replace('\\', '_');
-                    sender = sender.Replace('/', '_');
-                    sender = sender.Replace('\t', '_');
-                    sender = sender.Replace('\n', '_');
+                    senderText = oMail.From.ToString();
+                    senderText = senderText.Replace(':', '_');
+                    senderText = senderText.Replace('*', '_');
+                    senderText = senderText.Replace('?', '_');
+                    senderText = senderText.Replace('>', '_');
+                    senderText = senderText.Replace('<', '_');
+                    senderText = senderText.Replace('|', '_');
+                    senderText = senderText.Replace('"', '_');
+                    senderText = senderText.Replace('\\', '_');
+                    senderText = senderText.Replace('/', '_');
+                    senderText = senderText.Replace('\t', '_');
+                    senderText = senderText.Replace('\n', '_');
                 }
             }
             catch { }
@@ -100,18 +100,18 @@ namespace QuadeRio {
                 fileName = subject + ResourceKeys.GetString(25734) + day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year;
             }
             if (filenameFormat == 1) {
-                fileName = sender + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day;
+                fileName = senderText + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day;
             }
             if (filenameFormat == 2) {
-                fileName = sender + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year;
+                fileName = senderText + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year;
             }
             if (filenameFormat == 3) {
-                fileName = day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
+                fileName = day + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + senderText + ResourceKeys.GetString(25734) + subject;
             }
             if (filenameFormat == 4) {
                 // Format 4 is the only layout with seconds; separator 16748 sits between the date
                 // and the hour.
-                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(16748) + hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
+                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(16748) + hour + ResourceKeys.GetString(25734) + minute + ResourceKeys.GetString(25734) + second + ResourceKeys.GetString(25734) + senderText + ResourceKeys.GetString(25734) + subject;
             }
             if (filenameFormat == 5) {
                 // Formats 5 and 6 join hour and minute with nothing between, each padded to two
@@ -119,13 +119,13 @@ namespace QuadeRio {
                 fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 6) {
-                fileName = sender + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
+                fileName = senderText + ResourceKeys.GetString(25734) + year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + hour.PadLeft(2, '0') + minute.PadLeft(2, '0');
             }
             if (filenameFormat == 7) {
-                fileName = month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + sender;
+                fileName = month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(13857) + year + ResourceKeys.GetString(25734) + subject + ResourceKeys.GetString(25734) + senderText;
             }
             if (filenameFormat == 8) {
-                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(25734) + sender + ResourceKeys.GetString(25734) + subject;
+                fileName = year + ResourceKeys.GetString(13857) + month + ResourceKeys.GetString(13857) + day + ResourceKeys.GetString(25734) + senderText + ResourceKeys.GetString(25734) + subject;
             }
             // Format 9 ignores the message content and uses only its position number.
             if (filenameFormat == 9) fileName = messageIndex.ToString();
