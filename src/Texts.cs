@@ -75,8 +75,8 @@ namespace QuadeRio
     {
     }
 
-    public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
-    public delegate void RenameTreeNode(TreeNode treeNode, string nodeText, string fullPath);
+    public delegate void AddTreeNodeDelegate(TreeNode treeNodes, string strSource, int iImage, int yImage);
+    public delegate void RenameTreeNodeDelegate(TreeNode treeNode, string nodeText, string fullPath);
     public delegate void CallbackDelegate();
     public delegate void HideButtonDelegate();
     public delegate void ResetFormDelegate();

@@ -3,7 +3,7 @@
  * the data source by modeIndex. Several Exchange modes use Aspose.Email EWS clients, modes 15 and
  * 19 list mailboxes through imapClient, and the rest use an Aspose.Email ImapClient, or
  * FillTreeUsingOtherMethods when connectionMode is 1. Every node is created on the UI thread
- * through folderTree.Invoke with the Add delegate, and the code then reads the new node from the
+ * through folderTree.Invoke with AddTreeNodeDelegate, and the code then reads the new node from the
  * shared currentTreeNode field, so each Invoke must finish before that read. Folder labels are
  * built as "name (count)" and passed to BuildFolderPath and AddFolderNodes, which place them and
  * their subfolders. The cancelRequested flag is polled before each folder, and ResetForm runs at
@@ -65,10 +65,10 @@ namespace QuadeRio
                         // the whole loop and lands in the outer catch, which shows
                         // OPENSTOREFAILMSG and resets the form.
                         client = EWSClient.GetEWSClient(userName, firstInputValue, exchangeUrl, password2);
-                        // Control.Invoke runs Add1 synchronously on the UI thread, and the next
+                        // Control.Invoke runs AddTreeNode synchronously on the UI thread, and the next
                         // line reads currentTreeNode to get the node that call left there. The two
                         // lines must stay together and in this order.
-                        folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
+                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, Environment.MachineName, 24, 24 });
                         TreeNode rootFolder = currentTreeNode;
                         TreeNode mailboxNode;
                         for (int i = 0; i < pendingFiles.Count; i++)
@@ -77,7 +77,7 @@ namespace QuadeRio
                             {
                                 // Adds one child node per address under the machine-name root; the
                                 // node's label and Tag are both the address itself.
-                                folderTree.Invoke(new Add(Add1), new object[] { rootFolder, pendingFiles[i], 25, 25 });
+                                folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, pendingFiles[i], 25, 25 });
                                 mailboxNode = currentTreeNode;
                                 mailboxNode.Tag = pendingFiles[i];
                                 // A failed impersonation, like a failed GetMailboxInfo on the
@@ -169,7 +169,7 @@ namespace QuadeRio
                                     // and ListSubFolders succeed, so a failure there leaves no
                                     // empty node. It hangs under whatever node mailboxNode refers to
                                     // after the first pass.
-                                    folderTree.Invoke(new Add(Add1), new object[] { mailboxNode, "Public Folders", 6, 6 });
+                                    folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { mailboxNode, "Public Folders", 6, 6 });
                                     mailboxNode = currentTreeNode;
                                     mailboxNode.Tag = "Public Folders";
                                     
@@ -236,7 +236,7 @@ namespace QuadeRio
                         {
                             // The root node's label and Tag are GlobalData.Inbox; no machine-name
                             // node is added on this path.
-                            folderTree.Invoke(new Add(Add1), new object[] { null, GlobalData.Inbox, 0, 0 });
+                            folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, GlobalData.Inbox, 0, 0 });
                             TreeNode rootFolder = currentTreeNode;
                             rootFolder.Tag = GlobalData.Inbox;
                             try
@@ -298,7 +298,7 @@ namespace QuadeRio
 
                                 // rootFolder is reassigned to the new "Public Folders" node, so
                                 // every folder in this pass is built beneath it and not beside it.
-                                folderTree.Invoke(new Add(Add1), new object[] { rootFolder, "Public Folders", 6, 6 });
+                                folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, "Public Folders", 6, 6 });
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = "Public Folders";
 
@@ -372,7 +372,7 @@ namespace QuadeRio
                             // client comes from defaultHost, firstInputValue and exchangeUrl,
                             // without password2.
                             client = EWSClient.GetEWSClient(defaultHost, firstInputValue, exchangeUrl);
-                            folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
+                            folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, Environment.MachineName, 24, 24 });
                             TreeNode rootFolder = currentTreeNode;
                             TreeNode mailboxNode;
                             for (int i = 0; i < pendingFiles.Count; i++)
@@ -382,7 +382,7 @@ namespace QuadeRio
                                     // The per-address node is created before any server call for
                                     // that address, so it stays in the tree even when the address
                                     // later fails and only the message is shown.
-                                    folderTree.Invoke(new Add(Add1), new object[] { rootFolder, pendingFiles[i], 25, 25 });
+                                    folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, pendingFiles[i], 25, 25 });
                                     mailboxNode = currentTreeNode;
                                     mailboxNode.Tag = pendingFiles[i];
                                     client.ImpersonateUser(ItemChoice.SmtpAddress, pendingFiles[i]);
@@ -453,7 +453,7 @@ namespace QuadeRio
                                         // mailboxNode is reassigned to the "Public Folders" node, which
                                         // only this pass uses; the next iteration sets mailboxNode afresh
                                         // from the new address node.
-                                        folderTree.Invoke(new Add(Add1), new object[] { mailboxNode, "Public Folders", 6, 6 });
+                                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { mailboxNode, "Public Folders", 6, 6 });
                                         mailboxNode = currentTreeNode;
                                         mailboxNode.Tag = "Public Folders";
 
@@ -517,19 +517,19 @@ namespace QuadeRio
                             try
                             {
                                 // rootFolder starts as null and is always set by one of the two
-                                // Add1 calls below before anything uses it.
+                                // AddTreeNode calls below before anything uses it.
                                 TreeNode rootFolder = null;
                                 if (modeIndex == 74)
                                 {
                                     // GlobalData.MAILBOXS replaces GlobalData.Inbox as both the
                                     // root label and its Tag when modeIndex is 74.
-                                    folderTree.Invoke(new Add(Add1), new object[] { null, GlobalData.MAILBOXS, 0, 0 });
+                                    folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, GlobalData.MAILBOXS, 0, 0 });
                                     rootFolder = currentTreeNode;
                                     rootFolder.Tag = GlobalData.MAILBOXS;
                                 }
                                 else
                                 {
-                                    folderTree.Invoke(new Add(Add1), new object[] { null, GlobalData.Inbox, 0, 0 });
+                                    folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, GlobalData.Inbox, 0, 0 });
                                     rootFolder = currentTreeNode;
                                     rootFolder.Tag = GlobalData.Inbox;
                                 }
@@ -593,7 +593,7 @@ namespace QuadeRio
                                     // The "Public Folders" node attaches to wherever rootFolder
                                     // points after the first pass, which may be deeper than the
                                     // root if BuildFolderPath moved it.
-                                    folderTree.Invoke(new Add(Add1), new object[] { rootFolder, "Public Folders", 6, 6 });
+                                    folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, "Public Folders", 6, 6 });
                                     rootFolder = currentTreeNode;
                                     rootFolder.Tag = "Public Folders";
 
@@ -651,13 +651,13 @@ namespace QuadeRio
                             // labels.
                             if (modeIndex == 74)
                             {
-                                folderTree.Invoke(new Add(Add1), new object[] { null, GlobalData.MAILBOXS, 0, 0 });
+                                folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, GlobalData.MAILBOXS, 0, 0 });
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = GlobalData.MAILBOXS;
                             }
                             else
                             {
-                                folderTree.Invoke(new Add(Add1), new object[] { null, GlobalData.Inbox, 0, 0 });
+                                folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, GlobalData.Inbox, 0, 0 });
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = GlobalData.Inbox;
                             }
@@ -721,7 +721,7 @@ namespace QuadeRio
                                 ExchangeFolderInfo rt = client.GetFolderInfo(root);
                                 ExchangeFolderInfoCollection publicFolders = client.ListSubFolders(rt);
 
-                                folderTree.Invoke(new Add(Add1), new object[] { rootFolder, "Public Folders", 6, 6 });
+                                folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, "Public Folders", 6, 6 });
                                 rootFolder = currentTreeNode;
                                 rootFolder.Tag = "Public Folders";
 
@@ -819,9 +819,9 @@ namespace QuadeRio
                     {
                         // Tree shape: a machine-name root, then a node whose label and Tag are
                         // lastMessage, and every mailbox is built beneath that node.
-                        folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
+                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, Environment.MachineName, 24, 24 });
                         TreeNode rootFolder = currentTreeNode;
-                        folderTree.Invoke(new Add(Add1), new object[] { rootFolder, lastMessage, 0, 0 });
+                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, lastMessage, 0, 0 });
                         rootFolder = currentTreeNode;
                         rootFolder.Tag = lastMessage;
                         // An empty reference with the "*" pattern is the IMAP LIST form that
@@ -903,9 +903,9 @@ namespace QuadeRio
                     {
                         // The same two-level layout as the other IMAP branch: machine name, then
                         // lastMessage.
-                        folderTree.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 24, 24 });
+                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, Environment.MachineName, 24, 24 });
                         TreeNode rootFolder = currentTreeNode;
-                        folderTree.Invoke(new Add(Add1), new object[] { rootFolder, lastMessage, 0, 0 });
+                        folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { rootFolder, lastMessage, 0, 0 });
                         rootFolder = currentTreeNode;
                         rootFolder.Tag = lastMessage;
                         string rootPath = Strings.IF_INBOX + lastMessage + Strings.SEPERATOR;

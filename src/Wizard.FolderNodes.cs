@@ -106,11 +106,11 @@ namespace QuadeRio
 						imap.Disconnect();
 						return;
 					}
-					// Invoke runs Add1 on folderTree's thread, and the next lines then read
+					// Invoke runs AddTreeNode on folderTree's thread, and the next lines then read
 					// currentTreeNode as the new parent.
-					folderTree.Invoke(new Add(Add1), null, Environment.MachineName, 24, 24);
+					folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), null, Environment.MachineName, 24, 24);
 					TreeNode node = currentTreeNode;
-					folderTree.Invoke(new Add(Add1), node, lastMessage, 0, 0);
+					folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), node, lastMessage, 0, 0);
 					node = currentTreeNode;
 					node.Tag = lastMessage;
 					node = currentTreeNode;

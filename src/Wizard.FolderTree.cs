@@ -1,8 +1,8 @@
 /*
  * Finishes an export run by logging it, resetting the form and showing the result, then builds and
  * reads the mailbox folder tree. BuildFolderPath splits a folder path into segments and, through
- * Invoke on the tree control, either relabels a matching child with RenameTreeNode1 or adds a new
- * one with Add1. Add1 leaves the new node in the shared currentTreeNode field, which the caller
+ * Invoke on the tree control, either relabels a matching child with RenameTreeNode or adds a new
+ * one with AddTreeNode. AddTreeNode leaves the new node in the shared currentTreeNode field, which the caller
  * reads straight after the Invoke returns. LoadImapFolders walks IMAP folders recursively, counts
  * each folder's messages and passes the counted name to BuildFolderPath. CollectCheckedPaths later
  * gathers ticked nodes and their tags into two parallel lists, and the remaining handlers start
@@ -433,7 +433,7 @@ namespace QuadeRio
         /// Invoked on the UI thread from BuildFolderPath to give an existing node a new label, such
         /// as one with an updated message count, and its folder tag; errors are ignored.
         /// </summary>
-        public  void RenameTreeNode1(TreeNode treeNodes, string strNodeText, string strFullPath)
+        public  void RenameTreeNode(TreeNode treeNodes, string strNodeText, string strFullPath)
         {
             try
             {
@@ -451,7 +451,7 @@ namespace QuadeRio
         /// root and is selected, whatever treeNodes is; later nodes go under treeNodes. Either way
         /// the new node is left in currentTreeNode for the caller, so additions must not overlap.
         /// </summary>
-        public  void Add1(TreeNode treeNodes, string strSource, int iImage,int yImage)
+        public  void AddTreeNode(TreeNode treeNodes, string strSource, int iImage,int yImage)
         {
             actionLabel.Text = strSource + " : Is Searching...";
             if (folderTree.Nodes.Count == 0)
@@ -601,7 +601,7 @@ namespace QuadeRio
                                 {
                                     try
                                     {
-                                        folderTree.Invoke(new RenameTreeNode(RenameTreeNode1), newTreeNode.Nodes[i], mynode, sFolderTagToCompare);
+                                        folderTree.Invoke(new RenameTreeNodeDelegate(RenameTreeNode), newTreeNode.Nodes[i], mynode, sFolderTagToCompare);
                                     }
                                     catch (Exception ex)
                                     {
@@ -613,12 +613,12 @@ namespace QuadeRio
                             }
                         }
 
-                        // With no match, Add1 runs on the UI thread and the new node is read back
+                        // With no match, AddTreeNode runs on the UI thread and the new node is read back
                         // from currentTreeNode. On a match the break leaves i at that child, and
                         // the else branch reuses it.
                         if (!Exist_Node)
                         {
-                            folderTree.Invoke(new Add(Add1), newTreeNode, mynode, img, img);
+                            folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), newTreeNode, mynode, img, img);
                             treeNode = currentTreeNode;
                             if (!Checking)
                                 treeNode.Tag = sFolderTagToCompare;
