@@ -1,10 +1,10 @@
 /*
  * Starts or pauses a conversion job from one click handler, choosing its action from the caption
- * of cancelButton. When no job is running it gathers the checked entries from folderTree, checks
+ * of convertButton. When no job is running it gathers the checked entries from folderTree, checks
  * the advanced filter inputs, writes a timestamped header and the chosen mode to the log, then
  * launches the work for the current exportMode. Modes 17 to 28 run through exportWorker, and every
  * other mode gets a new workerThread whose start method depends on both exportMode and
- * dialogTitle2. Before a job starts, cancelButton gets the caption that marks a running job, so
+ * dialogTitle2. Before a job starts, convertButton gets the caption that marks a running job, so
  * the next click takes the pause branch, and most inputs are disabled so settings stay fixed for
  * the run.
  */
@@ -23,11 +23,11 @@ namespace QuadeRio
         {
             try
             {
-                // When cancelButton shows the caption this method gives it at launch, a job is
+                // When convertButton shows the caption this method gives it at launch, a job is
                 // treated as running, so the click asks a question instead of starting another
                 // job. The job runs on while the question is shown: suspending its thread could
                 // stop it inside a lock the UI needs.
-                if (cancelButton.Text == StringResources.ResourceKeys.GetString(13422))
+                if (convertButton.Text == StringResources.ResourceKeys.GetString(13422))
                 {
                     // Yes sets isDirectoryScanned to true and any other answer sets it to false,
                     // so each pause overwrites the choice made at an earlier pause.
@@ -159,7 +159,7 @@ namespace QuadeRio
                         // This path disables fewer controls than the thread paths below: the
                         // individual filter check boxes and date pickers keep their state, and
                         // only their groups are disabled.
-                        cancelButton.Text = StringResources.ResourceKeys.GetString(13422);
+                        convertButton.Text = StringResources.ResourceKeys.GetString(13422);
                         emailBox.Enabled = false;
                         passwordBox.Enabled = false;
                         optionalTextBox.Enabled = false;
@@ -169,7 +169,7 @@ namespace QuadeRio
                         detailsGroup.Enabled = false;
                         filterGroup.Enabled = false;
                         startButton.Enabled = false;
-                        cancelButton2.Enabled = false;
+                        resetButton.Enabled = false;
                         exportWorker.RunWorkerAsync();
                     }
                     else if (pathTextBox.Text.Trim() != string.Empty)
@@ -270,8 +270,8 @@ namespace QuadeRio
                             // while the job runs.
                             if (workerThread != null)
                             {
-                                cancelButton.Text = StringResources.ResourceKeys.GetString(13422);
-                                browseButton2.Enabled = false;
+                                convertButton.Text = StringResources.ResourceKeys.GetString(13422);
+                                browseOutputButton.Enabled = false;
                                 charsetComboBox.Enabled = false;
                                 formatLabel.Enabled = false;
                                 fileTypeComboBox.Enabled = false;
@@ -290,7 +290,7 @@ namespace QuadeRio
                                 detailsGroup.Enabled = false;
                                 filterGroup.Enabled = false;
                                 startButton.Enabled = false;
-                                cancelButton2.Enabled = false;
+                                resetButton.Enabled = false;
                             }
                             // The thread starts only after the controls are locked, so no input
                             // can change between the launch and the first work.
@@ -307,7 +307,7 @@ namespace QuadeRio
                                 workerThread = new System.Threading.Thread(new ThreadStart(CreateDatabaseFromTemplate)); //call the Thread Object with subroutine
                             if (workerThread != null)
                             {
-                                cancelButton.Text = StringResources.ResourceKeys.GetString(13422);
+                                convertButton.Text = StringResources.ResourceKeys.GetString(13422);
                                 charsetComboBox.Enabled = false;
                                 formatLabel.Enabled = false;
                                 fileTypeComboBox.Enabled = false;
@@ -326,7 +326,7 @@ namespace QuadeRio
                                 detailsGroup.Enabled = false;
                                 filterGroup.Enabled = false;
                                 startButton.Enabled = false;
-                                cancelButton2.Enabled = false;
+                                resetButton.Enabled = false;
                             }
                             workerThread.Start();
                         }

@@ -96,7 +96,7 @@ namespace QuadeRio
             detailsLabel = new Label();
             advancedLabel = new Label();
             startButton = new Button();
-            cancelButton2 = new Button();
+            resetButton = new Button();
             connectionStatusLabel = new Label();
             actionGroup = new GroupBox();
             serverLabel = new Label();
@@ -117,10 +117,10 @@ namespace QuadeRio
             charsetComboBox = new ComboBox();
             folderLabel = new Label();
             pathTextBox = new TextBox();
-            browseButton2 = new Button();
+            browseOutputButton = new Button();
             nameLabel = new Label();
             emailBox = new TextBox();
-            hostLabel2 = new Label();
+            targetPasswordLabel = new Label();
             passwordBox = new TextBox();
             accountLabel = new Label();
             accountBox = new TextBox();
@@ -142,14 +142,14 @@ namespace QuadeRio
             attachmentCheckBox = new CheckBox();
             toTextBox = new TextBox();
             dateCheckBox = new CheckBox();
-            folderLabel2 = new Label();
+            betweenLabel = new Label();
             endDatePicker = new DateTimePicker();
             endDateLabel = new Label();
             startDatePicker = new DateTimePicker();
             actionGroupBox = new GroupBox();
             actionLabel = new Label();
             actionProgressBar = new ProgressBar();
-            cancelButton3 = new Button();
+            stopButton = new Button();
             progressGroupBox = new GroupBox();
             progressBar = new ProgressBar();
             outputLabel = new Label();
@@ -159,7 +159,7 @@ namespace QuadeRio
             remainingLabel = new Label();
             statusLabel = new Label();
             busyLabel = new Label();
-            cancelButton = new Button();
+            convertButton = new Button();
             logPanel = new Panel();
             logGroupBox = new GroupBox();
             logGridView = new DataGridView();
@@ -349,9 +349,9 @@ namespace QuadeRio
             startButton.Bounds = new Rectangle(350, 295, 120, 30);
             startButton.Text = "Login";
             startButton.Click += OnStartClick;
-            cancelButton2.Bounds = new Rectangle(480, 295, 120, 30);
-            cancelButton2.Text = "Reset";
-            cancelButton2.Click += OnResetClicked;
+            resetButton.Bounds = new Rectangle(480, 295, 120, 30);
+            resetButton.Text = "Reset";
+            resetButton.Click += OnResetClicked;
             connectionStatusLabel.AutoSize = true;
             connectionStatusLabel.Location = new Point(620, 303);
             actionGroup.Bounds = new Rectangle(350, 340, 600, 110);
@@ -376,7 +376,7 @@ namespace QuadeRio
             browseSourceButton.Bounds = new Rectangle(480, 20, 100, 26);
             browseSourceButton.Text = "Browse...";
             actionGroup.Controls.AddRange(new Control[] { serverLabel, hostLabel, portLabel, passwordLabel, loginDomainLabel, loginHintLabel, browseSourceButton });
-            listTabPage.Controls.AddRange(new Control[] { sourceLabel, categoryList, filterGroup, detailsGroup, startButton, cancelButton2, connectionStatusLabel, actionGroup });
+            listTabPage.Controls.AddRange(new Control[] { sourceLabel, categoryList, filterGroup, detailsGroup, startButton, resetButton, connectionStatusLabel, actionGroup });
 
             // Page 1: folder tree on the left, export target on the right.
             settingsTabPage.Text = "Export";
@@ -434,18 +434,18 @@ namespace QuadeRio
             folderLabel.Text = "Save to";
             pathTextBox.Bounds = new Rectangle(110, 72, 560, 20);
             pathTextBox.TextChanged += OnTextChangedEvent;
-            browseButton2.Bounds = new Rectangle(680, 70, 100, 24);
-            browseButton2.Text = "Browse...";
-            browseButton2.Click += ExportFile;
+            browseOutputButton.Bounds = new Rectangle(680, 70, 100, 24);
+            browseOutputButton.Text = "Browse...";
+            browseOutputButton.Click += PickOutputPath;
             nameLabel.AutoSize = true;
             nameLabel.Location = new Point(10, 75);
             nameLabel.Visible = false;
             emailBox.Bounds = new Rectangle(110, 72, 360, 20);
             emailBox.Visible = false;
-            hostLabel2.AutoSize = true;
-            hostLabel2.Location = new Point(10, 107);
-            hostLabel2.Text = "Password";
-            hostLabel2.Visible = false;
+            targetPasswordLabel.AutoSize = true;
+            targetPasswordLabel.Location = new Point(10, 107);
+            targetPasswordLabel.Text = "Password";
+            targetPasswordLabel.Visible = false;
             passwordBox.Bounds = new Rectangle(110, 104, 360, 20);
             passwordBox.PasswordChar = '*';
             passwordBox.Visible = false;
@@ -503,9 +503,9 @@ namespace QuadeRio
             toTextBox.Bounds = new Rectangle(110, 55, 340, 20);
             dateCheckBox.Bounds = new Rectangle(5, 79, 100, 22);
             dateCheckBox.Text = "Date";
-            folderLabel2.AutoSize = true;
-            folderLabel2.Location = new Point(110, 83);
-            folderLabel2.Text = "Between";
+            betweenLabel.AutoSize = true;
+            betweenLabel.Location = new Point(110, 83);
+            betweenLabel.Text = "Between";
             endDatePicker.Bounds = new Rectangle(345, 80, 130, 20);
             endDatePicker.Format = DateTimePickerFormat.Short;
             endDateLabel.AutoSize = true;
@@ -513,17 +513,17 @@ namespace QuadeRio
             endDateLabel.Text = "and";
             startDatePicker.Bounds = new Rectangle(170, 80, 130, 20);
             startDatePicker.Format = DateTimePickerFormat.Short;
-            advancedPanel.Controls.AddRange(new Control[] { archiveCheckBox, subjectTextBox, fromCheckBox, fromTextBox, attachmentCheckBox, toTextBox, dateCheckBox, folderLabel2, startDatePicker, endDateLabel, endDatePicker });
+            advancedPanel.Controls.AddRange(new Control[] { archiveCheckBox, subjectTextBox, fromCheckBox, fromTextBox, attachmentCheckBox, toTextBox, dateCheckBox, betweenLabel, startDatePicker, endDateLabel, endDatePicker });
             actionGroupBox.Bounds = new Rectangle(600, 200, 280, 100);
             actionGroupBox.Visible = false;
             actionLabel.AutoSize = true;
             actionLabel.Location = new Point(10, 22);
             actionProgressBar.Bounds = new Rectangle(10, 50, 150, 20);
-            cancelButton3.Bounds = new Rectangle(170, 45, 100, 28);
-            cancelButton3.Text = "Stop";
-            cancelButton3.Visible = false;
-            cancelButton3.Click += ConfirmOverwrite;
-            actionGroupBox.Controls.AddRange(new Control[] { actionLabel, actionProgressBar, cancelButton3 });
+            stopButton.Bounds = new Rectangle(170, 45, 100, 28);
+            stopButton.Text = "Stop";
+            stopButton.Visible = false;
+            stopButton.Click += ConfirmStop;
+            actionGroupBox.Controls.AddRange(new Control[] { actionLabel, actionProgressBar, stopButton });
             progressGroupBox.Bounds = new Rectangle(600, 310, 280, 130);
             progressGroupBox.Text = "Progress";
             progressBar.Bounds = new Rectangle(10, 22, 260, 20);
@@ -545,10 +545,10 @@ namespace QuadeRio
             busyLabel.AutoSize = true;
             busyLabel.Location = new Point(10, 110);
             progressGroupBox.Controls.AddRange(new Control[] { progressBar, outputLabel, filterLabel, percentLabel, etaLabel, remainingLabel, statusLabel, busyLabel });
-            cancelButton.Bounds = new Rectangle(600, 450, 140, 34);
-            cancelButton.Text = "Convert";
-            cancelButton.Click += RunButtonClick;
-            mainSplitContainer.Panel2.Controls.AddRange(new Control[] { itemList, destinationLabel, fileTypeComboBox, formatLabel, charsetComboBox, folderLabel, pathTextBox, browseButton2, nameLabel, emailBox, hostLabel2, passwordBox, accountLabel, accountBox, pathLabel, commentTextBox, commentLabel, rememberCheckBox, formatCombo, dateStampCheckBox, deleteCheckBox, dateStampLabel, appendCheckBox, advancedCheck, advancedPanel, actionGroupBox, progressGroupBox, cancelButton });
+            convertButton.Bounds = new Rectangle(600, 450, 140, 34);
+            convertButton.Text = "Convert";
+            convertButton.Click += RunButtonClick;
+            mainSplitContainer.Panel2.Controls.AddRange(new Control[] { itemList, destinationLabel, fileTypeComboBox, formatLabel, charsetComboBox, folderLabel, pathTextBox, browseOutputButton, nameLabel, emailBox, targetPasswordLabel, passwordBox, accountLabel, accountBox, pathLabel, commentTextBox, commentLabel, rememberCheckBox, formatCombo, dateStampCheckBox, deleteCheckBox, dateStampLabel, appendCheckBox, advancedCheck, advancedPanel, actionGroupBox, progressGroupBox, convertButton });
             settingsTabPage.Controls.Add(mainSplitContainer);
 
             // Page 2: mailbox grid; the constructor adds its three columns.

@@ -290,7 +290,7 @@ namespace QuadeRio
             System.Diagnostics.Process process1 = System.Diagnostics.Process.Start(ResourceKeys.GetString(3256));
         }
         /// <summary>
-        /// Clears cancelRequested and hides cancelButton3 on the UI thread. When called from a
+        /// Clears cancelRequested and hides stopButton on the UI thread. When called from a
         /// worker thread, folderTree.InvokeRequired is true, so the method marshals itself through
         /// Invoke. The second call takes the first branch. Any exception, for example from Invoke
         /// when the form's handle is gone, is swallowed.
@@ -302,7 +302,7 @@ namespace QuadeRio
                 if (!(folderTree.InvokeRequired))
                 {
                     cancelRequested = false;
-                    cancelButton3.Visible = false;
+                    stopButton.Visible = false;
                 }
                 else
                 {

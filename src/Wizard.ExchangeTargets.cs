@@ -45,12 +45,12 @@ namespace QuadeRio
                 {
                     isLoginChecked = false;
 
-                    cancelButton3.Visible = false;
+                    stopButton.Visible = false;
 
                     cancelRequested = false;
                     actionGroupBox.Visible = false;
 
-                    cancelButton.Text = "Convert";
+                    convertButton.Text = "Convert";
                     startButton.Enabled = true;
                     progressBar.Visible = false;
                     outputLabel.Visible = false;
@@ -113,11 +113,11 @@ namespace QuadeRio
                         charsetComboBox.Enabled = false;
                         formatLabel.Enabled = false;
                         pathTextBox.Visible = false;
-                        browseButton2.Visible = false;
+                        browseOutputButton.Visible = false;
 
                         nameLabel.Visible = true;
                         emailBox.Visible = true;
-                        hostLabel2.Visible = true;
+                        targetPasswordLabel.Visible = true;
                         passwordBox.Visible = true;
 
                         emailBox.Enabled = true;
@@ -154,7 +154,7 @@ namespace QuadeRio
                         }
                     }
                     pathTextBox.Enabled = true;
-                    browseButton2.Enabled = true;
+                    browseOutputButton.Enabled = true;
                     pathTextBox.Text = string.Empty;
                     advancedCheck.Enabled = true;
                     dateCheckBox.Enabled = true;
@@ -172,7 +172,7 @@ namespace QuadeRio
                     detailsGroup.Enabled = true;
                     filterGroup.Enabled = true;
                     startButton.Enabled = true;
-                    cancelButton2.Enabled = true;
+                    resetButton.Enabled = true;
                 }
             }
             catch { }
@@ -194,7 +194,7 @@ namespace QuadeRio
                 {
                     startButton.Enabled = true;
                     connectionStatusLabel.Visible = false;
-                    cancelButton2.Enabled = false;
+                    resetButton.Enabled = false;
                 }
             }
             catch { }
@@ -359,12 +359,12 @@ namespace QuadeRio
                 }
                 else
                 {
-                    cancelButton.Enabled = true;
+                    convertButton.Enabled = true;
                     workerThread = new Thread(new ThreadStart(RunExchangeFolderOperation));
                     if (workerThread != null)
                     {
-                        cancelButton.Text = "Stop";
-                        browseButton2.Enabled = false;
+                        convertButton.Text = "Stop";
+                        browseOutputButton.Enabled = false;
                         emailBox.Enabled = false;
                         passwordBox.Enabled = false;
                     }
@@ -484,12 +484,12 @@ namespace QuadeRio
                 }
                 else
                 {
-                    cancelButton.Enabled = true;
+                    convertButton.Enabled = true;
                     workerThread = new Thread(new ThreadStart(RunExchangeSimpleOperation));
                     if (workerThread != null)
                     {
-                        cancelButton.Text = "Stop";
-                        browseButton2.Enabled = false;
+                        convertButton.Text = "Stop";
+                        browseOutputButton.Enabled = false;
                         emailBox.Enabled = false;
                         passwordBox.Enabled = false;
                         accountBox.Enabled = false;

@@ -372,8 +372,8 @@ namespace QuadeRio
                 {
                     // The inputs are disabled before the thread starts, so the account, date and
                     // filter settings cannot change while the migration reads them.
-                    cancelButton.Text = ResourceKeys.GetString(13422);
-                    browseButton2.Enabled = false;
+                    convertButton.Text = ResourceKeys.GetString(13422);
+                    browseOutputButton.Enabled = false;
                     emailBox.Enabled = false;
                     passwordBox.Enabled = false;
                     accountBox.Enabled = false;

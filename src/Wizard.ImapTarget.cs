@@ -335,12 +335,12 @@ namespace QuadeRio
                     workerThread = new Thread(RunImapOperation);
                     if (workerThread != null)
                     {
-                        cancelButton.Text = ResourceKeys.GetString(13422);
+                        convertButton.Text = ResourceKeys.GetString(13422);
 
                         // Every credential, filter and date input is disabled so none can be
                         // edited while the worker runs; startButton is the one control enabled
                         // here.
-                        browseButton2.Enabled = false;
+                        browseOutputButton.Enabled = false;
                         emailBox.Enabled = false;
                         passwordBox.Enabled = false;
                         accountBox.Enabled = false;

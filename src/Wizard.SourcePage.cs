@@ -321,7 +321,7 @@ namespace QuadeRio {
                 startButton.Enabled = false;
                 firstInputBox.Enabled = false;
                 filterTextBox.Enabled = false;
-                cancelButton2.Enabled = false;
+                resetButton.Enabled = false;
                 confirmCheck.Enabled = false;
                 // Mode 16 reads domainBox as a port. Text that is not a number, or a value above
                 // 65535, makes Convert.ToUInt16 throw. The outer catch then enables the inputs
@@ -330,7 +330,7 @@ namespace QuadeRio {
                     if (domainBox.Text == string.Empty) {
                         MessageBox.Show(ResourceKeys.GetString(40714), dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         startButton.Enabled = true;
-                        firstInputBox.Enabled = filterTextBox.Enabled = cancelButton2.Enabled = confirmCheck.Enabled = true;
+                        firstInputBox.Enabled = filterTextBox.Enabled = resetButton.Enabled = confirmCheck.Enabled = true;
                         return;
                     }
                     imapPort = Convert.ToUInt16(domainBox.Text);
@@ -354,7 +354,7 @@ namespace QuadeRio {
             catch {
                 // On any failure the start button and the inputs are enabled again.
                 startButton.Enabled = true;
-                firstInputBox.Enabled = filterTextBox.Enabled = cancelButton2.Enabled = confirmCheck.Enabled = true;
+                firstInputBox.Enabled = filterTextBox.Enabled = resetButton.Enabled = confirmCheck.Enabled = true;
             }
         }
     }

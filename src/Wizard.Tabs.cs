@@ -27,7 +27,7 @@ namespace QuadeRio
                 fromCheckBox.Visible = true;
                 archiveCheckBox.Visible = true;
                 attachmentCheckBox.Visible = true;
-                folderLabel2.Visible = true;
+                betweenLabel.Visible = true;
                 endDatePicker.Visible = true;
                 startDatePicker.Visible = true;
                 endDateLabel.Visible = true;
@@ -41,7 +41,7 @@ namespace QuadeRio
             fromCheckBox.Visible = false;
             archiveCheckBox.Visible = false;
             attachmentCheckBox.Visible = false;
-            folderLabel2.Visible = false;
+            betweenLabel.Visible = false;
             endDatePicker.Visible = false;
             startDatePicker.Visible = false;
             endDateLabel.Visible = false;
@@ -95,7 +95,7 @@ namespace QuadeRio
             itemList.FocusedItem = itemList.SelectedItems[0];
         }
 
-        private void ExportFile(object sender, EventArgs e)
+        private void PickOutputPath(object sender, EventArgs e)
         {
             // Every mode other than 0 and 13 exports to a folder, as a new timestamped subfolder
             // inside the parent the user picks.

@@ -71,7 +71,7 @@ namespace QuadeRio
             // Clears the path and records exportMode before branching, so every layout starts from
             // an empty path box.
             pathTextBox.Text = "";
-            browseButton2.Enabled = true;
+            browseOutputButton.Enabled = true;
             exportMode = idx;
 
             DateTime time;
@@ -82,10 +82,10 @@ namespace QuadeRio
             {
                 folderLabel.Visible = true;
                 pathTextBox.Visible = true;
-                browseButton2.Visible = true;
+                browseOutputButton.Visible = true;
                 nameLabel.Visible = false;
                 emailBox.Visible = false;
-                hostLabel2.Visible = false;
+                targetPasswordLabel.Visible = false;
                 passwordBox.Visible = false;
                 accountLabel.Visible = false;
                 pathLabel.Visible = false;
@@ -215,10 +215,10 @@ namespace QuadeRio
 
                 folderLabel.Visible = false;
                 pathTextBox.Visible = false;
-                browseButton2.Visible = false;
+                browseOutputButton.Visible = false;
                 nameLabel.Visible = true;
                 emailBox.Visible = true;
-                hostLabel2.Visible = true;
+                targetPasswordLabel.Visible = true;
                 passwordBox.Visible = true;
 
                 // The path box is hidden in this branch but still gets the formatted time. Code
@@ -269,10 +269,10 @@ namespace QuadeRio
             {
                 folderLabel.Visible = true;
                 pathTextBox.Visible = true;
-                browseButton2.Visible = true;
+                browseOutputButton.Visible = true;
                 nameLabel.Visible = false;
                 emailBox.Visible = false;
-                hostLabel2.Visible = false;
+                targetPasswordLabel.Visible = false;
                 passwordBox.Visible = false;
                 accountLabel.Visible = false;
                 pathLabel.Visible = false;
@@ -305,10 +305,10 @@ namespace QuadeRio
             formatLabel.Enabled = true;
             folderLabel.Visible = true;
             pathTextBox.Visible = true;
-            browseButton2.Visible = true;
+            browseOutputButton.Visible = true;
             nameLabel.Visible = false;
             emailBox.Visible = false;
-            hostLabel2.Visible = false;
+            targetPasswordLabel.Visible = false;
             passwordBox.Visible = false;
             accountLabel.Visible = false;
             pathLabel.Visible = false;
@@ -322,7 +322,7 @@ namespace QuadeRio
             if (exportMode == 15)
             {
                 isPstOpen = false;
-                browseButton2.Visible = false;
+                browseOutputButton.Visible = false;
                 charsetComboBox.Visible = false;
                 formatLabel.Visible = false;
                 charsetComboBox.Enabled = false;
@@ -540,17 +540,17 @@ namespace QuadeRio
             isDirectoryScanned = false;
             fileTypeComboBox.Enabled = true;
             pathTextBox.Visible = false;
-            browseButton2.Visible = false;
+            browseOutputButton.Visible = false;
             nameLabel.Visible = true;
             emailBox.Visible = true;
-            hostLabel2.Visible = true;
+            targetPasswordLabel.Visible = true;
             passwordBox.Visible = true;
             emailBox.Enabled = true;
             passwordBox.Enabled = true;
             accountBox.Enabled = true;
             commentTextBox.Enabled = true;
             // Sets the cancel button's caption back to the text from TrData(8715).
-            cancelButton.Text = ResourceKeys.TrData(8715);
+            convertButton.Text = ResourceKeys.TrData(8715);
         }
 
     }

@@ -48,7 +48,7 @@ namespace QuadeRio
             FillTree();
         }
 
-        private void ConfirmOverwrite(object sender, EventArgs e)
+        private void ConfirmStop(object sender, EventArgs e)
         {
             string question = ResourceKeys.GetString(35436);
             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -95,15 +95,15 @@ namespace QuadeRio
             // The combo box shows the first item's text, and the path is cleared before the branch
             // below rebuilds it.
             fileTypeComboBox.Text = firstItem.Text;            pathTextBox.Text = "";
-            browseButton2.Enabled = true;
+            browseOutputButton.Enabled = true;
             if (exportMode == 0)
             {
                 folderLabel.Visible = true;
                 pathTextBox.Visible = true;
-                browseButton2.Visible = true;
+                browseOutputButton.Visible = true;
                 nameLabel.Visible = false;
                 emailBox.Visible = false;
-                hostLabel2.Visible = false;
+                targetPasswordLabel.Visible = false;
                 passwordBox.Visible = false;
                 accountLabel.Visible = false;
                 pathLabel.Visible = false;

@@ -262,7 +262,7 @@ namespace QuadeRio
         private Button browseDestinationButton;
         private Button startButton;
         private Label connectionStatusLabel;
-        private Button cancelButton2;
+        private Button resetButton;
         private TabPage advancedTabPage;
         private Label filterLabel;
         private TextBox commentTextBox;
@@ -270,7 +270,7 @@ namespace QuadeRio
         private TextBox accountBox;
         private Label accountLabel;
         private Panel advancedPanel;
-        private Label folderLabel2;
+        private Label betweenLabel;
         private CheckBox fromCheckBox;
         private Label endDateLabel;
         private TextBox fromTextBox;
@@ -286,11 +286,11 @@ namespace QuadeRio
         private CheckBox archiveCheckBox;
         private CheckBox attachmentCheckBox;
         private CheckBox advancedCheck;
-        private Label hostLabel2;
+        private Label targetPasswordLabel;
         private TextBox passwordBox;
         private Label nameLabel;
         private TextBox emailBox;
-        private Button browseButton2;
+        private Button browseOutputButton;
         private Label folderLabel;
         private Label formatLabel;
         private Label remainingLabel;
@@ -306,7 +306,7 @@ namespace QuadeRio
         private PictureBox previewPictureBox;
         private Label previewLabel;
         private Label versionLabel;
-        private Button cancelButton;
+        private Button convertButton;
         private Label commentLabel;
         private ImageList mailIconImageList;
         private BrightIdeasSoftware.ObjectListView itemList;
@@ -314,7 +314,7 @@ namespace QuadeRio
         private BrightIdeasSoftware.OLVColumn folderCountColumn;
         private ImageList folderImageList;
         private GroupBox actionGroupBox;
-        private Button cancelButton3;
+        private Button stopButton;
         private Label actionLabel;
         private ProgressBar actionProgressBar;
         private ImageList largeIcons;

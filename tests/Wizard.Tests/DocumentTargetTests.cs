@@ -35,7 +35,7 @@ namespace Wizard.Tests
                 // a user sees the error dialog, goes on, and types the path.
             }
             w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
-            w.Click("cancelButton");
+            w.Click("convertButton");
             Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
             Assert.True(w.Get<Thread>("workerThread").Join(TimeSpan.FromSeconds(120)));
             return File.ReadAllLines(logFile).Skip(logged).ToArray();
@@ -73,7 +73,7 @@ namespace Wizard.Tests
                 Assert.True(Directory.Exists(Path.Combine(target, "Inbox (4)")), string.Join("|", w.Dialogs));
                 Assert.False(Directory.Exists(Path.Combine(target, "Sent (2)")));
                 Assert.Equal(new[] { ResourceKeys.GetString(modeLine), ResourceKeys.GetString(26799) + "alice", "\\local\\" + target, "\\local" }, log.Skip(3));
-                Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+                Assert.Equal("Convert", w.Ui(() => w.C<Button>("convertButton").Text));
             }
         }
 
@@ -115,7 +115,7 @@ namespace Wizard.Tests
                     Assert.Equal(new[] { ResourceKeys.GetString(18947) }, w.Dialogs);
                     Assert.False(Directory.Exists(target));
                     Assert.Equal(new[] { ResourceKeys.GetString(45353) }, log.Skip(3));
-                    Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+                    Assert.Equal("Convert", w.Ui(() => w.C<Button>("convertButton").Text));
                 }
             });
         }

@@ -23,12 +23,12 @@ namespace Wizard.Tests
             w.PickTarget(targetRow);
             if (path != null)
                 w.Ui(() => w.C<TextBox>("pathTextBox").Text = path);
-            w.Click("cancelButton");
+            w.Click("convertButton");
         }
 
         internal static bool WaitForReset(WizardHost w, int seconds = 120)
         {
-            return w.WaitFor(() => w.C<Button>("cancelButton").Text == "Convert" && !w.C<ProgressBar>("progressBar").Visible, seconds);
+            return w.WaitFor(() => w.C<Button>("convertButton").Text == "Convert" && !w.C<ProgressBar>("progressBar").Visible, seconds);
         }
 
         [Fact]
@@ -39,7 +39,7 @@ namespace Wizard.Tests
                 Convert(w, 2, NewTarget("none"));
                 Assert.True(w.WaitForDialog(ResourceKeys.GetString(44255)));
                 Assert.Null(w.Get<Thread>("workerThread"));
-                Assert.Equal("Convert", w.Ui(() => w.C<Button>("cancelButton").Text));
+                Assert.Equal("Convert", w.Ui(() => w.C<Button>("convertButton").Text));
             }
         }
 
@@ -82,14 +82,14 @@ namespace Wizard.Tests
                     w.C<CheckBox>("advancedCheck").Checked = true;
                     w.C<CheckBox>("archiveCheckBox").Checked = true;
                 });
-                w.Click("cancelButton");
+                w.Click("convertButton");
                 Assert.True(w.WaitForDialog(ResourceKeys.GetString(44450)));
                 Assert.Null(w.Get<Thread>("workerThread"));
                 Assert.False(Directory.Exists(target));
-                Assert.True(w.Ui(() => w.C<Button>("cancelButton").Enabled && w.C<Button>("cancelButton").Text == "Convert"
+                Assert.True(w.Ui(() => w.C<Button>("convertButton").Enabled && w.C<Button>("convertButton").Text == "Convert"
                     && !w.C<ProgressBar>("progressBar").Visible));
                 w.Ui(() => w.C<TextBox>("subjectTextBox").Text = "status");
-                w.Click("cancelButton");
+                w.Click("convertButton");
                 Assert.True(w.WaitFor(() => w.Get<Thread>("workerThread") != null, 10));
                 Assert.True(w.WaitForDialog(target), string.Join("|", w.Dialogs));
                 Assert.True(WaitForReset(w));
@@ -131,7 +131,7 @@ namespace Wizard.Tests
                 string logFile = w.Get<string>("outputFolder") + "exchange_export_log.csv";
                 int logged = File.Exists(logFile) ? File.ReadAllLines(logFile).Length : 0;
                 Convert(w, targetRow, target, "Inbox");
-                Assert.True(w.WaitFor(() => w.Dialogs.Length > 0 && w.C<Button>("cancelButton").Text == "Convert", 120));
+                Assert.True(w.WaitFor(() => w.Dialogs.Length > 0 && w.C<Button>("convertButton").Text == "Convert", 120));
                 string packed = target + ResourceKeys.GetString(folderSuffixKey);
                 Assert.True(Directory.Exists(Path.Combine(packed, "Inbox (4)")), string.Join("|", w.Dialogs));
                 Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(target), Path.GetFileName(target) + "*"));

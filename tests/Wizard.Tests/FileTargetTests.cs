@@ -59,7 +59,7 @@ namespace Wizard.Tests
                 string target = ExportTests.NewTarget("pst") + ".pst";
                 w.Tick("Inbox", "2024");
                 w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
-                w.Click("cancelButton");
+                w.Click("convertButton");
                 WaitForRun(w);
                 Assert.Contains(K(18238) + K(18307) + target, w.Dialogs);
                 Assert.Contains(K(19072), w.Dialogs);
@@ -82,7 +82,7 @@ namespace Wizard.Tests
                 string target = Path.Combine(ExportTests.NewTarget("pst"), "mail.pst");
                 w.Tick("Inbox");
                 w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
-                w.Click("cancelButton");
+                w.Click("convertButton");
                 WaitForRun(w);
                 Assert.DoesNotContain(K(18238) + K(18307) + target, w.Dialogs);
                 Assert.Contains(w.Dialogs, d => d.Contains(target));
@@ -179,7 +179,7 @@ namespace Wizard.Tests
                     SignInTests.SignInAndLoadTree(w);
                     w.Tick("Inbox");
                     w.PickTarget(15);
-                    w.Click("cancelButton");
+                    w.Click("convertButton");
                     WaitForRun(w);
                     string created = w.Get<string>("exportRoot") + K(4630) + K(46372) + DateTime.Now.ToString(K(46339));
                     using (File.Open(created, FileMode.Open, FileAccess.ReadWrite, FileShare.None))

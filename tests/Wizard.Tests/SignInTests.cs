@@ -108,7 +108,7 @@ namespace Wizard.Tests
                 SignInAndLoadTree(w);
                 w.Ui(() => w.C<TabControl>("mainTabs").SelectedIndex = 0);
                 WizardHost.Answer = DialogResult.Yes;
-                w.Click("cancelButton2");
+                w.Click("resetButton");
                 Assert.Equal(0, w.Ui(() => w.C<TreeView>("folderTree").Nodes.Count));
                 Assert.True(w.Ui(() => w.C<TextBox>("firstInputBox").Enabled && w.C<TextBox>("filterTextBox").Enabled
                     && w.C<CheckBox>("confirmCheck").Enabled), "the inputs stay locked after the reset");

@@ -61,7 +61,7 @@ namespace Wizard.Tests
                 w.C<CheckBox>("deleteCheckBox").Checked = noNewFolder;
                 w.C<CheckBox>("dateStampCheckBox").Checked = listMailboxes;
             });
-            w.Click("cancelButton");
+            w.Click("convertButton");
         }
 
         static void AssertCompleted(WizardHost w, int completionKey)
@@ -143,7 +143,7 @@ namespace Wizard.Tests
             using (var w = new WizardHost())
             {
                 Upload(w, 21, listMailboxes: true);
-                Assert.True(w.WaitFor(() => w.C<DataGridView>("logGridView").Rows.Count > 0 && w.C<Button>("cancelButton").Text == "Convert", 90));
+                Assert.True(w.WaitFor(() => w.C<DataGridView>("logGridView").Rows.Count > 0 && w.C<Button>("convertButton").Text == "Convert", 90));
                 Assert.Equal("bob", w.Ui(() => (string)w.C<DataGridView>("logGridView").Rows[0].Cells[0].Value));
                 Assert.Equal(2, w.Ui(() => w.C<TabControl>("mainTabs").SelectedIndex));
                 w.Ui(() =>
