@@ -46,9 +46,9 @@ namespace QuadeRio
                         login = firstInputValue.Substring(separatorIndex + 1);
                     }
                     else login = firstInputValue;
-                    // exchangeUrl goes in the password position of GetEWSClient, and the split-off
+                    // sourcePassword goes in the password position of GetEWSClient, and the split-off
                     // domain goes last.
-                    client = EWSClient.GetEWSClient(ewsUrl, login, exchangeUrl, domain);
+                    client = EWSClient.GetEWSClient(ewsUrl, login, sourcePassword, domain);
                     // The mailbox list is fetched only when the confirm box is ticked, and its
                     // errors are swallowed so a failed listing never fails the sign-in check.
                     if (confirmCheck.Checked)
@@ -65,10 +65,10 @@ namespace QuadeRio
                     ExchangeFolderInfo inboxInfo = client.GetFolderInfo(client.GetMailboxInfo().InboxUri);
                     client.Dispose();
                     // After success the login is stored without its domain prefix, and the domain
-                    // and endpoint URL are kept in password2 and userName for later steps.
+                    // and endpoint URL are kept in ewsDomain and ewsMailboxUri for later steps.
                     firstInputValue = login;
-                    password2 = domain;
-                    userName = ewsUrl;
+                    ewsDomain = domain;
+                    ewsMailboxUri = ewsUrl;
                     selectedPath = optionalTextBox.Text;
                     ResetRefreshState();
                     UpdateAuthStatus(1);
@@ -112,7 +112,7 @@ namespace QuadeRio
                         // Authentication failed, test other servers
                         try
                         {
-                            client = EWSClient.GetEWSClient(ewsServers[i], firstInputValue, exchangeUrl);
+                            client = EWSClient.GetEWSClient(ewsServers[i], firstInputValue, sourcePassword);
                             // defaultHost records the endpoint that accepted the login so later
                             // steps reuse it without probing again.
                             defaultHost = ewsServers[i];
@@ -171,8 +171,8 @@ namespace QuadeRio
                 {
                     UpdateAuthStatus(0);
 
-                    // exchangeUrl is passed as the password argument of the Aspose ImapClient.
-                    imap = new ImapClient("imap.googlemail.com", imapPort, firstInputValue, exchangeUrl);
+                    // sourcePassword is passed as the password argument of the Aspose ImapClient.
+                    imap = new ImapClient("imap.googlemail.com", imapPort, firstInputValue, sourcePassword);
                     // Both timeouts are in milliseconds, so each attempt waits at most about 10
                     // seconds.
                     imap.Timeout = 10000;
@@ -195,7 +195,7 @@ namespace QuadeRio
                         // The client from the failed attempt is disposed before a new one replaces
                         // it.
                         imap.Dispose();
-                        imap = new ImapClient("imap.gmail.com", imapPort, firstInputValue, exchangeUrl);
+                        imap = new ImapClient("imap.gmail.com", imapPort, firstInputValue, sourcePassword);
                         imap.Timeout = 10000;
                         imap.ConnectionTimeout = 10000;
                         ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -212,7 +212,7 @@ namespace QuadeRio
                             imap.Dispose();
                             // This third try uses the same host as the first, so that host gets a
                             // second chance before failure is reported.
-                            imap = new ImapClient("imap.googlemail.com", imapPort, firstInputValue, exchangeUrl);
+                            imap = new ImapClient("imap.googlemail.com", imapPort, firstInputValue, sourcePassword);
                             imap.Timeout = 10000;
                             imap.ConnectionTimeout = 10000;
                             ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -248,7 +248,7 @@ namespace QuadeRio
                 try
                 {
                     UpdateAuthStatus(0);
-                    imap = new ImapClient(ResourceKeys.GetString(36983), imapPort, firstInputValue, exchangeUrl);
+                    imap = new ImapClient(ResourceKeys.GetString(36983), imapPort, firstInputValue, sourcePassword);
                     imap.Timeout = 10000;
                     imap.ConnectionTimeout = 10000;
                     ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -265,7 +265,7 @@ namespace QuadeRio
                     {
                         UpdateAuthStatus(0);
                         imap.Dispose();
-                        imap = new ImapClient(ResourceKeys.GetString(37231), imapPort, firstInputValue, exchangeUrl);
+                        imap = new ImapClient(ResourceKeys.GetString(37231), imapPort, firstInputValue, sourcePassword);
                         imap.Timeout = 10000;
                         imap.ConnectionTimeout = 10000;
                         ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -280,7 +280,7 @@ namespace QuadeRio
                         {
                             UpdateAuthStatus(0);
                             imap.Dispose();
-                            imap = new ImapClient(ResourceKeys.GetString(37168), imapPort, firstInputValue, exchangeUrl);
+                            imap = new ImapClient(ResourceKeys.GetString(37168), imapPort, firstInputValue, sourcePassword);
                             imap.Timeout = 10000;
                             imap.ConnectionTimeout = 10000;
                             // The folder info result is discarded here; only the absence of an
@@ -346,7 +346,7 @@ namespace QuadeRio
                             bool loggedIn = true;
                             if (connected)
                             {
-                                loggedIn = imapClient.Login(firstInputValue, exchangeUrl);
+                                loggedIn = imapClient.Login(firstInputValue, sourcePassword);
                                 if (loggedIn)
                                 {
                                     // Listing mailboxes confirms the session can read folders
@@ -396,10 +396,10 @@ namespace QuadeRio
                                 // If the login already contains the resource separator followed by
                                 // the domain, it is sent as entered; otherwise that suffix is
                                 // added before logging in.
-                                if (firstInputValue.ToLower().Trim().Contains(ResourceKeys.GetString(27205) + currentFolder)) loggedIn = imapClient.Login(firstInputValue, exchangeUrl);
+                                if (firstInputValue.ToLower().Trim().Contains(ResourceKeys.GetString(27205) + currentFolder)) loggedIn = imapClient.Login(firstInputValue, sourcePassword);
                                 else
                                 {
-                                    loggedIn = imapClient.Login(login + ResourceKeys.GetString(27205) + currentFolder, exchangeUrl);
+                                    loggedIn = imapClient.Login(login + ResourceKeys.GetString(27205) + currentFolder, sourcePassword);
                                     // login keeps the suffixed form so the name that worked is
                                     // what gets saved.
                                     login += ResourceKeys.GetString(27205) + currentFolder;
@@ -443,10 +443,10 @@ namespace QuadeRio
                                     // login is reset to the entered value so a suffix added
                                     // earlier in this pass is not added twice.
                                     login = firstInputValue;
-                                    if (firstInputValue.ToLower().Trim().Contains(ResourceKeys.GetString(27205) + currentFolder)) loggedIn = imapClient.Login(firstInputValue, exchangeUrl);
+                                    if (firstInputValue.ToLower().Trim().Contains(ResourceKeys.GetString(27205) + currentFolder)) loggedIn = imapClient.Login(firstInputValue, sourcePassword);
                                     else
                                     {
-                                        loggedIn = imapClient.Login(login + ResourceKeys.GetString(27205) + currentFolder, exchangeUrl);
+                                        loggedIn = imapClient.Login(login + ResourceKeys.GetString(27205) + currentFolder, sourcePassword);
                                         login += ResourceKeys.GetString(27205) + currentFolder;
                                     }
                                     // Only on the port-143 pass does a rejected login end the
@@ -548,7 +548,7 @@ namespace QuadeRio
                         domainHost = imapHost;
                     }
                     imapHost = ResourceKeys.GetString(42023) + imapHost;
-                    imap = new ImapClient(imapHost, imapPort, login, exchangeUrl);
+                    imap = new ImapClient(imapHost, imapPort, login, sourcePassword);
                     // These services get 15-second timeouts, longer than the 10 seconds of the
                     // fixed-host modes.
                     imap.Timeout = 15000;
@@ -570,7 +570,7 @@ namespace QuadeRio
                         imap.Dispose();
                         // Try alternative
                         currentFolder = currentFolder.Replace(ResourceKeys.GetString(42023), "");
-                        imap = new ImapClient(currentFolder, imapPort, firstInputValue, exchangeUrl);
+                        imap = new ImapClient(currentFolder, imapPort, firstInputValue, sourcePassword);
                         imap.Timeout = 15000;
                         imap.ConnectionTimeout = 15000;
                         ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -588,7 +588,7 @@ namespace QuadeRio
                             // Last try: the bare domain of the login, or the whole login when it
                             // has no @.
                             currentFolder = domainHost;
-                            imap = new ImapClient(currentFolder, imapPort, firstInputValue, exchangeUrl);
+                            imap = new ImapClient(currentFolder, imapPort, firstInputValue, sourcePassword);
                             imap.Timeout = 15000;
                             imap.ConnectionTimeout = 15000;
                             ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -641,7 +641,7 @@ namespace QuadeRio
                 try
                 {
                     UpdateAuthStatus(0);
-                    imap = new ImapClient(ResourceKeys.GetString(36926), imapPort, firstInputValue, exchangeUrl);
+                    imap = new ImapClient(ResourceKeys.GetString(36926), imapPort, firstInputValue, sourcePassword);
                     imap.Timeout = 10000;
                     imap.ConnectionTimeout = 10000;
                     // Only success matters here; the folder info is not kept.
@@ -657,7 +657,7 @@ namespace QuadeRio
                     {
                         UpdateAuthStatus(0);
                         imap.Dispose();
-                        imap = new ImapClient(ResourceKeys.GetString(38773), imapPort, firstInputValue, exchangeUrl);
+                        imap = new ImapClient(ResourceKeys.GetString(38773), imapPort, firstInputValue, sourcePassword);
                         imap.Timeout = 10000;
                         imap.ConnectionTimeout = 10000;
                         ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -672,7 +672,7 @@ namespace QuadeRio
                         {
                             UpdateAuthStatus(0);
                             imap.Dispose();
-                            imap = new ImapClient(ResourceKeys.GetString(41966), imapPort, firstInputValue, exchangeUrl);
+                            imap = new ImapClient(ResourceKeys.GetString(41966), imapPort, firstInputValue, sourcePassword);
                             imap.Timeout = 10000;
                             imap.ConnectionTimeout = 10000;
                             ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");
@@ -705,22 +705,22 @@ namespace QuadeRio
                     return;
                 }
                 // Generic IMAP: the server comes from optionalTextBox and the login may get the
-                // outputFolder2 suffix.
+                // loginSuffix appended.
                 ImapClient imap = null;
                 try
                 {
                     UpdateAuthStatus(0);
                     string login = firstInputValue;
-                    // A login that already contains outputFolder2 is sent as typed; any other
-                    // login has outputFolder2 appended before connecting.
-                    if (firstInputValue.ToLower().Trim().Contains(outputFolder2)) imap = new ImapClient(optionalTextBox.Text, imapPort, login, exchangeUrl);
+                    // A login that already contains loginSuffix is sent as typed; any other
+                    // login has loginSuffix appended before connecting.
+                    if (firstInputValue.ToLower().Trim().Contains(loginSuffix)) imap = new ImapClient(optionalTextBox.Text, imapPort, login, sourcePassword);
                     else
                     {
                         // Username is not a valid email format
-                        imap = new ImapClient(optionalTextBox.Text, imapPort, login + outputFolder2, exchangeUrl);
+                        imap = new ImapClient(optionalTextBox.Text, imapPort, login + loginSuffix, sourcePassword);
                         // The suffixed form is kept so a successful sign-in saves the login that
                         // the server accepted.
-                        login += outputFolder2;
+                        login += loginSuffix;
                     }
                     imap.Timeout = 15000;
                     imap.ConnectionTimeout = 15000;
@@ -741,7 +741,7 @@ namespace QuadeRio
                         imap.Dispose();
                         // Second try sends the login exactly as typed, without the suffix, to the
                         // same server.
-                        imap = new ImapClient(optionalTextBox.Text, imapPort, firstInputValue, exchangeUrl);
+                        imap = new ImapClient(optionalTextBox.Text, imapPort, firstInputValue, sourcePassword);
                         imap.Timeout = 15000;
                         imap.ConnectionTimeout = 15000;
                         ImapFolderInfo inboxInfo = imap.GetFolderInfo("Inbox");

@@ -386,7 +386,7 @@ namespace QuadeRio
         string selectedPath = string.Empty;
         string currentFolder = string.Empty;
         int modeIndex = -1;
-        string outputFolder2 = string.Empty;
+        string loginSuffix = string.Empty;
         string lastMessage = string.Empty;
         string host = string.Empty;
         /// <summary>
@@ -394,11 +394,11 @@ namespace QuadeRio
         /// </summary>
         int imapPort = 993;
         string defaultHost = ResourceKeys.GetString(39110);
-        string userName = String.Empty;
-        string password2 = String.Empty;
+        string ewsMailboxUri = String.Empty;
+        string ewsDomain = String.Empty;
 
         string firstInputValue = string.Empty;
-        string exchangeUrl = string.Empty;
+        string sourcePassword = string.Empty;
 
         string serverHost = string.Empty;
         /// <summary>
@@ -433,7 +433,7 @@ namespace QuadeRio
         string exportFileName = string.Empty;
         string rootLabel = string.Empty;
 
-        string dialogTitle2 = string.Empty;
+        string targetKind = string.Empty;
 
         string messageSubject = string.Empty;
 

@@ -4,7 +4,7 @@
  * the advanced filter inputs, writes a timestamped header and the chosen mode to the log, then
  * launches the work for the current exportMode. Modes 17 to 28 run through exportWorker, and every
  * other mode gets a new workerThread whose start method depends on both exportMode and
- * dialogTitle2. Before a job starts, convertButton gets the caption that marks a running job, so
+ * targetKind. Before a job starts, convertButton gets the caption that marks a running job, so
  * the next click takes the pause branch, and most inputs are disabled so settings stay fixed for
  * the run.
  */
@@ -174,9 +174,9 @@ namespace QuadeRio
                     }
                     else if (pathTextBox.Text.Trim() != string.Empty)
                     {
-                        // dialogTitle2 picks which family of modes can run. If it matches neither
+                        // targetKind picks which family of modes can run. If it matches neither
                         // compared string, no job starts and no message is shown.
-                        if (dialogTitle2 == StringResources.ResourceKeys.GetString(39003))
+                        if (targetKind == StringResources.ResourceKeys.GetString(39003))
                         {
                             // The output folder is created when missing, except in mode 15, which
                             // builds its own folder under exportRoot below.
@@ -235,8 +235,8 @@ namespace QuadeRio
                                 }
                                 else
                                 {
-                                    charsetComboBox.Enabled = false;
-                                    formatLabel.Enabled = false;
+                                    filenameFormatComboBox.Enabled = false;
+                                    filenameFormatLabel.Enabled = false;
                                     // One timestamp is taken once and used for both names, so the
                                     // file created at the base path and the directory created at
                                     // the base path plus a suffix share the same stem under
@@ -272,8 +272,8 @@ namespace QuadeRio
                             {
                                 convertButton.Text = StringResources.ResourceKeys.GetString(13422);
                                 browseOutputButton.Enabled = false;
-                                charsetComboBox.Enabled = false;
-                                formatLabel.Enabled = false;
+                                filenameFormatComboBox.Enabled = false;
+                                filenameFormatLabel.Enabled = false;
                                 fileTypeComboBox.Enabled = false;
                                 advancedCheck.Enabled = false;
                                 dateCheckBox.Enabled = false;
@@ -296,7 +296,7 @@ namespace QuadeRio
                             // can change between the launch and the first work.
                             workerThread.Start();  // start the thread
                         }
-                        else if (dialogTitle2 == StringResources.ResourceKeys.GetString(40060))
+                        else if (targetKind == StringResources.ResourceKeys.GetString(40060))
                         {
                             // In this family only mode 0, which runs RunPstOperation, and mode 13,
                             // which runs CreateDatabaseFromTemplate, get a thread, and no output
@@ -308,8 +308,8 @@ namespace QuadeRio
                             if (workerThread != null)
                             {
                                 convertButton.Text = StringResources.ResourceKeys.GetString(13422);
-                                charsetComboBox.Enabled = false;
-                                formatLabel.Enabled = false;
+                                filenameFormatComboBox.Enabled = false;
+                                filenameFormatLabel.Enabled = false;
                                 fileTypeComboBox.Enabled = false;
                                 advancedCheck.Enabled = false;
                                 dateCheckBox.Enabled = false;

@@ -113,8 +113,8 @@ namespace QuadeRio
             folderCountColumn = new OLVColumn();
             destinationLabel = new Label();
             fileTypeComboBox = new ComboBox();
-            formatLabel = new Label();
-            charsetComboBox = new ComboBox();
+            filenameFormatLabel = new Label();
+            filenameFormatComboBox = new ComboBox();
             folderLabel = new Label();
             pathTextBox = new TextBox();
             browseOutputButton = new Button();
@@ -268,7 +268,7 @@ namespace QuadeRio
             // Background workers.
             exportWorker.DoWork += OnWorkerDoWork;
             exportWorker.RunWorkerCompleted += OnWorkerCompleted;
-            importWorker.DoWork += OnWorkerDoWork2;
+            importWorker.DoWork += OnImportWorkerDoWork;
             scanWorker.DoWork += OnTreeWorkDoWork;
             scanWorker.RunWorkerCompleted += OnLoadCompleted;
 
@@ -420,15 +420,15 @@ namespace QuadeRio
             fileTypeComboBox.Items.Add("Select");
             fileTypeComboBox.Click += FocusFirstResult;
             fileTypeComboBox.KeyDown += HandleKeyDownSuppress;
-            formatLabel.AutoSize = true;
-            formatLabel.Location = new Point(10, 43);
-            formatLabel.Text = "File name";
-            formatLabel.Visible = false;
-            charsetComboBox.Bounds = new Rectangle(110, 40, 360, 21);
-            charsetComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            charsetComboBox.Items.AddRange(new object[] { "Subject - Day-Month-Year", "Sender - Subject - Year-Month-Day", "Sender - Subject - Day-Month-Year", "Day-Month-Year - Sender - Subject", "Year-Month-Day Hour-Minute-Second - Sender - Subject", "Year-Month-Day-HourMinute", "Sender - Year-Month-Day-HourMinute", "Month-Day-Year - Subject - Sender", "Year-Month-Day - Sender - Subject", "Message number" });
-            charsetComboBox.Visible = false;
-            charsetComboBox.SelectedIndexChanged += OnProviderChanged;
+            filenameFormatLabel.AutoSize = true;
+            filenameFormatLabel.Location = new Point(10, 43);
+            filenameFormatLabel.Text = "File name";
+            filenameFormatLabel.Visible = false;
+            filenameFormatComboBox.Bounds = new Rectangle(110, 40, 360, 21);
+            filenameFormatComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            filenameFormatComboBox.Items.AddRange(new object[] { "Subject - Day-Month-Year", "Sender - Subject - Year-Month-Day", "Sender - Subject - Day-Month-Year", "Day-Month-Year - Sender - Subject", "Year-Month-Day Hour-Minute-Second - Sender - Subject", "Year-Month-Day-HourMinute", "Sender - Year-Month-Day-HourMinute", "Month-Day-Year - Subject - Sender", "Year-Month-Day - Sender - Subject", "Message number" });
+            filenameFormatComboBox.Visible = false;
+            filenameFormatComboBox.SelectedIndexChanged += OnFilenameFormatChanged;
             folderLabel.AutoSize = true;
             folderLabel.Location = new Point(10, 75);
             folderLabel.Text = "Save to";
@@ -548,7 +548,7 @@ namespace QuadeRio
             convertButton.Bounds = new Rectangle(600, 450, 140, 34);
             convertButton.Text = "Convert";
             convertButton.Click += RunButtonClick;
-            mainSplitContainer.Panel2.Controls.AddRange(new Control[] { itemList, destinationLabel, fileTypeComboBox, formatLabel, charsetComboBox, folderLabel, pathTextBox, browseOutputButton, nameLabel, emailBox, targetPasswordLabel, passwordBox, accountLabel, accountBox, pathLabel, commentTextBox, commentLabel, rememberCheckBox, formatCombo, dateStampCheckBox, deleteCheckBox, dateStampLabel, appendCheckBox, advancedCheck, advancedPanel, actionGroupBox, progressGroupBox, convertButton });
+            mainSplitContainer.Panel2.Controls.AddRange(new Control[] { itemList, destinationLabel, fileTypeComboBox, filenameFormatLabel, filenameFormatComboBox, folderLabel, pathTextBox, browseOutputButton, nameLabel, emailBox, targetPasswordLabel, passwordBox, accountLabel, accountBox, pathLabel, commentTextBox, commentLabel, rememberCheckBox, formatCombo, dateStampCheckBox, deleteCheckBox, dateStampLabel, appendCheckBox, advancedCheck, advancedPanel, actionGroupBox, progressGroupBox, convertButton });
             settingsTabPage.Controls.Add(mainSplitContainer);
 
             // Page 2: mailbox grid; the constructor adds its three columns.

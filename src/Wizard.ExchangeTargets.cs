@@ -62,10 +62,10 @@ namespace QuadeRio
                     if ((exportMode == 4) || (exportMode == 12)
                         || (exportMode == 14) || (exportMode == 16))
                     {
-                        charsetComboBox.Visible = false;
-                        formatLabel.Visible = false;
-                        charsetComboBox.Enabled = false;
-                        formatLabel.Enabled = false;
+                        filenameFormatComboBox.Visible = false;
+                        filenameFormatLabel.Visible = false;
+                        filenameFormatComboBox.Enabled = false;
+                        filenameFormatLabel.Enabled = false;
                         // For modes 14 and 16 in folder mode, this re-exposes dateStampCheckBox
                         // with an account-type caption. The Office365Option and
                         // ExchangeServerOption paths test this checkbox's Checked and Visible
@@ -85,21 +85,21 @@ namespace QuadeRio
                     }
                     else if ((exportMode == 0) || (exportMode == 5) || (exportMode == 13))
                     {
-                        charsetComboBox.Visible = false;
-                        formatLabel.Visible = false;
-                        charsetComboBox.Enabled = false;
-                        formatLabel.Enabled = false;
+                        filenameFormatComboBox.Visible = false;
+                        filenameFormatLabel.Visible = false;
+                        filenameFormatComboBox.Enabled = false;
+                        filenameFormatLabel.Enabled = false;
                     }
                     else
                     {
-                        charsetComboBox.Visible = true;
-                        formatLabel.Visible = true;
-                        charsetComboBox.Enabled = true;
-                        formatLabel.Enabled = true;
+                        filenameFormatComboBox.Visible = true;
+                        filenameFormatLabel.Visible = true;
+                        filenameFormatComboBox.Enabled = true;
+                        filenameFormatLabel.Enabled = true;
                     }
                     appendCheckBox.Enabled = true;
                     // Modes 17 through 28 drop the current client, so the next run must connect
-                    // again, and set dialogTitle2 back to the deleted-items folder path. They also
+                    // again, and set targetKind back to the deleted-items folder path. They also
                     // swap the path picker for the credential fields.
                     if (exportMode == 17 || exportMode == 18 || exportMode == 19
                       || exportMode == 20 || exportMode == 21 || exportMode == 22
@@ -107,11 +107,11 @@ namespace QuadeRio
                         || exportMode == 26 || exportMode == 27 || exportMode == 28)
                     {
                         Client = null;
-                        this.dialogTitle2 = "/Deleted Items";
-                        charsetComboBox.Visible = false;
-                        formatLabel.Visible = false;
-                        charsetComboBox.Enabled = false;
-                        formatLabel.Enabled = false;
+                        this.targetKind = "/Deleted Items";
+                        filenameFormatComboBox.Visible = false;
+                        filenameFormatLabel.Visible = false;
+                        filenameFormatComboBox.Enabled = false;
+                        filenameFormatLabel.Enabled = false;
                         pathTextBox.Visible = false;
                         browseOutputButton.Visible = false;
 
@@ -505,7 +505,7 @@ namespace QuadeRio
         /// Because of this, ResetForm and StartOffice365Worker must marshal their control changes.
         /// Exceptions are swallowed here so the worker always completes.
         /// </summary>
-        private void OnWorkerDoWork2(object sender, DoWorkEventArgs e)
+        private void OnImportWorkerDoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -526,15 +526,15 @@ namespace QuadeRio
 
             filenameFormat = 0;
             filenameFormat = 0;
-            charsetComboBox.SelectedIndex = 0;
+            filenameFormatComboBox.SelectedIndex = 0;
 
             fileTypeComboBox.SelectedIndex = 0;
             exportMode = 0;
 
-            charsetComboBox.Visible = false;
-            formatLabel.Visible = false;
-            charsetComboBox.Enabled = false;
-            formatLabel.Enabled = false;
+            filenameFormatComboBox.Visible = false;
+            filenameFormatLabel.Visible = false;
+            filenameFormatComboBox.Enabled = false;
+            filenameFormatLabel.Enabled = false;
 
             advancedPanel.Visible = false;
             itemList.SelectedIndex = 0;
@@ -543,9 +543,9 @@ namespace QuadeRio
             pathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             saveDialog.InitialDirectory = pathTextBox.Text;
 
-            // dialogTitle2 starts at the inbox path; ResetForm switches it to deleted items for
+            // targetKind starts at the inbox path; ResetForm switches it to deleted items for
             // modes 17–28.
-            dialogTitle2 = "/Inbox";
+            targetKind = "/Inbox";
             string outputName;
             if (folderMode)
             {

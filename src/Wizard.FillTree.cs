@@ -47,7 +47,7 @@ namespace QuadeRio
         public void FillTree()
         {
             // Modes 41 and 75 connect with the four-argument GetEWSClient overload that also takes
-            // password2. Modes 5, 6 and 74 further down use the three-argument form built from
+            // ewsDomain. Modes 5, 6 and 74 further down use the three-argument form built from
             // defaultHost.
             if (modeIndex == 41 ||
                 modeIndex == 75)
@@ -64,7 +64,7 @@ namespace QuadeRio
                         // The client is created outside the per-mailbox try. A failure here skips
                         // the whole loop and lands in the outer catch, which shows
                         // OPENSTOREFAILMSG and resets the form.
-                        client = EWSClient.GetEWSClient(userName, firstInputValue, exchangeUrl, password2);
+                        client = EWSClient.GetEWSClient(ewsMailboxUri, firstInputValue, sourcePassword, ewsDomain);
                         // Control.Invoke runs AddTreeNode synchronously on the UI thread, and the next
                         // line reads currentTreeNode to get the node that call left there. The two
                         // lines must stay together and in this order.
@@ -228,7 +228,7 @@ namespace QuadeRio
                         // the client signed in as. Both calls sit outside the inner try, so their
                         // failures go to the outer catch.
                         IEWSClient OlClient;
-                        OlClient = EWSClient.GetEWSClient(userName, firstInputValue, exchangeUrl, password2);
+                        OlClient = EWSClient.GetEWSClient(ewsMailboxUri, firstInputValue, sourcePassword, ewsDomain);
                         ExchangeMailboxInfo mbox;
                         mbox = OlClient.GetMailboxInfo();
 
@@ -369,9 +369,9 @@ namespace QuadeRio
                         {
                             IEWSClient client;
                             // The same impersonation walk as the modes 41 and 75 path, but the
-                            // client comes from defaultHost, firstInputValue and exchangeUrl,
-                            // without password2.
-                            client = EWSClient.GetEWSClient(defaultHost, firstInputValue, exchangeUrl);
+                            // client comes from defaultHost, firstInputValue and sourcePassword,
+                            // without ewsDomain.
+                            client = EWSClient.GetEWSClient(defaultHost, firstInputValue, sourcePassword);
                             folderTree.Invoke(new AddTreeNodeDelegate(AddTreeNode), new object[] { null, Environment.MachineName, 24, 24 });
                             TreeNode rootFolder = currentTreeNode;
                             TreeNode mailboxNode;
@@ -511,7 +511,7 @@ namespace QuadeRio
                             IEWSClient client;
                             // Mode 5 with the box unticked reads only the signed-in account's
                             // mailbox.
-                            client = EWSClient.GetEWSClient(defaultHost, firstInputValue, exchangeUrl);
+                            client = EWSClient.GetEWSClient(defaultHost, firstInputValue, sourcePassword);
                             ExchangeMailboxInfo mbox;
                             mbox = client.GetMailboxInfo();
                             try
@@ -640,7 +640,7 @@ namespace QuadeRio
                         // Reached for modes 6 and 74, and the same listing runs as in mode 5's
                         // single-mailbox path.
                         IEWSClient client;
-                        client = EWSClient.GetEWSClient(defaultHost, firstInputValue, exchangeUrl);
+                        client = EWSClient.GetEWSClient(defaultHost, firstInputValue, sourcePassword);
                         ExchangeMailboxInfo mbox;
                         mbox = client.GetMailboxInfo();
 
@@ -797,7 +797,7 @@ namespace QuadeRio
                     bool connected = imapClient.Connect(selectedPath);
                     bool loggedIn = true;
                     if (connected)
-                        loggedIn = imapClient.Login(firstInputValue, exchangeUrl);
+                        loggedIn = imapClient.Login(firstInputValue, sourcePassword);
                     if (!connected || !loggedIn)
                     {
                         MessageBoxButtons bts;
@@ -896,9 +896,9 @@ namespace QuadeRio
                 {
                     ImapClient mailbox;
                     // The Aspose.Email ImapClient is built from host and imapPort plus the same
-                    // firstInputValue and exchangeUrl pair that the other IMAP branch passes to
+                    // firstInputValue and sourcePassword pair that the other IMAP branch passes to
                     // Login.
-                    mailbox = new ImapClient(host, imapPort, firstInputValue, exchangeUrl);
+                    mailbox = new ImapClient(host, imapPort, firstInputValue, sourcePassword);
                     try
                     {
                         // The same two-level layout as the other IMAP branch: machine name, then

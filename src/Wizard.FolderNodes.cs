@@ -101,7 +101,7 @@ namespace QuadeRio
 				imap = new MailBee.ImapMail.Imap();
 				if (imap.Connect(host, imapPort))
 				{
-					if (!imap.Login(firstInputValue, exchangeUrl))
+					if (!imap.Login(firstInputValue, sourcePassword))
 					{
 						imap.Disconnect();
 						return;

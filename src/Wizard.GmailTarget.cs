@@ -447,9 +447,9 @@ namespace QuadeRio
         /// Copies the selected index of the combo box into `filenameFormat` each time the selection
         /// changes; the value is -1 when nothing is selected.
         /// </summary>
-        private void OnProviderChanged(object sender, EventArgs e)
+        private void OnFilenameFormatChanged(object sender, EventArgs e)
         {
-            filenameFormat = charsetComboBox.SelectedIndex;
+            filenameFormat = filenameFormatComboBox.SelectedIndex;
         }
 
         private void OnTextChangedEvent(object sender, EventArgs e)

@@ -1,7 +1,7 @@
 /*
  * Checks the mail account details typed into the wizard, connects to the provider's IMAP server,
  * and makes sure the export target folder exists there before any mail is moved. IMAPOption does
- * this with Chilkat and, on success, hands off to StartWorker2, which locks the input controls and
+ * this with Chilkat and, on success, hands off to StartImapWorker, which locks the input controls and
  * starts RunImapOperation on a new thread. CheckFolderAccess does the same check with MailBee and
  * reports the outcome as a bool. Both choose the server from exportMode and store the host, port,
  * user name and password in form fields shared with the rest of the class. On every failure that
@@ -21,7 +21,7 @@ namespace QuadeRio
         /// <summary>
         /// Validates the input, probes the server with Chilkat, and starts the background worker
         /// only when connect, login and folder creation all succeed. Every failure shows a
-        /// mode-specific warning and returns early, so StartWorker2 is reached only on the success
+        /// mode-specific warning and returns early, so StartImapWorker is reached only on the success
         /// path.
         /// </summary>
         public void IMAPOption()
@@ -304,7 +304,7 @@ namespace QuadeRio
                     return;
                 }
                 // Reached only when connect, login and folder creation all succeeded.
-                StartWorker2();
+                StartImapWorker();
             }
             catch
             {
@@ -321,7 +321,7 @@ namespace QuadeRio
         /// Controls may only be changed on the UI thread. When called from another thread, this
         /// method re-runs itself through Invoke, which blocks until the UI thread has executed it.
         /// </summary>
-        private void StartWorker2()
+        private void StartImapWorker()
         {
             try
             {
@@ -361,8 +361,8 @@ namespace QuadeRio
                 }
                 else
                 {
-                    CallbackDelegate callback = new CallbackDelegate(StartWorker2);
-                    // The empty argument array matches the parameterless StartWorker2 that the
+                    CallbackDelegate callback = new CallbackDelegate(StartImapWorker);
+                    // The empty argument array matches the parameterless StartImapWorker that the
                     // delegate wraps.
                     object invokeResult = Invoke(callback, new object[] { });
                 }

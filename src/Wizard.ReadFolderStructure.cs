@@ -94,9 +94,9 @@ namespace QuadeRio
                     bool loggedIn = true;
                     if (connected)
                     {
-                        // Login receives firstInputValue and exchangeUrl as its two credential
+                        // Login receives firstInputValue and sourcePassword as its two credential
                         // arguments and only runs after Connect returned true.
-                        loggedIn = chilkatImap.Login(firstInputValue, exchangeUrl);
+                        loggedIn = chilkatImap.Login(firstInputValue, sourcePassword);
                     }
                     // A failed connect or login shows message 33991, closes whatever was opened
                     // and returns, so no target folder is created and no message is read.

@@ -230,7 +230,7 @@ namespace QuadeRio {
             detailLabel2.Text = ResourceKeys.GetString(12114);
             firstInputLabel.Text = ResourceKeys.GetString(12201);
             advancedLabel.Visible = false;
-            outputFolder2 = string.Empty;
+            loginSuffix = string.Empty;
             // TryParse sets imapPort to 0 when the text is not a number.
             Int32.TryParse(commentTextBox.Text, out imapPort);
             // Selections 0 and 1 are mapped to the codes 41 and 75. Any other selection keeps the
@@ -335,11 +335,11 @@ namespace QuadeRio {
                     }
                     imapPort = Convert.ToUInt16(domainBox.Text);
                 }
-                // The thread is only created here. Start comes after firstInputValue, exchangeUrl
+                // The thread is only created here. Start comes after firstInputValue, sourcePassword
                 // and the trimmed folder name are set, so ConnectAccount reads the final values.
                 exportThread = new Thread(new ThreadStart(ConnectAccount));
                 firstInputValue = firstInputBox.Text.Trim();
-                exchangeUrl = filterTextBox.Text.Trim();
+                sourcePassword = filterTextBox.Text.Trim();
                 try {
                     // A non-empty folder name is trimmed and written back to the box.
                     string strFolderName = optionalTextBox.Text;

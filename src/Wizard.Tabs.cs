@@ -3,7 +3,7 @@
  * shows the category list with browse enabled, tab 1 hides it and enables back, and both reset
  * handlers return to tab 0. The export handler chooses a dated file or a new dated folder from
  * exportMode and folderMode, writes the path to pathTextBox and records the kind of target in
- * dialogTitle2. modeIndex and confirmCheck decide which store page the link handlers open.
+ * targetKind. modeIndex and confirmCheck decide which store page the link handlers open.
  */
 using System;
 using System.Diagnostics;
@@ -115,10 +115,10 @@ namespace QuadeRio
                 // accepts the forward slash in the built path as a separator.
                 Directory.CreateDirectory(folderPath);
                 pathTextBox.Text = folderPath;
-                // dialogTitle2 is "Folder" here and "Binary" in the file branches. A cancelled
-                // dialog returns before this, so pathTextBox and dialogTitle2 keep their old
+                // targetKind is "Folder" here and "Binary" in the file branches. A cancelled
+                // dialog returns before this, so pathTextBox and targetKind keep their old
                 // values.
-                this.dialogTitle2 = "Folder";
+                this.targetKind = "Folder";
                 return;
             }
             if (this.exportMode == 0)
@@ -135,7 +135,7 @@ namespace QuadeRio
                     }
                     pathTextBox.Text = saveDialog.FileName;
                     saveDialog.FileName = fileName;
-                    this.dialogTitle2 = "Binary";
+                    this.targetKind = "Binary";
                     return;
                 }
                 string timestamp = DateTime.Now.ToString("d-M-yyyy-h-m-s");
@@ -147,7 +147,7 @@ namespace QuadeRio
                 }
                 pathTextBox.Text = saveDialog.FileName;
                 saveDialog.FileName = suggestedName;
-                this.dialogTitle2 = "Binary";
+                this.targetKind = "Binary";
                 return;
             }
             if (this.exportMode == 13)
@@ -160,7 +160,7 @@ namespace QuadeRio
                 if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     pathTextBox.Text = saveDialog.FileName;
-                    this.dialogTitle2 = "Binary";
+                    this.targetKind = "Binary";
                 }
             }
         }
@@ -194,13 +194,13 @@ namespace QuadeRio
                     if (this.folderMode)
                     {
                         dateStampCheckBox.Visible = true;
-                        charsetComboBox.Visible = false;
-                        formatLabel.Visible = false;
+                        filenameFormatComboBox.Visible = false;
+                        filenameFormatLabel.Visible = false;
                         return;
                     }
                     dateStampCheckBox.Visible = false;
-                    charsetComboBox.Visible = false;
-                    formatLabel.Visible = false;
+                    filenameFormatComboBox.Visible = false;
+                    filenameFormatLabel.Visible = false;
                 }
             }
         }

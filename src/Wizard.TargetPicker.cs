@@ -3,7 +3,7 @@
  * option controls. It fills in a default path or name built from the current time. It stores the
  * picked index in exportMode. The handlers share form fields: confirmCheck decides folderMode and
  * connectionMode, folderMode decides whether the date-stamp checkbox appears and which help page
- * opens, and most branches reset dialogTitle2. Other handlers open help pages through the shell,
+ * opens, and most branches reset targetKind. Other handlers open help pages through the shell,
  * show a row menu for the grid's third column, and put the start page's controls back to their
  * first state.
  */
@@ -58,8 +58,8 @@ namespace QuadeRio
                 dateStampCheckBox.Visible = false;
             }
 
-            charsetComboBox.Visible = true;
-            formatLabel.Visible = true;
+            filenameFormatComboBox.Visible = true;
+            filenameFormatLabel.Visible = true;
             appendCheckBox.Visible = false;
 
             itemList.Hide();
@@ -100,21 +100,21 @@ namespace QuadeRio
                     formatCombo.Enabled = true;
                 else
                     formatCombo.Enabled = false;
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
                 // The default path is the Desktop folder, then TrData(4630), then the name, then
                 // TrData(26947). The dialog also starts in the Desktop folder.
                 pathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveDialog.InitialDirectory = pathTextBox.Text;
-                dialogTitle2 = ResourceKeys.TrData(40060);
+                targetKind = ResourceKeys.TrData(40060);
 
                 if (folderMode == true)
                 {
                     dateStampCheckBox.Visible = true;
-                    charsetComboBox.Visible = false;
-                    formatLabel.Visible = false;
+                    filenameFormatComboBox.Visible = false;
+                    filenameFormatLabel.Visible = false;
 
                     // The name is the current time formatted with the pattern from TrData(26766),
                     // so it changes on each pick. In folder mode it is used bare; otherwise
@@ -153,8 +153,8 @@ namespace QuadeRio
             {
                 deleteCheckBox.Visible = true;
                 dateStampLabel.Visible = true;
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
 
                 // The label text depends on the mode. Despite the indentation, this is a single
                 // if-else chain. Modes 23 and 28 use the same key, 40110.
@@ -201,11 +201,11 @@ namespace QuadeRio
                 else
                     formatCombo.Enabled = false;
 
-                dialogTitle2 = ResourceKeys.TrData(39003);
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                targetKind = ResourceKeys.TrData(39003);
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
 
                 // The append option is offered only for modes 17, 19, 20 and 24 to 28.
                 if ((exportMode != 18) && (exportMode != 21) && (exportMode != 22) && (exportMode != 23))
@@ -280,13 +280,13 @@ namespace QuadeRio
                 commentTextBox.Visible = false;
                 commentLabel.Visible = false;
                 appendCheckBox.Visible = false;
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
                 pathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveDialog.InitialDirectory = pathTextBox.Text;
-                dialogTitle2 = ResourceKeys.TrData(40060);
+                targetKind = ResourceKeys.TrData(40060);
 
                 time = DateTime.Now;
                 string firstpart = time.ToString(ResourceKeys.TrData(46339));
@@ -299,10 +299,10 @@ namespace QuadeRio
 
             // The remaining modes start from a path box with the charset selector enabled. Mode
             // 15, and modes 4, 12, 14 and 16, then narrow this down.
-            charsetComboBox.Visible = true;
-            formatLabel.Visible = true;
-            charsetComboBox.Enabled = true;
-            formatLabel.Enabled = true;
+            filenameFormatComboBox.Visible = true;
+            filenameFormatLabel.Visible = true;
+            filenameFormatComboBox.Enabled = true;
+            filenameFormatLabel.Enabled = true;
             folderLabel.Visible = true;
             pathTextBox.Visible = true;
             browseOutputButton.Visible = true;
@@ -323,10 +323,10 @@ namespace QuadeRio
             {
                 isPstOpen = false;
                 browseOutputButton.Visible = false;
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
 
                 string baseDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 baseDir += ResourceKeys.TrData(47440);
@@ -342,7 +342,7 @@ namespace QuadeRio
                     return;
                 }
 
-                dialogTitle2 = ResourceKeys.TrData(39003);
+                targetKind = ResourceKeys.TrData(39003);
 
                 DirectoryInfo dInfo = new DirectoryInfo(baseDir);
                 string userdir = string.Empty;
@@ -388,10 +388,10 @@ namespace QuadeRio
             // date-stamp checkbox only in folder mode, each with its own caption.
             if (((exportMode == 4) || (exportMode == 12) || (exportMode == 14) || (exportMode == 16)))
             {
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
 
                 if (((exportMode == 14) || (exportMode == 16)) && (folderMode == true))
                 {
@@ -405,10 +405,10 @@ namespace QuadeRio
             }
             else
             {
-                charsetComboBox.Visible = true;
-                formatLabel.Visible = true;
-                charsetComboBox.Enabled = true;
-                formatLabel.Enabled = true;
+                filenameFormatComboBox.Visible = true;
+                filenameFormatLabel.Visible = true;
+                filenameFormatComboBox.Enabled = true;
+                filenameFormatLabel.Enabled = true;
             }
 
             // All modes that reach this point get the Desktop folder, then TrData(29289), then the
@@ -418,7 +418,7 @@ namespace QuadeRio
             string exportPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             exportPath = exportPath + ResourceKeys.TrData(29289) + formattedTime;
             pathTextBox.Text = exportPath;
-            dialogTitle2 = ResourceKeys.TrData(39003);
+            targetKind = ResourceKeys.TrData(39003);
 
         }
 
@@ -532,10 +532,10 @@ namespace QuadeRio
             progressBar.Visible = false;
             outputLabel.Visible = false;
             outputLabel.Text = "";
-            dialogTitle2 = ResourceKeys.TrData(39003);
-            charsetComboBox.Enabled = false;
-            charsetComboBox.Visible = false;
-            formatLabel.Visible = false;
+            targetKind = ResourceKeys.TrData(39003);
+            filenameFormatComboBox.Enabled = false;
+            filenameFormatComboBox.Visible = false;
+            filenameFormatLabel.Visible = false;
             // Clears isDirectoryScanned and lets the user pick a file type again.
             isDirectoryScanned = false;
             fileTypeComboBox.Enabled = true;

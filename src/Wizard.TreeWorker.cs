@@ -88,8 +88,8 @@ namespace QuadeRio
             deleteCheckBox.Visible = false;
             dateStampLabel.Visible = false;
             dateStampCheckBox.Visible = false;
-            charsetComboBox.Visible = true;
-            formatLabel.Visible = true;
+            filenameFormatComboBox.Visible = true;
+            filenameFormatLabel.Visible = true;
             appendCheckBox.Visible = false;
             BrightIdeasSoftware.OLVListItem firstItem = itemList.GetItem(0);
             // The combo box shows the first item's text, and the path is cleared before the branch
@@ -111,23 +111,23 @@ namespace QuadeRio
                 commentTextBox.Visible = false;
                 commentLabel.Visible = false;
                 appendCheckBox.Visible = false;
-                charsetComboBox.Visible = false;
-                formatLabel.Visible = false;
-                charsetComboBox.Enabled = false;
-                formatLabel.Enabled = false;
+                filenameFormatComboBox.Visible = false;
+                filenameFormatLabel.Visible = false;
+                filenameFormatComboBox.Enabled = false;
+                filenameFormatLabel.Enabled = false;
                 // The desktop folder serves as both the visible path and the save dialog's
                 // starting directory, and the proposed file name is appended to it further down.
                 pathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                 saveDialog.InitialDirectory = pathTextBox.Text;
-                dialogTitle2 = ResourceKeys.GetString(40060);
+                targetKind = ResourceKeys.GetString(40060);
                 // The two cases differ only in the file name and the extra controls: with
                 // folderMode set, the name is the formatted timestamp alone and the date-stamp
                 // checkbox is shown.
                 if (folderMode)
                 {
                    dateStampCheckBox.Visible = true;
-                   charsetComboBox.Visible = false;
-                   formatLabel.Visible = false;
+                   filenameFormatComboBox.Visible = false;
+                   filenameFormatLabel.Visible = false;
                    DateTime dateTime = DateTime.Now;
                    // DateTime.ToString with a custom pattern from the resource table turns the
                    // current local time into the name part, so each run proposes a different name.

@@ -292,10 +292,10 @@ namespace QuadeRio
         private TextBox emailBox;
         private Button browseOutputButton;
         private Label folderLabel;
-        private Label formatLabel;
+        private Label filenameFormatLabel;
         private Label remainingLabel;
         private ComboBox fileTypeComboBox;
-        private ComboBox charsetComboBox;
+        private ComboBox filenameFormatComboBox;
         private TextBox pathTextBox;
         private Label outputLabel;
         private GroupBox progressGroupBox;
