@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using MailBee.ImapMail;
-using Bat = System.IO.File;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Imap;
 using Aspose.Email.Clients.Pop3;
