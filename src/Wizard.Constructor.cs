@@ -406,7 +406,7 @@ namespace QuadeRio
         /// </summary>
         int serverPort = 993;
         
-        string userName2 = string.Empty;
+        string targetLogin = string.Empty;
 
         string password = string.Empty;
         string outputFolder = string.Empty;

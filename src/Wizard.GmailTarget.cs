@@ -3,7 +3,7 @@
  * exists, and then hands the migration to a background thread. The wizard's background worker
  * picks an entry point from `exportMode` and the append check box. The IMAP path tries up to three
  * host settings in turn and starts the worker only after one of them connects. `serverHost`,
- * `serverPort`, `userName2` and `password` are fields shared with the worker. `StartWorker` and
+ * `serverPort`, `targetLogin` and `password` are fields shared with the worker. `StartWorker` and
  * `ShowFolderName` re-invoke themselves on the UI thread, because this code can run off that
  * thread.
  */
@@ -166,13 +166,13 @@ namespace QuadeRio
                         // `serverPort` to 0, and the connection is still attempted with it.
                         int.TryParse(commentTextBox.Text, out serverPort);
                     }
-                    userName2 = emailBox.Text;
+                    targetLogin = emailBox.Text;
                     password = passwordBox.Text;
-                    string loginName = userName2;
+                    string loginName = targetLogin;
                     // `Contains` of an empty string is always true, so for modes with an empty
                     // `userDomain` the name is used as typed. Otherwise the suffix is appended
                     // only when the name does not already contain it.
-                    if (userName2.ToLower().Trim().Contains(userDomain))
+                    if (targetLogin.ToLower().Trim().Contains(userDomain))
                         imapClient = new ImapClient(serverHost, serverPort, loginName, password);
                     else
                     {
@@ -210,9 +210,9 @@ namespace QuadeRio
                     // The connection served only as the check and for creating the folder, so it
                     // is closed before the worker starts.
                     imapClient.Dispose();
-                    // `userName2` gets the suffixed name only on this first, successful attempt.
+                    // `targetLogin` gets the suffixed name only on this first, successful attempt.
                     // The fallbacks below use the name as typed.
-                    userName2 = loginName;
+                    targetLogin = loginName;
                 }
                 catch
                 {
@@ -233,7 +233,7 @@ namespace QuadeRio
                     {
                         targetFolder = pathTextBox.Text;
                         imapClient.Dispose();
-                        imapClient = new ImapClient(serverHost, serverPort, userName2, password);
+                        imapClient = new ImapClient(serverHost, serverPort, targetLogin, password);
                         imapClient.Timeout = 15000;
                         imapClient.ConnectionTimeout = 15000;
                         ImapFolderInfo inbox = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));
@@ -288,7 +288,7 @@ namespace QuadeRio
                         try
                         {
                             imapClient.Dispose();
-                            imapClient = new ImapClient(serverHost, serverPort, userName2, password);
+                            imapClient = new ImapClient(serverHost, serverPort, targetLogin, password);
                             imapClient.Timeout = 15000;
                             imapClient.ConnectionTimeout = 15000;
                             ImapFolderInfo inbox = imapClient.GetFolderInfo(ResourceKeys.GetString(23511));

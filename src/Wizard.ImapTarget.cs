@@ -157,11 +157,11 @@ namespace QuadeRio
                         // connect then goes ahead with port 0.
                         bool result = Int32.TryParse(commentTextBox.Text, out serverPort);
                     }
-                    // loginName holds the login name for the rest of this method, while userName2 and
+                    // loginName holds the login name for the rest of this method, while targetLogin and
                     // password stay in fields shared with the rest of the class.
-                    userName2 = emailBox.Text;
+                    targetLogin = emailBox.Text;
                     password = passwordBox.Text;
-                    string loginName = userName2;
+                    string loginName = targetLogin;
                     imap.Ssl = true;
                     imap.Port = serverPort;
                     bool connected = imap.Connect(serverHost);
@@ -281,7 +281,7 @@ namespace QuadeRio
                         return;
                     }
                     else
-                        userName2 = loginName;
+                        targetLogin = loginName;
                 }
                 catch
                 {
@@ -491,9 +491,9 @@ namespace QuadeRio
                     serverHost = accountBox.Text;
                     bool result = Int32.TryParse(commentTextBox.Text, out serverPort);
                 }
-                userName2 = emailBox.Text;
+                targetLogin = emailBox.Text;
                 password = passwordBox.Text;
-                string loginName = userName2;
+                string loginName = targetLogin;
                 imap = new MailBee.ImapMail.Imap();
                 // Unlike the Chilkat path, host and port are passed directly to Connect.
                 if (imap.Connect(serverHost, serverPort))
@@ -502,7 +502,7 @@ namespace QuadeRio
                     // The typed name is lowercased and trimmed before matching, so "User@Domain"
                     // still matches its suffix. Otherwise the suffix is appended, so "user"
                     // becomes "user" plus domain.
-                    if (userName2.ToLower().Trim().Contains(domain))
+                    if (targetLogin.ToLower().Trim().Contains(domain))
                         Login_RESULT = imap.Login(loginName, password);
                     else
                     {
@@ -542,10 +542,10 @@ namespace QuadeRio
                                 }
                             }
                         }
-                        // userName2 takes the suffixed name only when this attempt ended without
+                        // targetLogin takes the suffixed name only when this attempt ended without
                         // error.
                         if (Error_flag == false)
-                            userName2 = loginName;
+                            targetLogin = loginName;
                     }
                     else
                         Error_flag = true;
@@ -591,10 +591,10 @@ namespace QuadeRio
                     // UpdateAuthStatus(0) is called before each retry attempt.
                     UpdateAuthStatus(0);
                     // The retry restarts from the path text as typed, without the mode-20
-                    // replacements. It logs in with userName2, which still holds the name as typed
+                    // replacements. It logs in with targetLogin, which still holds the name as typed
                     // because the suffixed name is saved only on success.
                     check_custom = pathTextBox.Text;
-                    String loginName = userName2;
+                    String loginName = targetLogin;
                     imap = new MailBee.ImapMail.Imap();
                     if (imap.Connect(serverHost, serverPort))
                     {
@@ -639,7 +639,7 @@ namespace QuadeRio
             }
 
             // A third host is tried for mode 26 only. It reuses check_custom as the second attempt
-            // left it, which may already be prefixed, and keeps the unsuffixed userName2.
+            // left it, which may already be prefixed, and keeps the unsuffixed targetLogin.
             if (Error_flag == true && exportMode == 26)
             {
                 if (exportMode == 26)
@@ -651,7 +651,7 @@ namespace QuadeRio
                 try
                 {
                     UpdateAuthStatus(0);
-                    String loginName = userName2;
+                    String loginName = targetLogin;
                     imap = new MailBee.ImapMail.Imap();
                     if (imap.Connect(serverHost, serverPort))
                     {

@@ -228,7 +228,7 @@ return;
 
 	if (bConnect) 
 	{
-    success = imap.Login(userName2,password);
+    success = imap.Login(targetLogin,password);
 
     if (success) 
 	{
@@ -316,7 +316,7 @@ Aspose.Email.Clients.Imap.ImapClient iclientimap = null;
 
 if( connectionState == 0 )
 {
-	iclientimap = new Aspose.Email.Clients.Imap.ImapClient(serverHost, serverPort, userName2, password);
+	iclientimap = new Aspose.Email.Clients.Imap.ImapClient(serverHost, serverPort, targetLogin, password);
 	// 400000 milliseconds, about 6.7 minutes, for long transfers.
 	iclientimap.Timeout = 400000;
 	iclientimap.SecurityOptions = Aspose.Email.Clients.SecurityOptions.Auto;
@@ -386,7 +386,7 @@ mailBeeImap = new MailBee.ImapMail.Imap();
    // If connect or login fails, targetFolder keeps the bare path text and traversal still runs with an
    // unconnected client.
    if (mailBeeImap.Connect(serverHost, serverPort)) {
-		if(mailBeeImap.Login(userName2,password))
+		if(mailBeeImap.Login(targetLogin,password))
 		{
 if(!deleteCheckBox.Checked)
 {

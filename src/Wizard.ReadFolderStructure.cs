@@ -1178,7 +1178,7 @@ namespace QuadeRio
                                                                 {
                                                                     // If the fallback name is missing and cannot be
                                                                     // created either, the Chilkat target is disconnected
-                                                                    // and logged in again with serverHost, userName2 and
+                                                                    // and logged in again with serverHost, targetLogin and
                                                                     // password. A rebuilt name is then created once
                                                                     // more.
                                                                     success3 = clientImapTargetChilkat.CreateMailbox(folderPath);
@@ -1200,7 +1200,7 @@ namespace QuadeRio
                                                                         {
                                                                             if (clientImapTargetChilkat.Connect(serverHost))
                                                                             {
-                                                                                bool success = clientImapTargetChilkat.Login(userName2, password);
+                                                                                bool success = clientImapTargetChilkat.Login(targetLogin, password);
                                                                             }
                                                                         }
                                                                         catch
@@ -1255,7 +1255,7 @@ namespace QuadeRio
                                 {
                                     // With connectionState 1, the MailBee client is checked before
                                     // the walk. If it has dropped, a new Imap object is connected
-                                    // with serverHost and serverPort and logged in with userName2
+                                    // with serverHost and serverPort and logged in with targetLogin
                                     // and password. This only reassigns the parameter, so the new
                                     // client serves the rest of this call while the caller keeps
                                     // its old reference.
@@ -1271,7 +1271,7 @@ namespace QuadeRio
                                                     clientImapTargetX = new MailBee.ImapMail.Imap();
                                                     if (clientImapTargetX.Connect(serverHost, serverPort))
                                                     {
-                                                        bool success = clientImapTargetX.Login(userName2, password);
+                                                        bool success = clientImapTargetX.Login(targetLogin, password);
                                                     }
                                                 }
                                                 catch
@@ -3654,13 +3654,13 @@ namespace QuadeRio
                                                                         }
                                                                         try
                                                                         {
-                                                                            // The reconnect uses serverHost, userName2 and
+                                                                            // The reconnect uses serverHost, targetLogin and
                                                                             // password. A failure is swallowed, and the next
                                                                             // attempt then fails again and brings the dialog
                                                                             // back.
                                                                             if (clientImapTargetChilkat.Connect(serverHost))
                                                                             {
-                                                                                bool success = clientImapTargetChilkat.Login(userName2, password);
+                                                                                bool success = clientImapTargetChilkat.Login(targetLogin, password);
                                                                             }
                                                                         }
                                                                         catch
@@ -3741,7 +3741,7 @@ namespace QuadeRio
                                                                             {
                                                                                 // Retry replaces clientImapTarget with a new
                                                                                 // ImapClient built from serverHost, serverPort,
-                                                                                // userName2 and password, sets SecurityOptions.Auto
+                                                                                // targetLogin and password, sets SecurityOptions.Auto
                                                                                 // and selects folderPath. Only this method's
                                                                                 // parameter is reassigned, so the new client serves
                                                                                 // the rest of this call while the caller's reference
@@ -3753,7 +3753,7 @@ namespace QuadeRio
                                                                             }
                                                                             try
                                                                             {
-                                                                                clientImapTarget = new ImapClient(serverHost, serverPort, userName2, password);
+                                                                                clientImapTarget = new ImapClient(serverHost, serverPort, targetLogin, password);
                                                                                 clientImapTarget.SecurityOptions = SecurityOptions.Auto;
                                                                             }
                                                                             catch
@@ -3839,7 +3839,7 @@ namespace QuadeRio
                                                                             {
                                                                                 clientImapTargetX = new MailBee.ImapMail.Imap();
                                                                                 if (clientImapTargetX.Connect(serverHost, serverPort))
-                                                                                    if (clientImapTargetX.Login(userName2, password))
+                                                                                    if (clientImapTargetX.Login(targetLogin, password))
                                                                                         clientImapTargetX.SelectFolder(folderPath);
                                                                             }
                                                                         }
@@ -3883,7 +3883,7 @@ namespace QuadeRio
                                                                             {
                                                                                 clientImapTargetX = new MailBee.ImapMail.Imap();
                                                                                 if (clientImapTargetX.Connect(serverHost, serverPort))
-                                                                                    if (clientImapTargetX.Login(userName2, password))
+                                                                                    if (clientImapTargetX.Login(targetLogin, password))
                                                                                     {
                                                                                         bool success = clientImapTargetX.SelectFolder(folderPath);
                                                                                     }
@@ -3902,7 +3902,7 @@ namespace QuadeRio
                                                                                     {
                                                                                         clientImapTargetX = new MailBee.ImapMail.Imap();
                                                                                         if (clientImapTargetX.Connect(serverHost, serverPort))
-                                                                                            if (clientImapTargetX.Login(userName2, password))
+                                                                                            if (clientImapTargetX.Login(targetLogin, password))
                                                                                             {
                                                                                                 bool success = clientImapTargetX.SelectFolder(folderPath);
                                                                                             }
