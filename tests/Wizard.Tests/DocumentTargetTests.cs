@@ -12,7 +12,7 @@ namespace Wizard.Tests
     /// <summary>
     /// The PDF (row 5), DOC (9), RTF (10) and Notes database (13) targets, run through the form.
     /// In this build each run's per-message step is skipped where the folder tag is cut at
-    /// GetString(4880) (src/Wizard.ReadFolderStructure.cs:1916), so the converters the messages go through are
+    /// GetString(4880) (src/Wizard.ReadFolderStructure.cs:1912), so the converters the messages go through are
     /// not reached; the tests check what the runs do reach.
     /// </summary>
     public class DocumentTargetTests
@@ -31,7 +31,7 @@ namespace Wizard.Tests
             catch (Exception e) when (row == 13 && e.GetBaseException() is ArgumentException)
             {
                 // Row 13's pick stops at its save-dialog filter, a hidden string that is no valid
-                // filter (src/Wizard.TargetPicker.cs:294), after setting the mode and the database family;
+                // filter (src/Wizard.TargetPicker.cs:295), after setting the mode and the database family;
                 // a user sees the error dialog, goes on, and types the path.
             }
             w.Ui(() => w.C<TextBox>("pathTextBox").Text = target);
@@ -100,7 +100,7 @@ namespace Wizard.Tests
         }
 
         /// <summary>
-        /// The template database's name is built from hidden strings (src/Wizard.ArchiveExports.cs:766), so no
+        /// The template database's name is built from hidden strings (src/Wizard.ArchiveExports.cs:772), so no
         /// template a Notes installation ships is found: the target stops at the create failure.
         /// </summary>
         [Fact]

@@ -15,7 +15,7 @@ namespace Wizard.Tests
     /// <summary>
     /// Each file target run from Convert against the local mail server, as a user does it, checked on what it
     /// leaves on disk and the message it ends with. The per-message step is not reached in this build (the
-    /// folder tag is cut at GetString(4880), src/Wizard.ReadFolderStructure.cs:1916), so the runs leave the folder layout and
+    /// folder tag is cut at GetString(4880), src/Wizard.ReadFolderStructure.cs:1912), so the runs leave the folder layout and
     /// the files the layout step opens.
     /// </summary>
     public class FileTargetTests
